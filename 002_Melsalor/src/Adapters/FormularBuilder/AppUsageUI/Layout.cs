@@ -1,0 +1,36 @@
+using Ixvirio.Source.Android.Source.Model;
+using System.Collections.Generic;
+
+namespace Melsalor.Adapters.FormularBuilder.AppUsageUI
+{
+	public class Layout
+	{
+		private SocioData _socioData;
+
+		public Layout SetSocioData(SocioData item)
+		{
+			// A null record becomes an empty one so that Get can always query the flags.
+			_socioData = item ?? new SocioData();
+			return this;
+		}
+
+		/// <summary>
+		/// Each toggle's value is the bool as text ("True"/"False"); simpleMode is ignored.
+		/// Requires SetSocioData to have been called first.
+		/// </summary>
+		public IEnumerable<BaseEntry> Get(bool simpleMode)
+		{
+			var entries = new List<BaseEntry>();
+
+			// Entry ids 1 to 6 identify which app flag a toggle belongs to when it is read back.
+			entries.Add(new Entry(1, "Spiele", _socioData.IsUsingApp(SmartphoneAppFlags.Game).ToString(), ItemStyle.Toggle) );
+			entries.Add(new Entry(2, "Zeitplanung", _socioData.IsUsingApp(SmartphoneAppFlags.Calendar).ToString(), ItemStyle.Toggle) );
+			entries.Add(new Entry(3, "Social Media (Whatsapp, Facebook, Youtube)", _socioData.IsUsingApp(SmartphoneAppFlags.SocialMedia).ToString(), ItemStyle.Toggle) );
+			entries.Add(new Entry(4, "E-Mail", _socioData.IsUsingApp(SmartphoneAppFlags.Mailbox).ToString(), ItemStyle.Toggle) );
+			entries.Add(new Entry(5, "SMS", _socioData.IsUsingApp(SmartphoneAppFlags.TextMessages).ToString(), ItemStyle.Toggle) );
+			entries.Add(new Entry(6, "Telefon", _socioData.IsUsingApp(SmartphoneAppFlags.Telephone).ToString(), ItemStyle.Toggle) );
+
+			return entries;
+		}
+	}
+}

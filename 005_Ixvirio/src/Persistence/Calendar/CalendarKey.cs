@@ -1,0 +1,9 @@
+namespace Ixvirio.Persistence.Calendar {
+    /// <summary>
+    /// Key names attached to calendar entries.
+    /// </summary>
+    public enum CalendarKey {
+        TimeframeId,
+        CopyWholeTimeframe
+    }
+}

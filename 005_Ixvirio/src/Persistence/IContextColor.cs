@@ -1,0 +1,15 @@
+using Ixvirio.Model;
+using System.Collections.Generic;
+
+namespace Ixvirio.Persistence
+{
+	/// <summary>
+	/// Color lookup; ReloadColors refreshes the colors held by the context.
+	/// </summary>
+	public interface IContextColor : IColorProvider
+	{
+		new IEnumerable<Color> Load();
+		Color Load(int Id);
+		void ReloadColors();
+	}
+}

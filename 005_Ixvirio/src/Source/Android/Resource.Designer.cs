@@ -1,0 +1,52 @@
+#pragma warning disable 1591
+
+namespace Ixvirio.Source.Android
+{
+	/// <summary>
+	///  Class containing all references to resource inside folder Resources/*
+	/// </summary>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
+	public partial class Resource
+	{
+		static Resource()
+		{
+			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+		}
+
+		public Resource() {
+		}
+		
+		public partial class Attribute
+		{
+			
+			static Attribute()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Attribute() {
+			}
+		}
+		
+		public partial class String
+		{
+			
+			// aapt resource value: 0x7f050002
+			public static int ApplicationName = 2130837506;
+			
+			// aapt resource value: 0x7f050001
+			public static int Hello = 2130837505;
+			
+			// aapt resource value: 0x7f050000
+			public static int library_name = 2130837504;
+			
+			static String()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private String() {
+			}
+		}
+	}
+}

@@ -1,0 +1,132 @@
+using System;
+using System.Linq;
+
+namespace Ixvirio.Source.RFC5545.RRule
+{
+    /// <summary>
+    /// Checks whether a single date matches a recurrence rule. A null BY list puts no limit on its
+    /// field.
+    /// </summary>
+    public class Comparer
+    {
+        public ICompareItem CompareItem { get; private set; }
+
+        public DateTime Date { get; private set; }
+
+        private bool IsCorrectSecond
+        {
+            get { return CompareItem.Item.BySecond == null || CompareItem.Item.BySecond.Contains(Date.Second); }
+        }
+
+        private bool IsCorrectMinute
+        {
+            get { return CompareItem.Item.ByMinute == null || CompareItem.Item.ByMinute.Contains(Date.Minute); }
+        }
+
+        private bool IsCorrectHour
+        {
+            get { return CompareItem.Item.ByHour == null || CompareItem.Item.ByHour.Contains(Date.Hour); }
+        }
+
+        private bool IsCorrectDay
+        {
+            get
+            {
+                // An empty BYDAY list matches every weekday, just as a null one does.
+                if (CompareItem.Item.ByDay == null || CompareItem.Item.ByDay.ToList().Count == 0)
+                    return true;
+
+                // Only entries without a numeric offset can match. An entry such as "2MO" never
+                // matches.
+                if (CompareItem.Item.ByDay.Where(x => x.Offset == 0 && x.Day == Date.DayOfWeek).ToList().Count > 0)
+                    return true;
+
+                return false;
+            }
+        }
+
+        private bool IsCorrectMonthDay
+        {
+            get { return CompareItem.Item.ByMonthDay == null || CompareItem.Item.ByMonthDay.Contains(Date.Day); }
+        }
+
+        private bool IsCorrectYearDay
+        {
+            get { return CompareItem.Item.ByYearDay == null || CompareItem.Item.ByYearDay.Contains(Date.DayOfYear); }
+        }
+
+        private bool IsCorrectWeekNumber
+        {
+            get { return true; }
+        }
+
+        private bool IsCorrectMonth
+        {
+            get { return CompareItem.Item.ByMonth == null || CompareItem.Item.ByMonth.Contains(Date.Month); }
+        }
+
+        /// <summary>
+        /// An Interval of 0 means the rule was parsed without INTERVAL, so every step is accepted.
+        /// </summary>
+        private bool IsCorrectInterval
+        {
+            get
+            {
+                if (CompareItem.Item.Interval == 0)
+                    return true;
+
+                //check baseDate
+                switch (CompareItem.Item.Frequence)
+                {
+                    case Frequence.Secondly:
+                        // The remainder is taken on fractional totals. For example, with Interval
+                        // 2 and a difference of 4 days, 4 % 2 == 0 matches, but 4.5 days does not.
+                        return (Date - CompareItem.StartDate).TotalSeconds % CompareItem.Item.Interval == 0;
+                    case Frequence.Minutely:
+                        return (Date - CompareItem.StartDate).TotalMinutes % CompareItem.Item.Interval == 0;
+                    case Frequence.Hourly:
+                        return (Date - CompareItem.StartDate).TotalHours % CompareItem.Item.Interval == 0;
+                    case Frequence.Daily:
+                        return (Date - CompareItem.StartDate).TotalDays % CompareItem.Item.Interval == 0;
+                    case Frequence.Weekly:
+                        return (Date - CompareItem.StartDate).TotalDays / 7 % CompareItem.Item.Interval == 0;
+                    case Frequence.Monthly:
+                        // Months are approximated as 30 days and, below, years as 365 days. Weeks
+                        // and months divide a fractional total.
+                        return (Date - CompareItem.StartDate).TotalDays / 30 % CompareItem.Item.Interval == 0;
+                    case Frequence.Yearly:
+                        return (Date - CompareItem.StartDate).Days / 365 % CompareItem.Item.Interval == 0;
+                }
+
+                return true;
+            }
+        }
+
+        private bool IsBeforeEndDate
+        {
+            get
+            {
+                // The end is exclusive: a date equal to Until does not match.
+                if (CompareItem.Item.Until.HasValue)
+                    return CompareItem.Item.Until.Value > Date;
+
+                return true;
+            }
+        }
+
+        public Comparer(ICompareItem item, DateTime date)
+        {
+            CompareItem = item;
+            Date = date;
+        }
+
+        /// <summary>
+        /// Every field check must pass. Counting with COUNT and BYSETPOS is not done here.
+        /// </summary>
+        public bool IsAvailable()
+        {
+            return IsCorrectSecond && IsCorrectMinute && IsCorrectHour && IsCorrectDay && IsCorrectMonthDay && IsCorrectYearDay &&
+                IsCorrectWeekNumber && IsCorrectMonth && IsCorrectInterval && IsBeforeEndDate;
+        }
+    }
+}
