@@ -398,7 +398,7 @@ namespace Ixvirio.Persistence.Sqlite
             // Gives every public property that implements IUserUpdater the chance to rewrite its
             // rows to the new user id. Reading a property through reflection also runs its lazy
             // getter.
-            foreach (PropertyInfo info in this.GetType().GetProperties(BindingFlags.Public))
+            foreach (PropertyInfo info in this.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 var value = info.GetValue(this, null) as IUserUpdater;
                 if (value != null)

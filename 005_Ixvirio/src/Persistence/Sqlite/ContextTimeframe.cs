@@ -509,7 +509,7 @@ namespace Ixvirio.Persistence.Sqlite
                 popDB.Open();
                 using (SqliteCommand query = new SqliteCommand(command, popDB))
                 {
-                    query.Parameters.AddWithValue("@Begin", from);
+                    query.Parameters.AddWithValue("@Begin", from.ToString("yyyy-MM-dd"));
                     query.Parameters.AddWithValue("@End", to);
 
                     using (SqliteDataReader sqlReader = query.ExecuteReader())
