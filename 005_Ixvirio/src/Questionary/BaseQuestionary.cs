@@ -1,9 +1,5 @@
 using Ixvirio.Persistence;
-using Java.IO;
-using Ixvirio.Xml;
-using Ixvirio.Questionary.Content;
 using libCalendar;
-using Ixvirio.Persistence.SqlHelper;
 
 namespace Ixvirio.Questionary
 {

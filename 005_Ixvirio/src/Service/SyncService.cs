@@ -2,11 +2,8 @@ using System;
 using Ixvirio.Source.Android.Source.Model;
 using Ixvirio.Persistence;
 using System.Collections.Generic;
-using Ixvirio.Core.Service;
-using Ixvirio.Core;
 using Ixvirio.Model;
 using SyncWS = Ixvirio.Source.Android.SyncWS;
-using Ixvirio.Core.Utilities;
 using System.IO;
 
 namespace Ixvirio.Service

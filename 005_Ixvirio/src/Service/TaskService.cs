@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ixvirio.Core;
-using Ixvirio.Core.Service;
-using Ixvirio.Core.Utilities;
 using Ixvirio.Model;
 using Ixvirio.Persistence;
 using System.Linq;

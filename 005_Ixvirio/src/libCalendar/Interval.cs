@@ -53,6 +53,34 @@ namespace libCalendar
 		#endregion
 	}
 
+	public sealed class DayInterval : Interval
+	{
+		public override int Value { get; set; }
+
+		public override DateTime AddValue(DateTime date)
+		{
+			return date.AddDays(Value);
+		}
+
+		#region Override
+
+		public override bool Equals(object obj)
+		{
+			DayInterval dayInterval = obj as DayInterval;
+
+			if (dayInterval == null) return false;
+
+			return (Value == dayInterval.Value);
+		}
+
+		public override int GetHashCode()
+		{
+			return this.GetType().GetHashCode() + Value.GetHashCode();
+		}
+
+		#endregion
+	}
+
 	public sealed class MonthInterval : Interval
 	{
 		public override int Value { get; set; }

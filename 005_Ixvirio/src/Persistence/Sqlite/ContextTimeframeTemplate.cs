@@ -3,13 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.Content.Res;
 using Ixvirio.DbWatcher;
-using Ixvirio.Defaults;
-using Ixvirio.Menu;
 using Ixvirio.Model;
-using Ixvirio.Model.Provider;
-using Ixvirio.Persistence.Provider;
-using Ixvirio.Persistence.Provider.Observer;
-using Ixvirio.Persistence.Sqlite.Adapter.Sqlite;
 using Ixvirio.Persistence.Sqlite.Proxy;
 using Ixvirio.Source.Android.Source.Cache;
 using Ixvirio.Source.Android.Source.Model;
@@ -101,6 +95,10 @@ namespace Ixvirio.Persistence.Sqlite
 		}
 
 		public void UpdateUser(int newUserId)
+		{
+		}
+
+		public void Rollback()
 		{
 		}
 

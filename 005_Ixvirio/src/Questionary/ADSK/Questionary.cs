@@ -2,6 +2,7 @@ using Ixvirio.Model;
 using System.Collections.Generic;
 using System;
 using Ixvirio.Persistence;
+using AnswerTypes = Ixvirio.Model.AnswerType.Types;
 
 namespace Ixvirio.Questionary.ADSK
 {
@@ -60,7 +61,7 @@ namespace Ixvirio.Questionary.ADSK
                                   Survey = Survey,
                                   Sort = 0,
                                   Text = "haben mich Dinge beunruhigt, die mir sonst nichts ausmachen.",
-                                  AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                                  AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
                               });
 
             //1 konnte ich meine trübsinnige Laune nicht loswerden, obwohl mich meine Freunde/Familie versuchten, aufzumuntern.
@@ -69,7 +70,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 1,
                 Text = "konnte ich meine trübsinnige Laune nicht loswerden, obwohl mich meine Freunde/Familie versuchten, aufzumuntern.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //2 hatte ich Mühe, mich zu konzentrieren.
@@ -78,7 +79,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 2,
                 Text = "hatte ich Mühe, mich zu konzentrieren.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //3 war ich deprimiert/niedergeschlagen.
@@ -87,7 +88,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 3,
                 Text = "war ich deprimiert/niedergeschlagen.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //4 war alles anstrengend für mich.
@@ -96,7 +97,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 4,
                 Text = "war alles anstrengend für mich.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //5 dachte ich, mein Leben ist ein einziger Fehlschlag.
@@ -105,7 +106,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 5,
                 Text = "dachte ich, mein Leben ist ein einziger Fehlschlag.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //6 hatte ich Angst.
@@ -114,7 +115,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 6,
                 Text = "hatte ich Angst.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //7 habe ich schlecht geschlafen.
@@ -123,7 +124,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 7,
                 Text = "habe ich schlecht geschlafen.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //8 war ich fröhlich gestimmt.
@@ -132,7 +133,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 8,
                 Text = "war ich fröhlich gestimmt.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //9 habe ich weniger als sonst geredet.
@@ -141,7 +142,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 9,
                 Text = "habe ich weniger als sonst geredet.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //10 fühlte ich mich einsam.
@@ -150,7 +151,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 10,
                 Text = "fühlte ich mich einsam.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //11 habe ich das Leben genossen.
@@ -159,7 +160,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 11,
                 Text = "habe ich das Leben genossen.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //12 war ich traurig.
@@ -168,7 +169,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 12,
                 Text = "war ich traurig.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //13 hatte ich das Gefühl, dass mich die Leute nicht leiden können.
@@ -177,7 +178,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 13,
                 Text = "hatte ich das Gefühl, dass mich die Leute nicht leiden können.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //14 konnte ich mich zu nichts aufraffen.
@@ -186,7 +187,7 @@ namespace Ixvirio.Questionary.ADSK
                 Survey = Survey,
                 Sort = 14,
                 Text = "konnte ich mich zu nichts aufraffen.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             // Any change to a question Text counts as a new question when stored rows are matched.

@@ -2,6 +2,7 @@ using Ixvirio.Model;
 using System.Collections.Generic;
 using System;
 using Ixvirio.Persistence;
+using AnswerTypes = Ixvirio.Model.AnswerType.Types;
 
 namespace Ixvirio.Questionary.PHQ9
 {
@@ -60,7 +61,7 @@ namespace Ixvirio.Questionary.PHQ9
                 Survey = Survey,
                 Sort = 0,
                 Text = "Wenig Interesse oder Freude an Ihren Tätigkeiten.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //1 Niedergeschlagenheit, Schwermut oder Hoffnungslosigkeit.
@@ -69,7 +70,7 @@ namespace Ixvirio.Questionary.PHQ9
                 Survey = Survey,
                 Sort = 1,
                 Text = "Niedergeschlagenheit, Schwermut oder Hoffnungslosigkeit.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //2 Schwierigkeiten ein- oder durchzuschlafen oder vermehrter Schlaf.
@@ -78,7 +79,7 @@ namespace Ixvirio.Questionary.PHQ9
                 Survey = Survey,
                 Sort = 2,
                 Text = "Schwierigkeiten ein- oder durchzuschlafen oder vermehrter Schlaf.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //3 Müdigkeit oder Gefühl, keine Energie zu haben.
@@ -87,7 +88,7 @@ namespace Ixvirio.Questionary.PHQ9
                 Survey = Survey,
                 Sort = 3,
                 Text = "Müdigkeit oder Gefühl, keine Energie zu haben.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //4 Verminderter Appetit oder übermäßiges Bedürfnis zu essen.
@@ -96,7 +97,7 @@ namespace Ixvirio.Questionary.PHQ9
                 Survey = Survey,
                 Sort = 4,
                 Text = "Verminderter Appetit oder übermäßiges Bedürfnis zu essen.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //5 Schlechte Meinung von sich selbst; Gefühl, ein Versager zu sein oder die Familie enttäuscht zu haben.
@@ -105,7 +106,7 @@ namespace Ixvirio.Questionary.PHQ9
                 Survey = Survey,
                 Sort = 5,
                 Text = "Schlechte Meinung von sich selbst; Gefühl, ein Versager zu sein oder die Familie enttäuscht zu haben.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //6 Schwierigkeiten, sich auf etwas zu konzentrieren, z.B. beim Zeitunglesen oder Fernsehen.
@@ -114,7 +115,7 @@ namespace Ixvirio.Questionary.PHQ9
                 Survey = Survey,
                 Sort = 6,
                 Text = "Schwierigkeiten, sich auf etwas zu konzentrieren, z.B. beim Zeitunglesen oder Fernsehen.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //7 Waren Ihre Bewegungen oder Ihre Sprache so verlangsamt, dass es auch anderen auffallen würde? Oder waren Sie im Gegenteil "zappelig" oder ruhelos und hatten dadurch einen stärkeren Bewegungsdrang als sonst?
@@ -123,7 +124,7 @@ namespace Ixvirio.Questionary.PHQ9
                 Survey = Survey,
                 Sort = 7,
                 Text = "Waren Ihre Bewegungen oder Ihre Sprache so verlangsamt, dass es auch anderen auffallen würde? Oder waren Sie im Gegenteil \"zappelig\" oder ruhelos und hatten dadurch einen stärkeren Bewegungsdrang als sonst?",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             //8 Gedanken, dass Sie lieber tot wären oder sich Leid zufügen möchten.
@@ -132,7 +133,7 @@ namespace Ixvirio.Questionary.PHQ9
                 Survey = Survey,
                 Sort = 8,
                 Text = "Gedanken, dass Sie lieber tot wären oder sich Leid zufügen möchten.",
-                AnswerType = this.BaseContent.GetAnswerType(AnswerType.Types.Range, "0-3")
+                AnswerType = this.BaseContent.GetAnswerType(AnswerTypes.Range, "0-3")
             });
 
             // The questions are matched against stored ones by their full Text, so editing any

@@ -124,12 +124,12 @@ namespace Ixvirio.Source.Android.Source.Persistence.Sqlite
         }
 
         /// <summary>
-        /// Throws ArgumentException on a duplicate identifier, so each step can be registered only
-        /// once per process.
+        /// A step registered again (Updater.Prepare runs once per Context) replaces the earlier
+        /// instance and keeps its place in the order.
         /// </summary>
         public static void Register(BaseUpdate update)
         {
-            _updates.Add(update.Identifier, update);
+            _updates[update.Identifier] = update;
         }
     }
 }
