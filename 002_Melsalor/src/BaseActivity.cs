@@ -72,10 +72,12 @@ namespace Melsalor
                 ((PelroniaApp)Application).StartPinComponent(this);
             }
 
-            if (Settings?.AuthToken != null)
+            // A stored user without a token gets one first; the statistics need it.
+            if (string.IsNullOrEmpty(Settings?.AuthToken) && Settings.UserId != -1)
             {
-                CheckSendHardwareStats();
+                InitAuthToken();
             }
+            CheckSendHardwareStats();
             // The initial timestamp is written only the first time.
             if (Settings != null && !Settings.IsInitTimestampSet())
                 Settings.InitializeTimestamp();
@@ -192,7 +194,15 @@ namespace Melsalor
                 hardwareStats.DeviceName = device.Name;
 
                 Core.Service.SyncService.SetAuthToken(Settings.AuthToken);
-                Core.Service.SyncService.SendHardwareStats(hardwareStats);
+                try
+                {
+                    Core.Service.SyncService.SendHardwareStats(hardwareStats);
+                }
+                catch (Exception error)
+                {
+                    // A failed upload is tried again after the 30 minutes; it must not end the app.
+                    Crashes.TrackError(error);
+                }
             });
 
             stats.Start();
@@ -215,7 +225,10 @@ namespace Melsalor
             // If no backup has ever been made, the check treats it as made just now, so the first
             // sync waits for a later launch.
             if (lastBackup == DateTime.MinValue.Ticks)
-                lastBackup = currentTimeStamp;
+            {
+                Settings.LastBackup = DateTime.Now.Ticks;
+                return;
+            }
 
             if (lastBackup >= currentTimeStamp)
                 return;
@@ -239,6 +252,8 @@ namespace Melsalor
             {
                 string databasePath = GetDatabasePath("Melsalor.db3").AbsolutePath;
                 Core.Context = new Ixvirio.Persistence.Sqlite.Context(new Ixvirio.Persistence.Sqlite.Sqlite3Connection(databasePath, Settings.UserId), CalendarProvider.GetInstance(CalendarConfiguration));
+                // Creates or updates the tables; InitService waits for this.
+                Core.Context.Updates.RunUpdates();
             }
         }
 
@@ -249,7 +264,7 @@ namespace Melsalor
             if (!device.IsInternetAvailable)
                 return;
 
-            if (!_AuthService.HasAuthToken(Settings.UserId) || !string.IsNullOrEmpty(Settings.AuthToken))
+            if (!_AuthService.HasAuthToken(Settings.UserId) || string.IsNullOrEmpty(Settings.AuthToken))
             {
                 Settings.AuthToken = _AuthService.CreateAuthToken(Settings.UserId);
             }
@@ -286,6 +301,10 @@ namespace Melsalor
         {
             Helper.InitToolBar(this, Resource.Id.drawer_toolbar);
             Helper.InitDrawerToogle(this, Resource.Id.drawer_toolbar, Resource.Id.drawer_layout);
+
+            // Each Navigation subscribes to the menu, so a second one would start every entry twice.
+            if (Navigation != null)
+                return;
 
             Navigation = new Melsalor.ActionBarSupport.Navigation(this, Resource.Id.drawer_layout, Resource.Id.nvView);
             Navigation.MenuOpened += NavigationOnMenuOpened;

@@ -5,12 +5,10 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Database;
-using Android.Support.V4.View;
 using Android.Support.V4.Widget;
 using Android.Graphics;
 using Ixvirio.Model;
 using Melsalor.Statistics;
-using Android.Widget.Adapters;
 using Ixvirio.Persistence;
 using Ixvirio;
 

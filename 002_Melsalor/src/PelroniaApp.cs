@@ -7,7 +7,6 @@ using Android.OS;
 using Android.Runtime;
 
 using Melsalor.Activities;
-using Melsalor.Extensions;
 using Melsalor.Services;
 
 namespace Melsalor
@@ -25,6 +24,7 @@ namespace Melsalor
         {
             base.OnCreate();
 
+            ApplyServerAddresses();
             CheckPinReset();
         }
 
@@ -36,7 +36,7 @@ namespace Melsalor
             if (!device.IsInternetAvailable)
                 return false;
 
-            if (settings.UserId == 0)
+            if (settings.UserId < 0)
                 return false;
 
             try
@@ -44,7 +44,7 @@ namespace Melsalor
                 System.Net.WebClient client = new System.Net.WebClient();
 
                 string response =
-                    client.DownloadString($"https://coaching.example/Client/CanResetPin/{settings.UserId}");
+                    client.DownloadString($"{settings.CoachingUrl}/Client/CanResetPin/{settings.UserId}");
                 return response == "true";
             }
             catch (Exception)
@@ -66,8 +66,15 @@ namespace Melsalor
                 {
                     settings.PIN = string.Empty;
 
-                    System.Net.WebClient client = new System.Net.WebClient();
-                    client.DownloadString($"https://coaching.example/Client/SetPinForceReset/?id={settings.UserId}&force=false");
+                    try
+                    {
+                        System.Net.WebClient client = new System.Net.WebClient();
+                        client.DownloadString($"{settings.CoachingUrl}/Client/SetPinForceReset/?id={settings.UserId}&force=false");
+                    }
+                    catch (System.Net.WebException)
+                    {
+                        // The flag stays set on the server, so the next start clears the PIN again.
+                    }
 
                     action.SendToastThreadSafe("Ihre PIN wurde von einem Coach zurückgesetzt", Android.Widget.ToastLength.Short);
                 }
@@ -78,6 +85,21 @@ namespace Melsalor
             //
 
             action.Run();
+        }
+
+        /// <summary>
+        /// Points the web-service clients at the server addresses from the settings.
+        /// </summary>
+        private void ApplyServerAddresses()
+        {
+            Settings settings = new Settings(this);
+
+            Ixvirio.Source.Android.SyncWS.SyncService.DefaultUrl = settings.SyncServiceUrl;
+            Ixvirio.Source.Android.RestoreWS.RestoreService.DefaultUrl = settings.RestoreServiceUrl;
+            Ixvirio.Source.Android.VersionedSyncWS.VersionedSyncService.DefaultUrl = settings.VersionedSyncServiceUrl;
+            Ixvirio.Auth.AuthService.DefaultUrl = $"{settings.CoachingUrl}/Client";
+            Feedback.FeedbackGateway.FeedbackApi = settings.FeedbackUrl;
+            AudioStreamingProvider.AUDIO_PROVIDER_URL = settings.AudioProviderUrl;
         }
 
         public override void OnTerminate()
@@ -98,9 +120,9 @@ namespace Melsalor
             return !GetInvalidTypesForPin().Contains(type);
         }
 
-        private bool CanStartPinComponent()
+        private bool CanStartPinComponent(Activity activity)
         {
-            if (!IsValidTypeForPin(this.GetType()))
+            if (!IsValidTypeForPin(activity.GetType()))
                 return false;
 
             if (PinComponentService.IsPermitted)
@@ -118,7 +140,7 @@ namespace Melsalor
             if (PINActivity.Running)
                 return;
 
-            if (force || CanStartPinComponent())
+            if (force || CanStartPinComponent(activity))
                 PINActivity.Start(activity);
         }
     }

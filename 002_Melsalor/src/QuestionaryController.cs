@@ -139,8 +139,7 @@ namespace Melsalor
         {
             for (int i = 0; i < Answers.Count; i++)
             {
-                Answer a = Answers[i];
-                a = Core.Context.Answer.Save(a);
+                Answers[i] = Core.Context.Answer.Save(Answers[i]);
             }
             return Answers;
         }

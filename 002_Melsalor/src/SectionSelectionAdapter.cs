@@ -106,7 +106,7 @@ namespace Melsalor
         /// other length throws ArgumentException; characters that are not hex make Convert throw
         /// FormatException.
         /// </summary>
-        private static Color ParseColorString(string rgb)
+        private static Android.Graphics.Color ParseColorString(string rgb)
         {
             if (rgb.Length != 6)
                 throw new System.ArgumentException("rgb bad format");
@@ -117,7 +117,7 @@ namespace Melsalor
             int r = System.Convert.ToInt32(red, 16);
             int g = System.Convert.ToInt32(green, 16);
             int b = System.Convert.ToInt32(blue, 16);
-            Color color = new Color(r, g, b);
+            Android.Graphics.Color color = new Android.Graphics.Color(r, g, b);
             return color;
         }
     }

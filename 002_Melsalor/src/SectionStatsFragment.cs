@@ -190,7 +190,7 @@ namespace Melsalor
                     // drawn as 5 but shown as 5.7.
                     progressChart.MaxValue = 8;
                     progressChart.BackgroundColor = ParseColorString(item.Key.Color.RGBCode);
-                    progressChart.InBarTextColor = item.Key.Color.UseBrightFont ? Color.White : Color.Black;
+                    progressChart.InBarTextColor = item.Key.Color.UseBrightFont ? Android.Graphics.Color.White : Android.Graphics.Color.Black;
                     progressChart.Text = item.Key.Bezeichnung;
                     progressChart.MinValue = 0;
                     progressChart.CurrentValue = (int)item.Value;

@@ -128,7 +128,7 @@ namespace Melsalor
                 // Set the section color as the progress bar color
                 // and set the in bar text color as the sections bright font setting
                 progressChart.BackgroundColor = ParseColorString(section.Color.RGBCode);
-                progressChart.InBarTextColor = section.Color.UseBrightFont ? Color.White : Color.Black;
+                progressChart.InBarTextColor = section.Color.UseBrightFont ? Android.Graphics.Color.White : Android.Graphics.Color.Black;
 
                 // Set section details
                 progressChart.Text = section.Bezeichnung;
@@ -152,7 +152,7 @@ namespace Melsalor
         /// 255, green 128, blue 0. Any other length throws, and non-hex characters make
         /// Convert.ToInt32 throw a FormatException.
         /// </summary>
-        private static Color ParseColorString(string rgb)
+        private static Android.Graphics.Color ParseColorString(string rgb)
         {
             if (rgb.Length != 6)
                 throw new ArgumentException("rgb bad format");
@@ -164,7 +164,7 @@ namespace Melsalor
             int r = Convert.ToInt32(rs, 16);
             int g = Convert.ToInt32(gs, 16);
             int b = Convert.ToInt32(bs, 16);
-            var color = new Color(r, g, b);
+            var color = new Android.Graphics.Color(r, g, b);
             return color;
         }
 

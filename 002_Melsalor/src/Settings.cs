@@ -442,6 +442,17 @@ namespace Melsalor
 				SharedPreferences.Edit().PutInt("prefDailyTime", (int)value.TotalMinutes).Apply();
 			}
         }
+
+		/// <summary>
+		/// Addresses of the servers. Each defaults to the address the app was built with; runs and
+		/// tests point them at another server.
+		/// </summary>
+		public string CoachingUrl => SharedPreferences.GetString("prefCoachingUrl", "https://coaching.example");
+		public string FeedbackUrl => SharedPreferences.GetString("prefFeedbackUrl", "https://platform.example/Client/ReceiveFeedback");
+		public string AudioProviderUrl => SharedPreferences.GetString("prefAudioProviderUrl", "http://media-provider.example/audio");
+		public string SyncServiceUrl => SharedPreferences.GetString("prefSyncServiceUrl", "http://platform.example/SyncService.asmx");
+		public string RestoreServiceUrl => SharedPreferences.GetString("prefRestoreServiceUrl", "http://platform.example/RestoreService.asmx");
+		public string VersionedSyncServiceUrl => SharedPreferences.GetString("prefVersionedSyncServiceUrl", "http://platform.example/VersionedSyncService.asmx");
         #endregion
 
         public Settings(Context context)

@@ -9,7 +9,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Java.IO;
-using Ixvirio.Source.Android.Source.Model.Abstract;
 using System.Text;
 using System.Security.Cryptography;
 

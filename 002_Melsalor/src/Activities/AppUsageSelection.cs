@@ -132,11 +132,11 @@ namespace Melsalor.Activities
                     case EntryType.SMS:
                         if (entry.Value.Equals(true.ToString()))
                         {
-                            SocioDataActivity.AddApp(SmartphoneAppFlags.SMSMessenger);
+                            SocioDataActivity.AddApp(SmartphoneAppFlags.SMS);
                         }
                         else
                         {
-                            SocioDataActivity.RemoveApp(SmartphoneAppFlags.SMSMessenger);
+                            SocioDataActivity.RemoveApp(SmartphoneAppFlags.SMS);
                         }
                         break;
                 }

@@ -20,6 +20,7 @@ using Task = Ixvirio.Model.Task;
 
 using ActivityFlags = Android.Content.ActivityFlags;
 using LinearLayout = Android.Widget.LinearLayout;
+using Type = Melsalor.Adapters.FormularBuilder.SectionUI.EntryType;
 
 namespace Melsalor.Activities
 {
@@ -97,6 +98,20 @@ namespace Melsalor.Activities
 			InitContent ();
 			
 			InitActionButton (Resource.Drawable.Pencil, true);						
+		}
+		
+		/// <summary>
+		/// Coming back from an editor, the area and its lists are loaded again so the changes show.
+		/// </summary>
+		protected override void OnResume ()
+		{
+			base.OnResume ();
+			
+			InitSelection ();
+			_Tasks = null;
+			_Aims = null;
+			_Barriers = null;
+			DataBind ();
 		}
 		
 		private void InitSelection ()

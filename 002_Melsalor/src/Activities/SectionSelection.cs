@@ -10,7 +10,6 @@ using Android.Widget;
 using Melsalor.Adapters;
 using Melsalor.Adapters.FormularBuilder;
 using Melsalor.Adapters.FormularBuilder.SectionUI;
-using Melsalor.Ui.Shared;
 using Ixvirio.Model;
 
 namespace Melsalor.Activities

@@ -9,7 +9,6 @@ using Android.Widget;
 using Melsalor.Adapters;
 using Melsalor.Adapters.FormularBuilder;
 using Melsalor.Adapters.FormularBuilder.SectionUI;
-using Melsalor.Ui.Shared;
 using Ixvirio.Model;
 
 namespace Melsalor.Activities
@@ -48,8 +47,18 @@ namespace Melsalor.Activities
         }
 
         /// <summary>
-        /// Needs _FilterSection set before the toolbar colour is read; with no section from the
-        /// draft or intent it is null and throws.
+        /// Builds the form again on return from SectionSelection, so the picked section shows.
+        /// </summary>
+        protected override void OnResume()
+        {
+            base.OnResume();
+
+            InitColor();
+            InitContent();
+        }
+
+        /// <summary>
+        /// With no section from the draft or intent the toolbar keeps its colour.
         /// </summary>
         private void InitColor()
         {
@@ -63,7 +72,8 @@ namespace Melsalor.Activities
                 }
             }
 
-            SetToolbarColor("#" + _FilterSection.Color.RGBCode);
+            if (_FilterSection != null)
+                SetToolbarColor("#" + _FilterSection.Color.RGBCode);
         }
 
         public bool IsValid

@@ -11,25 +11,18 @@ using Android.Support.V7.Widget;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Android.Widget.Extensions;
 using Android.Support.Design.Widget;
 using Android.Graphics;
 using SharpShowcaseView;
 using SharpShowcaseView.Targets;
-using SharpShowcaseView.Animations;
 using CustomCalendar.DrawModel;
 using CustomCalendar.Drawing;
 using CustomCalendar.Auxiliaries;
 using Ixvirio.Persistence;
 using Ixvirio.Model;
-using Ixvirio.Statistics;
-using Ixvirio.Utils;
-using Ixvirio.Services;
 using Melsalor.Adapters;
-using Melsalor.Bl;
 using Melsalor.Help;
 using Melsalor.Utils;
-using Melsalor.Features;
 
 namespace Melsalor.Activities
 {
@@ -228,14 +221,7 @@ namespace Melsalor.Activities
                     break;
                 case Resource.Id.openhelp:
 
-                    // Resets all three guidance steps and the guard flag, so the tour runs again
-                    // from its first step.
-                    this.Settings.ResetGuidance(Guidance.TemplateWeekIntroduction);
-                    this.Settings.ResetGuidance(Guidance.TemplateWeekIntroduceStatistics);
-                    this.Settings.ResetGuidance(Guidance.TemplateWeekIntroduceCalendar);
-
-                    _guidesInitialized = false;
-                    this.InitGuides();
+                    this.Help_Click(this, EventArgs.Empty);
 
                     break;
                 case Resource.Id.clear:
@@ -250,6 +236,20 @@ namespace Melsalor.Activities
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Resets all three guidance steps and the guard flag, so the tour runs again from its
+        /// first step.
+        /// </summary>
+        protected override void Help_Click(object sender, EventArgs e)
+        {
+            this.Settings.ResetGuidance(Guidance.TemplateWeekIntroduction);
+            this.Settings.ResetGuidance(Guidance.TemplateWeekIntroduceStatistics);
+            this.Settings.ResetGuidance(Guidance.TemplateWeekIntroduceCalendar);
+
+            _guidesInitialized = false;
+            this.InitGuides();
         }
 
         /// <summary>

@@ -7,23 +7,16 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V7.Widget;
 using CustomCalendar.Drawing;
-using CustomCalendar.Adapters;
 using CustomCalendar.DrawModel;
 using CustomCalendar.Auxiliaries;
-using Ixvirio.Core;
-using Ixvirio.Statistics;
-using Ixvirio.Utils;
 using Ixvirio.Model;
-using Ixvirio.Model.Extensions;
 using Ixvirio.Persistence;
-using Ixvirio.Services;
 using Java.Lang;
 using Java.Util;
 using Android.Widget;
 using Android.Runtime;
 using Microcharts.Droid;
 using Microcharts;
-using Melsalor.Statistics.Events;
 
 namespace Melsalor.Activities
 {

@@ -8,13 +8,12 @@ using Android.Support.Design.Widget;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using Melsalor.Activities.SubActivities;
 using BetterPickers.DatePickers;
-using DaysSchedule;
 using Melsalor.Adapters;
 using Melsalor.Adapters.FormularBuilder;
 using Melsalor.Dialogs;
 using BetterPickers.TimePickers;
+using TimeframeUI = Melsalor.Adapters.FormularBuilder.TimeframeUI;
 
 namespace Melsalor.Activities
 {    
@@ -60,9 +59,8 @@ namespace Melsalor.Activities
             if (!string.IsNullOrEmpty(start))
             {
                 _Begin = Util.ConvertDatetime(start);
-                // The day comes from the start value. Without a start, _Year stays default and the
-                // layout shows DateTime.Now instead.
-                _Year = _Begin.Date;
+                // The day comes from the start value; an unset start means today.
+                _Year = _Begin != default(DateTime) ? _Begin.Date : DateTime.Now.Date;
             }
 
             string end = Intent.GetStringExtra(INTENT_END);
@@ -95,18 +93,18 @@ namespace Melsalor.Activities
         {
             if (viewManager.ViewCreator.Items.ElementAt(e.Position) is Entry entry)
             { 
-                if (entry.EntryType == EntryType.DateSelect)
+                if (entry.EntryType == (int)TimeframeUI.EntryType.Start)
                 {
                     var fragment = new TimePickerBuilder();
                     // Reference 0 marks the start time and 1 the end time. OnDialogTimeSet reads
-                    // it back as p0. The DateSelect entry also opens the start time picker.
+                    // it back as p0.
                     fragment.SetReference(0);
                     fragment.SetFragmentManager(SupportFragmentManager);
                     fragment.SetStyleResId(Resource.Style.BetterPickersDialogFragment);
                     fragment.AddTimePickerDialogHandler(this);
                     fragment.Show();                    
                 }
-                else if (entry.EntryType == EntryType.TimeSelect1)
+                else if (entry.EntryType == (int)TimeframeUI.EntryType.End)
                 {
                     var fragment = new TimePickerBuilder();
                     fragment.SetReference(1);
@@ -115,7 +113,7 @@ namespace Melsalor.Activities
                     fragment.AddTimePickerDialogHandler(this);
                     fragment.Show();
                 }
-                else if (entry.EntryType == EntryType.YearSelect)
+                else if (entry.EntryType == (int)TimeframeUI.EntryType.Date)
                 {
                     var dialog = new DateSelectDialog(this, _Year);
                     dialog.OnSubmit += OnDateSubmit;
@@ -175,9 +173,7 @@ namespace Melsalor.Activities
             DateTime begin = (_Year.Date.AddMinutes((_Begin - _Begin.Date).TotalMinutes));
             DateTime end = (_Year.Date.AddMinutes((_End - _End.Date).TotalMinutes));
 
-            // This rejects only when both values fall exactly on midnight of the default date. One
-            // missing value on its own still gets through.
-            if (begin == default(DateTime) && end == default(DateTime))
+            if (_Begin == default(DateTime) || _End == default(DateTime))
             {
                 Toast.MakeText(this, "Es muss sowohl Start- als auch Endzeit definiert werden.", ToastLength.Long).Show();
                 return;

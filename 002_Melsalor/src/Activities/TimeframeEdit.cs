@@ -17,13 +17,11 @@ using Android.Widget;
 using Melsalor.Adapters;
 using Melsalor.Adapters.FormularBuilder;
 using Melsalor.Adapters.FormularBuilder.TimeframeUI;
-using Melsalor.Dialog;
 using Melsalor.Help;
 using Melsalor.Service;
 using Melsalor.Services;
 
 using Ixvirio.Model;
-using Ixvirio.Source.Android.Community;
 
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
@@ -352,18 +350,17 @@ namespace Melsalor.Activities
                 {
                     if (item.EntryType == EvaluateEntryType)
                     {
-                        // Any action other than ItemSelected turns evaluation off.
-                        _SavedInstance.Evaluate = action == TriggerAction.ItemSelected;
+                        // The toggle writes its state as "True" or "False" into the entry's value.
+                        _SavedInstance.Evaluate = bool.Parse(item.Value.ToString());
                         return;
                     }
 
                     if (item.EntryType == ReminderDurationEntryType)
                     {
                         int convertedDuration = 0;
-                        // A missing or non-numeric value gives 0 minutes. The text comes from
-                        // item.ToString(), not from item.Value. For example, "30" gives 30 and
-                        // "abc" gives 0.
-                        _SavedInstance.ReminderDurationMinutes = item.Value != null ? (int.TryParse(item.ToString(), out convertedDuration) ? convertedDuration : 0) : 0;
+                        // A missing or non-numeric value gives 0 minutes. For example, "30" gives
+                        // 30 and "abc" gives 0.
+                        _SavedInstance.ReminderDurationMinutes = item.Value != null ? (int.TryParse(item.Value.ToString(), out convertedDuration) ? convertedDuration : 0) : 0;
                         return;
                     }
 
@@ -379,8 +376,9 @@ namespace Melsalor.Activities
 
                             _SavedInstance.Remove(value);
                             // Only the deleted task entry is removed. Entries that are not of type
-                            // Entry, and all other entries, are kept in their order.
-                            viewManager.ViewCreator.Items = new List<BaseEntry>(viewManager.ViewCreator.Items.Where(x => !(x is Entry) || (x as Entry).IdValue != item.IdValue));
+                            // Entry, and all other entries, are kept in their order; the aim and
+                            // obstacle rows may carry the same id, so the row type is compared too.
+                            viewManager.ViewCreator.Items = new List<BaseEntry>(viewManager.ViewCreator.Items.Where(x => !(x is Entry) || (x as Entry).EntryType != TaskEntryType || (x as Entry).IdValue != item.IdValue));
                             viewManager.Adapter.NotifyDataSetChanged();
                         }
                     }
@@ -715,7 +713,10 @@ namespace Melsalor.Activities
                 SaveAssignments(tf);
 
                 tf = _SavedInstance?.Transfer(tf);
-                Core.Context.Timeframe.Save(tf, true, true, true, false);
+                tf = Core.Context.Timeframe.Save(tf, true, true, true, false);
+
+                Core.Service.NotificationService.Remove(tf);
+                Core.Service.NotificationService.Add(tf);
                 return true;
             }
 
@@ -763,7 +764,6 @@ namespace Melsalor.Activities
                 _actionProcessor = new ActionProcessor(this);
 
             InitAssignment();
-            InitFrame();
             InitColor();
             InitContent();
             InitTitle();
@@ -823,7 +823,7 @@ namespace Melsalor.Activities
                 if (!data)
                 {
                     tf.Remove(assignedTask);
-                    Core.Context.AssignedTask.Delete(tf);
+                    Core.Context.AssignedTask.Delete(assignedTask);
                     assignedTask.Task.IsInUse = false;
                     Core.Context.Task.Save(assignedTask.Task);
                 }

@@ -10,7 +10,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Ixvirio.Model;
-using Ixvirio.Utils;
 
 namespace Melsalor.Activities
 {
@@ -31,7 +30,7 @@ namespace Melsalor.Activities
         /// Loaded once, when the activity is created; task check changes edit and save these
         /// instances.
         /// </summary>
-        readonly IEnumerable<AssignedTask> _assignedTasks = Ixvirio.Core.Context.AssignedTask.Load();
+        readonly IEnumerable<AssignedTask> _assignedTasks = Core.Context.AssignedTask.Load();
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -75,6 +74,8 @@ namespace Melsalor.Activities
 
         void OnSave(object sender, EventArgs e)
         {
+            if (!this.IsComplete()) return;
+
             // All values are copied from the views before the save action runs, because the action
             // reads only the model objects.
             this.WriteAimSatisfaction();
@@ -108,6 +109,27 @@ namespace Melsalor.Activities
             processor.Run();
         }
 
+        /// <summary>
+        /// The aim rating, the solution rating (when the barrier occurred) and the wellbeing must be
+        /// given where they are shown; 0 stars counts as not given.
+        /// </summary>
+        bool IsComplete()
+        {
+            string message = null;
+
+            if (this._timeframe.Aim != null && this._aimRatingBar.Rating < 1)
+                message = "Bitte bewerten Sie, wie gut Sie Ihren Vorsatz erfüllt haben.";
+            else if (this._barrierMetYesRadio.Checked && !string.IsNullOrEmpty(this._timeframe.PlannedBarrier?.Solution) && this._barrierSolutionRating.Rating < 1)
+                message = "Bitte bewerten Sie, wie gut Ihnen die Lösung geholfen hat.";
+            else if (this._wellbeingRatingBar.Rating < 1)
+                message = "Bitte bewerten Sie Ihr Befinden.";
+
+            if (message != null)
+                Toast.MakeText(this, message, ToastLength.Long).Show();
+
+            return message == null;
+        }
+
         protected void InitSource()
         {
             var timeframeId = this.Intent.GetIntExtra(INTENT_TIMEFRAME_ID, -1);
@@ -116,7 +138,7 @@ namespace Melsalor.Activities
             // empty form.
             if (timeframeId == -1) throw new InvalidOperationException("timeframeId is -1");
 
-            var timeframe = Ixvirio.Core.Context.Timeframe.Load(timeframeId);
+            var timeframe = Core.Context.Timeframe.Load(timeframeId);
 
             if (timeframe == null) throw new InvalidOperationException("timeframe is null");
 
@@ -330,11 +352,15 @@ namespace Melsalor.Activities
 
         protected void WriteBarrierInformation()
         {
-            // Writes the solution rating only when the barrier occurred; on "No", a value saved
-            // earlier is kept as it is.
+            // Writes the solution rating only when the barrier occurred; on "No" it is cleared,
+            // since a value is what marks the barrier as occurred.
             if (this._barrierMetYesRadio.Checked)
             {
                 this.WriteBarrierSolutionRating();
+            }
+            else
+            {
+                this._evaluation.RealisationOfBarrierSolution = null;
             }
         }
 

@@ -3,7 +3,6 @@ using Android.Content;
 using Android.OS;
 using System;
 using Android.Support.Design.Widget;
-using Melsalor.Fragments;
 using Melsalor.Dialogs;
 
 namespace Melsalor.Activities

@@ -1,11 +1,28 @@
+using CustomCalendar.CCalendar.Drawing.Touch;
 using CustomCalendar.DrawModel;
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 
 namespace Melsalor.Adapters
 {
     public class TemplateContainerAdapter : Container
     {
+        /// <summary>
+        /// A box of the model week in the colour of the slot's life area, showing its name. The
+        /// section stripe sits on the time column, so the box starts right after it.
+        /// </summary>
+        public TemplateContainerAdapter(Ixvirio.Model.TimeframeTemplate template)
+            : base(template.Id.Value, template.Begin, template.End,
+                  new Section(Melsalor.Activities.CalendarActivity.TimeColumn, FromHex(template.Section.Color.RGBCode), GetSection(template.Section.Bezeichnung)),
+                  Android.Graphics.Color.ParseColor("#" + template.Section.Color.RGBCode), 10, 10)
+        {
+            Items = new List<IContentItem>
+            {
+                new Item(0, 0, template.Section.Bezeichnung) { IsCalendarInternal = true }
+            };
+        }
+
         /// <summary>
         /// Accepts "RRGGBB" with or without "#". For example, "#FF8000" gives (255,128,0). Anything
         /// not six characters long throws, and non-hex digits make int.Parse throw.

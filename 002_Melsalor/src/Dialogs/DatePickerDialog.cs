@@ -58,7 +58,7 @@ namespace Melsalor.Dialogs
             DatePicker.CalendarViewShown = true;
             // The listener keeps the TextView reference it gets at this point.
             var listener = new DatePickerValueChangedListener(this.WeekTextView);
-            DatePicker.Init(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, listener);
+            DatePicker.Init(DateTime.Now.Year, DateTime.Now.Month - 1, DateTime.Now.Day, listener);
             btnSave = FindViewById<Button>(Resource.Id.btnSave);
             btnSave.Click += HandleClick;
         }

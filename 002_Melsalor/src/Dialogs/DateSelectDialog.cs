@@ -55,7 +55,7 @@ namespace Melsalor.Dialogs
             SetTitle("Datum auswählen...");
             DatePicker = FindViewById<DatePicker>(Resource.Id.DialogInput);
             DatePicker.CalendarViewShown = true;
-            DatePicker.Init(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, null);
+            DatePicker.Init(DateTime.Now.Year, DateTime.Now.Month - 1, DateTime.Now.Day, null);
             btnSave = FindViewById<Button>(Resource.Id.btnSave);
             btnSave.Click += HandleClick;
         }

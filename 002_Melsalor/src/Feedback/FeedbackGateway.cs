@@ -9,7 +9,7 @@ namespace Melsalor.Feedback
 {
 	public class FeedbackGateway
 	{
-		public const string FeedbackApi = "https://platform.example/Client/ReceiveFeedback";
+		public static string FeedbackApi { get; set; } = "https://platform.example/Client/ReceiveFeedback";
 		
 		private WebClient _client;
 
@@ -24,8 +24,8 @@ namespace Melsalor.Feedback
 		}
 
 		/// <summary>
-		/// The JSON is Base64-encoded, not JSON-escaped, so it survives in a query string except
-		/// for '+', '/' and '=', which are sent as they are.
+		/// The JSON is Base64-encoded, not JSON-escaped; Send escapes its '+', '/' and '=' for the
+		/// query string.
 		/// </summary>
 		private string ConvertToJsonString (FeedbackMessage message)
 		{
@@ -59,7 +59,7 @@ namespace Melsalor.Feedback
 				await _client.DownloadStringTaskAsync(
 					string.Format ("{0}?message={1}", 
 						FeedbackGateway.FeedbackApi,
-						json)
+						Uri.EscapeDataString(json))
 					);
 
 				return true;

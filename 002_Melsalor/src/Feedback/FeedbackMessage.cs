@@ -11,6 +11,13 @@ namespace Melsalor.Feedback
         public string Version { get; set; }
         public string User { get; set; }        
 
+        /// <summary>
+        /// For reading queued messages back from JSON.
+        /// </summary>
+        public FeedbackMessage()
+        {
+        }
+
         public FeedbackMessage(Settings settings, DeviceService device, ProductVersion version)
         {            
             Version = version.ToString();

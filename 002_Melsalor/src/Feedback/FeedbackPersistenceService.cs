@@ -44,6 +44,18 @@ namespace Melsalor.Feedback
             Save();
         }
 
+        /// <summary>
+        /// True while messages wait to be sent.
+        /// </summary>
+        public bool HasPending
+        {
+            get
+            {
+                LoadFile();
+                return feedbacks.Count > 0;
+            }
+        }
+
         bool IsLoaded()
         {
             return feedbacks != null;

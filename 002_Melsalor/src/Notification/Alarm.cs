@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Media;
 using Android.OS;
-using Android.Views.Animations;
 using Android.Widget;
 using Melsalor.Activities;
 using Melsalor.Notification.Model;

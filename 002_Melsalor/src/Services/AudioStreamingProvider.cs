@@ -14,8 +14,8 @@ namespace Melsalor.Services
 
     public class AudioStreamingProvider
     {
-        public const string AUDIO_PROVIDER_URL = "http://media-provider.example/audio";
-        public const string AUDIO_PROVIDER_INDEX_URL = AUDIO_PROVIDER_URL + "/index";
+        public static string AUDIO_PROVIDER_URL { get; set; } = "http://media-provider.example/audio";
+        public static string AUDIO_PROVIDER_INDEX_URL => AUDIO_PROVIDER_URL + "/index";
 
         /// <summary>
         /// Reads an index file with one item per line, in the form title;description;file. Lines

@@ -12,6 +12,7 @@ namespace Melsalor.Services
     public class DeviceService
     {
         private readonly ConnectivityManager _connectivityManager;
+        private readonly System.Uri _coachingUrl;
 
         public string Name
         {
@@ -46,8 +47,9 @@ namespace Melsalor.Services
         }
 
         /// <summary>
-        /// Opens a TCP connection to port 443 as the test. Any failure counts as no internet. This
-        /// blocks the caller, so it should not be read on the UI thread.
+        /// Opens a TCP connection to the coaching address (port 443 by default) as the test. Any
+        /// failure counts as no internet. This blocks the caller, so it should not be read on the
+        /// UI thread.
         /// </summary>
         public bool IsInternetAvailable
         {
@@ -59,7 +61,7 @@ namespace Melsalor.Services
                     {
                         SendTimeout = 1000
                     };
-                    sock.Connect("coaching.example", 443);
+                    sock.Connect(_coachingUrl.Host, _coachingUrl.Port);
                     if (sock.Connected)
                     {
                         sock.Close();
@@ -86,6 +88,7 @@ namespace Melsalor.Services
         public DeviceService(Context context)
         {
             _connectivityManager = (ConnectivityManager)context.GetSystemService(Context.ConnectivityService);
+            _coachingUrl = new System.Uri(new Settings(context).CoachingUrl);
         }
     }
 }

@@ -87,6 +87,8 @@ namespace Melsalor.Services
             Settings.PIN = e.GetPasscodeAsString();
             IsPermitted = true;
             PasscodeManager.Dismiss();
+
+            AdditionalActions.RemoveAll(x => x(IsPermitted));
         }
     }
 }

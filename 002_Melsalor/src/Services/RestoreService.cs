@@ -11,12 +11,10 @@ using Melsalor.Activities;
 using Ixvirio;
 using Ixvirio.Model;
 using Ixvirio.Persistence;
-using Ixvirio.Persistence.SQLite;
 using Ixvirio.Source.Android;
 using Ixvirio.Source.Android.Source.ModelRestore;
 using Ixvirio.Source.Android.Source.ModelSync;
 using Ixvirio.Source.Android.VersionedSyncWS;
-using Ixvirio.Source.SQLite;
 
 namespace Melsalor.Services
 {
@@ -56,8 +54,9 @@ namespace Melsalor.Services
         }
         
         /// <summary>
-        /// Reachability is probed with a plain TCP connect to port 80 rather than an HTTP request.
-        /// Any exception, including a timeout or DNS failure, counts as unavailable.
+        /// Reachability is probed with a plain TCP connect to the sync service's host and port (80 by
+        /// default) rather than an HTTP request. Any exception, including a timeout or DNS failure,
+        /// counts as unavailable.
         /// </summary>
         public bool IsCoachingPlattformAvailable
         {
@@ -71,7 +70,8 @@ namespace Melsalor.Services
                         // this getter can block for as long as the platform's connect attempt
                         // takes.
                         tcpClient.SendTimeout = 1000;
-                        tcpClient.Connect("platform.example", 80);
+                        var address = new Uri(VersionedSyncService.DefaultUrl);
+                        tcpClient.Connect(address.Host, address.Port);
 
                         if (tcpClient.Connected)
                         {

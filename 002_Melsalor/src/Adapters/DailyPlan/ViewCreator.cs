@@ -5,9 +5,7 @@ using Android.Views;
 using Android.Content;
 using Android.Widget;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using Android.Graphics;
-using Karamunting.Widget.Brick.Interface;
 
 namespace Melsalor.Adapters.DailyPlan
 {

@@ -1,4 +1,3 @@
-using Karamunting.Widget.Brick.Interface;
 
 
 namespace Melsalor.Adapters.FormularBuilder

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IxvirioXamarinAndroid.Adapters.FormularBuilder;
 using Android.Views;
 using Android.Widget;
 using Melsalor.Statistics;
 using Android.Graphics;
 using Android.Text;
 using Melsalor.Utils;
-using Android.Support.V4.Graphics;
 using Android.Support.V7.Widget;
 
 namespace Melsalor.Adapters.FormularBuilder
@@ -356,13 +354,14 @@ namespace Melsalor.Adapters.FormularBuilder
             rating.NumStars = 7;
             rating.StepSize = 1;
 
-            rating.RatingBarChange += delegate (object sender, RatingBar.RatingBarChangeEventArgs e) { item.Value = e.Rating.ToString(); OnActionTriggered?.Invoke(item, TriggerAction.RatingGiven); };
             if (item.Value != null)
             {
                 // int.Parse accepts only integer text, so a stored value such as "5.5" throws
                 // here.
                 rating.Rating = int.Parse(item.Value.ToString());
             }
+            // Attached after the stored rating is shown, so drawing the row reports no rating.
+            rating.RatingBarChange += delegate (object sender, RatingBar.RatingBarChangeEventArgs e) { item.Value = e.Rating.ToString(); OnActionTriggered?.Invoke(item, TriggerAction.RatingGiven); };
             return view;
         }
 
@@ -373,7 +372,7 @@ namespace Melsalor.Adapters.FormularBuilder
             // A null Value shows as unchecked. Any other value must parse as "True" or "False",
             // ignoring case.
             CheckBox.Checked = item.Value != null && bool.Parse(item.Value.ToString());
-            CheckBox.CheckedChange += delegate { item.Value = CheckBox.Checked.ToString(); OnActionTriggered?.Invoke(item, CheckBox.Checked ? TriggerAction.On : TriggerAction.Off); };
+            CheckBox.CheckedChange += delegate { item.Value = CheckBox.Checked.ToString(); OnActionTriggered?.Invoke(item, CheckBox.Checked ? TriggerAction.ItemSelected : TriggerAction.ItemUnselected); };
             return view;
         }
 

@@ -148,23 +148,24 @@ namespace Melsalor.Adapters.QuestionaryRange
             // in the list.
             Register(chBRangeValue);
 
+            // Set before the handler is attached, so drawing a preselected value reports nothing;
+            // the chosen box is locked as SetSelected would do.
+            chBRangeValue.Checked = rangeData.IsSelected;
+            chBRangeValue.Clickable = !rangeData.IsSelected;
             chBRangeValue.Click += (object sender, EventArgs args) =>
             {
             };
             chBRangeValue.CheckedChange += (sender, e) =>
             {
                 // Only a check raises the event, so unchecking never reports a value. The
-                // TriggerAction is therefore always Checked.
+                // TriggerAction is therefore always ItemSelected.
                 if (e.IsChecked)
                 {
                     SetSelected(chBRangeValue);
                     if (OnValueSelected != null)
-                        OnValueSelected(rangeData, rangeData.RangeValue, e.IsChecked ? TriggerAction.Checked : TriggerAction.Unchecked);
+                        OnValueSelected(rangeData, rangeData.RangeValue, e.IsChecked ? TriggerAction.ItemSelected : TriggerAction.ItemUnselected);
                 }
             };
-            // Set after the handler is attached, so a preselected value fires OnValueSelected
-            // during rendering.
-            chBRangeValue.Checked = rangeData.IsSelected;
             txtRangeValue.Text = rangeData.RangeText;
             txtRangeValue.Click += (object sender, EventArgs e) =>
             {

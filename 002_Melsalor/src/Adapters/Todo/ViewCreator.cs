@@ -5,13 +5,10 @@ using Android.Views;
 using Android.Content;
 using Android.Widget;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using Android.Graphics;
-using Karamunting.Widget.Brick.Interface;
 using Ixvirio.Model;
-using Ixvirio.Common;
 using Ixvirio.Persistence;
-using Core = Melsalor.Application.Core;
+using Core = Melsalor.Core;
 using Melsalor.Dialogs;
 using Melsalor.Utils;
 
@@ -152,21 +149,21 @@ namespace Melsalor.Adapters.Todo
             var txtPercent = view.FindViewById<TextView>(Resource.Id.row_daily_plan_txt_percent);
             var listItemContainer = view.FindViewById<LinearLayout>(Resource.Id.list_item_container);
 
-            Color rowBackgroundColor = Color.ParseColor(item.RGBColor);
+            Android.Graphics.Color rowBackgroundColor = Android.Graphics.Color.ParseColor(item.RGBColor);
 
             var listItemNotDone = view.FindViewById<LinearLayout>(Resource.Id.list_item_not_done);
             var txtNotDone = view.FindViewById<TextView>(Resource.Id.list_item_not_done_text);
             // Evaluated and not-realized slots are greyed out regardless of their section colour.
             if (item.IsEvaluated)
             {
-                rowBackgroundColor = Color.LightGray;
+                rowBackgroundColor = Android.Graphics.Color.LightGray;
             }
 
             if (item.IsRealized.HasValue)
             {
                 if (item.IsRealized.Value == false)
                 {
-                    rowBackgroundColor = Color.LightGray;
+                    rowBackgroundColor = Android.Graphics.Color.LightGray;
                     listItemNotDone.Visibility = ViewStates.Visible;
                     txtNotDone.Text = item.NotRealizedReason;
                 }
@@ -182,7 +179,7 @@ namespace Melsalor.Adapters.Todo
 
             // Text colour is picked from the final background so it stays readable on grey as well
             // as on section colours.
-            var textColor = rowBackgroundColor.IsDarkColor() ? Color.White : Color.Black;
+            var textColor = rowBackgroundColor.IsDarkColor() ? Android.Graphics.Color.White : Android.Graphics.Color.Black;
 
             // Unsubscribing first keeps a row from toggling twice if this handler is attached
             // again.

@@ -40,5 +40,10 @@ namespace Android.Graphics
         public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) { }
         public void DrawRect(float left, float top, float right, float bottom, Paint paint) { }
         public void DrawLine(float startX, float startY, float stopX, float stopY, Paint paint) { }
+        public void DrawRect(Rect r, Paint paint) { }
+        public void DrawRect(RectF rect, Paint paint) { }
+        public void DrawPath(Path path, Paint paint) { }
+        public void DrawCircle(float cx, float cy, float radius, Paint paint) { }
+        public void DrawArc(RectF oval, float startAngle, float sweepAngle, bool useCenter, Paint paint) { }
     }
 }

@@ -7,6 +7,7 @@ namespace Android.Graphics
         {
             public static readonly Style Fill = new Style();
             public static readonly Style Stroke = new Style();
+            public static readonly Style FillAndStroke = new Style();
             Style() { }
         }
 
@@ -18,6 +19,7 @@ namespace Android.Graphics
 
         Style style = Style.Fill;
         PathEffect pathEffect;
+        Shader shader;
 
         public Color Color { get; set; }
         public float StrokeWidth { get; set; }
@@ -33,6 +35,18 @@ namespace Android.Graphics
             TextSize = 12;
         }
 
+        public Paint(Paint paint)
+        {
+            Color = paint.Color;
+            StrokeWidth = paint.StrokeWidth;
+            StrokeCap = paint.StrokeCap;
+            AntiAlias = paint.AntiAlias;
+            TextSize = paint.TextSize;
+            style = paint.style;
+            pathEffect = paint.pathEffect;
+            shader = paint.shader;
+        }
+
         public void SetStyle(Style style)
         {
             this.style = style;
@@ -40,6 +54,21 @@ namespace Android.Graphics
 
         public void SetShadowLayer(float radius, float dx, float dy, Color shadowColor)
         {
+        }
+
+        public Shader SetShader(Shader shader)
+        {
+            this.shader = shader;
+            return shader;
+        }
+
+        // There are no fonts here: as StaticLayout, a character is half the text size wide, a line the text size high.
+        public void GetTextBounds(string text, int start, int end, Rect bounds)
+        {
+            bounds.Left = 0;
+            bounds.Top = -(int)TextSize;
+            bounds.Right = (int)((end - start) * TextSize / 2);
+            bounds.Bottom = 0;
         }
 
         public PathEffect SetPathEffect(PathEffect effect)

@@ -8,12 +8,20 @@ namespace Android.Graphics
         public float Right;
         public float Bottom;
 
+        public RectF()
+        {
+        }
+
         public RectF(float left, float top, float right, float bottom)
         {
             Left = left;
             Top = top;
             Right = right;
             Bottom = bottom;
+        }
+
+        public RectF(RectF r) : this(r.Left, r.Top, r.Right, r.Bottom)
+        {
         }
     }
 }

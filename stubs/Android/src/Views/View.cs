@@ -1,8 +1,12 @@
-// Stand-in for Android.Views.View: measured, laid out, drawn and touched by the device; nothing reaches pixels.
+// Stand-in for Android.Views.View: measured, laid out, drawn, touched and clicked by the device; nothing reaches
+// pixels.
 using System;
 using Android.App;
 using Android.Content;
+using Android.Content.Res;
 using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Util;
 
 namespace Android.Views
 {
@@ -28,10 +32,50 @@ namespace Android.Views
             }
         }
 
+        public interface IOnTouchListener : Runtime.IJavaObject
+        {
+            bool OnTouch(View v, MotionEvent e);
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public bool Handled { get; set; }
+            public MotionEvent Event { get; private set; }
+
+            public TouchEventArgs(bool handled, MotionEvent e)
+            {
+                Handled = handled;
+                Event = e;
+            }
+        }
+
+        public class LongClickEventArgs : EventArgs
+        {
+            public bool Handled { get; set; }
+
+            public LongClickEventArgs(bool handled)
+            {
+                Handled = handled;
+            }
+        }
+
         bool willNotDraw;
+        EventHandler click;
 
         public Context Context { get; private set; }
+        public Resources Resources { get { return Context.Resources; } }
         public int Id { get; set; }
+        public ViewStates Visibility { get; set; }
+        public bool Enabled { get; set; }
+        public bool Clickable { get; set; }
+        public bool Focusable { get; set; }
+        public ViewGroup.LayoutParams LayoutParameters { get; set; }
+        public Drawable Background { get; set; }
+        public int PaddingLeft { get; private set; }
+        public int PaddingTop { get; private set; }
+        public int PaddingRight { get; private set; }
+        public int PaddingBottom { get; private set; }
+        protected int SuggestedMinimumWidth { get { return 0; } }
         public IViewParent Parent { get; internal set; }
         public int Left { get; private set; }
         public int Top { get; private set; }
@@ -48,6 +92,99 @@ namespace Android.Views
         {
             Context = context;
             Id = -1;
+            Enabled = true;
+        }
+
+        // android:visibility, android:padding and android:background of the view's element.
+        public View(Context context, IAttributeSet attrs) : this(context)
+        {
+            LayoutAttributes attributes = attrs as LayoutAttributes;
+            if (attributes == null)
+                return;
+            string visibility = attributes.Raw("visibility");
+            Visibility = visibility == "gone" ? ViewStates.Gone : visibility == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
+            int padding = attributes.GetDimension("padding", 0);
+            SetPadding(padding, padding, padding, padding);
+            string background = attributes.Raw("background");
+            if (background != null)
+                Background = attributes.GetDrawable(background);
+        }
+
+        // As Xamarin's: a handler makes the view clickable.
+        public event EventHandler Click
+        {
+            add { click += value; Clickable = true; }
+            remove { click -= value; }
+        }
+
+        public event EventHandler<LongClickEventArgs> LongClick;
+
+        public event EventHandler<TouchEventArgs> Touch;
+
+        public virtual bool PerformClick()
+        {
+            if (click == null)
+                return false;
+            click(this, EventArgs.Empty);
+            return true;
+        }
+
+        public bool PerformLongClick()
+        {
+            if (LongClick == null)
+                return false;
+            LongClickEventArgs args = new LongClickEventArgs(true);
+            LongClick(this, args);
+            return args.Handled;
+        }
+
+        // As Android's: the Touch handlers first, then the view's own OnTouchEvent unless they handled it.
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (Enabled && Touch != null)
+            {
+                TouchEventArgs args = new TouchEventArgs(true, e);
+                Touch(this, args);
+                if (args.Handled)
+                    return true;
+            }
+            return OnTouchEvent(e);
+        }
+
+        public void SetBackgroundColor(Color color)
+        {
+            Background = new ColorDrawable(color);
+        }
+
+        public void SetPadding(int left, int top, int right, int bottom)
+        {
+            PaddingLeft = left;
+            PaddingTop = top;
+            PaddingRight = right;
+            PaddingBottom = bottom;
+        }
+
+        // The device lays the screen out again with each frame.
+        public void RequestLayout()
+        {
+        }
+
+        public bool RequestFocus()
+        {
+            return Focusable && Visibility == ViewStates.Visible;
+        }
+
+        // As Android's: the view is drawn last, above its siblings.
+        public void BringToFront()
+        {
+            ViewGroup parent = Parent as ViewGroup;
+            if (parent != null)
+                parent.MoveToFront(this);
+        }
+
+        public View FindViewById(int id)
+        {
+            return FindViewTraversal(id);
         }
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec)
@@ -64,6 +201,20 @@ namespace Android.Views
         static int DefaultSize(int measureSpec)
         {
             return MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Unspecified ? 0 : MeasureSpec.GetSize(measureSpec);
+        }
+
+        // As Android's: exactly the size given, at most the size given, or the view's own size.
+        public static int ResolveSize(int size, int measureSpec)
+        {
+            switch (MeasureSpec.GetMode(measureSpec))
+            {
+                case MeasureSpecMode.Exactly:
+                    return MeasureSpec.GetSize(measureSpec);
+                case MeasureSpecMode.AtMost:
+                    return System.Math.Min(size, MeasureSpec.GetSize(measureSpec));
+                default:
+                    return size;
+            }
         }
 
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)

@@ -8,6 +8,30 @@ namespace Android.Views
 {
     public abstract class ViewGroup : View, IViewParent
     {
+        // How big a child wants to be in its parent: MatchParent, WrapContent or pixels.
+        public class LayoutParams : Java.Lang.Object
+        {
+            public const int MatchParent = -1;
+            public const int WrapContent = -2;
+
+            public int Width { get; set; }
+            public int Height { get; set; }
+
+            public LayoutParams(int width, int height)
+            {
+                Width = width;
+                Height = height;
+            }
+
+            // android:layout_width and android:layout_height of the child's element.
+            public LayoutParams(Context c, IAttributeSet attrs)
+            {
+                LayoutAttributes attributes = attrs as LayoutAttributes;
+                Width = attributes == null ? WrapContent : attributes.GetDimension("layout_width", WrapContent);
+                Height = attributes == null ? WrapContent : attributes.GetDimension("layout_height", WrapContent);
+            }
+        }
+
         readonly List<View> children = new List<View>();
 
         public int ChildCount { get { return children.Count; } }
@@ -17,8 +41,9 @@ namespace Android.Views
             SetWillNotDraw(true);
         }
 
-        public ViewGroup(Context context, IAttributeSet attrs) : this(context)
+        public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs)
         {
+            SetWillNotDraw(true);
         }
 
         public View GetChildAt(int index)
@@ -26,18 +51,74 @@ namespace Android.Views
             return children[index];
         }
 
+        public int IndexOfChild(View child)
+        {
+            return children.IndexOf(child);
+        }
+
         public void AddView(View child)
         {
+            if (child.Parent != null)
+                throw new System.InvalidOperationException("The specified child already has a parent. You must call removeView() on the child's parent first.");
             children.Add(child);
             child.Parent = this;
         }
 
+        public void RemoveView(View view)
+        {
+            if (children.Remove(view))
+                view.Parent = null;
+        }
+
+        public void RemoveAllViews()
+        {
+            foreach (View child in children)
+                child.Parent = null;
+            children.Clear();
+        }
+
+        internal void MoveToFront(View child)
+        {
+            children.Remove(child);
+            children.Add(child);
+        }
+
+        // The layout parameters that a child's element gives in this view group.
+        public virtual LayoutParams GenerateLayoutParams(IAttributeSet attrs)
+        {
+            return new LayoutParams(Context, attrs);
+        }
+
         protected abstract override void OnLayout(bool changed, int l, int t, int r, int b);
+
+        // As Android's getChildMeasureSpec: what a child with the dimension (pixels, MatchParent or WrapContent) may
+        // take of the space that the parent's spec gives, less the padding.
+        public static int GetChildMeasureSpec(int spec, int padding, int childDimension)
+        {
+            MeasureSpecMode mode = MeasureSpec.GetMode(spec);
+            int size = System.Math.Max(0, MeasureSpec.GetSize(spec) - padding);
+            if (childDimension >= 0)
+                return MeasureSpec.MakeMeasureSpec(childDimension, MeasureSpecMode.Exactly);
+            if (mode == MeasureSpecMode.Unspecified)
+                return MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified);
+            if (childDimension == LayoutParams.MatchParent)
+                return MeasureSpec.MakeMeasureSpec(size, mode);
+            return MeasureSpec.MakeMeasureSpec(size, MeasureSpecMode.AtMost);
+        }
+
+        protected void MeasureChild(View child, int parentWidthMeasureSpec, int parentHeightMeasureSpec)
+        {
+            LayoutParams lp = child.LayoutParameters ?? new LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent);
+            child.Measure(GetChildMeasureSpec(parentWidthMeasureSpec, PaddingLeft + PaddingRight, lp.Width),
+                GetChildMeasureSpec(parentHeightMeasureSpec, PaddingTop + PaddingBottom, lp.Height));
+        }
 
         protected override void DispatchDraw(Canvas canvas)
         {
             foreach (View child in children)
             {
+                if (child.Visibility != ViewStates.Visible)
+                    continue;
                 canvas.Translate(child.Left - child.ScrollX, child.Top - child.ScrollY);
                 child.Draw(canvas);
                 canvas.Translate(child.ScrollX - child.Left, child.ScrollY - child.Top);

@@ -5,7 +5,7 @@ using Android.Views;
 
 namespace Android.Widget
 {
-    public class ScrollView : ViewGroup
+    public class ScrollView : FrameLayout
     {
         public ScrollView(Context context) : base(context)
         {

@@ -2,9 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
-using Melsalor.Adapters.FormularBuilder.ColorUI.Items;
-using Melsalor.Modules.FormularBuilder.UI;
-using Ixvirio.Extensions;
 
 namespace Melsalor.Adapters.FormularBuilder.ColorUI
 {

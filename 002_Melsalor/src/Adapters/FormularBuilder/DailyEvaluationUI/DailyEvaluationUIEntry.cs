@@ -6,11 +6,6 @@ using Android.Views;
 using Android.Widget;
 using Melsalor.Adapters.FormularBuilder.DailyEvaluationUI;
 using Melsalor.Chart.Model;
-using Melsalor.Modules.FormularBuilder.UI;
-using Ixvirio.Controls;
-using Ixvirio.Extensions;
-using Ixvirio.Service.Settings;
-using Ixvirio.Wrapper;
 
 namespace Melsalor.Adapters.FormularBuilder.DailyEvaluationUI
 {

@@ -60,9 +60,9 @@ namespace Melsalor.Adapters.FormularBuilder.DailyEvaluationUI
         {
             if (item.Aim == null) return;
 
-            // Matches by Id, but the indexer below looks up by the Aim object, so two different
-            // Aim instances with the same Id make the lookup depend on Aim's equality.
-            if (!Aims.Any(x => x.Key.Id == item.Aim.Id))
+            // Matched by Id, since every timeframe loads its own Aim instance.
+            var aim = Aims.Keys.FirstOrDefault(x => x.Id == item.Aim.Id);
+            if (aim == null)
             {
                 Aims.Add(item.Aim, evaluation?.SatisfyAim ?? 0);
                 return;
@@ -70,14 +70,15 @@ namespace Melsalor.Adapters.FormularBuilder.DailyEvaluationUI
 
             // Running average of the previous value and the new one, in integer division, so later
             // timeframes weigh more: scores 4, 2, 5 give (4+2)/2=3, then (3+5)/2=4.
-            Aims[item.Aim] = (Aims[item.Aim] + (evaluation?.SatisfyAim ?? 0)) / 2;
+            Aims[aim] = (Aims[aim] + (evaluation?.SatisfyAim ?? 0)) / 2;
         }
 
         private void SetBarriers(Timeframe item, Evaluation evaluation)
         {
             if (item.PlannedBarrier == null) return;
 
-            if (!Barriers.Any(x => x.Key.Id == item.PlannedBarrier.Id))
+            var barrier = Barriers.Keys.FirstOrDefault(x => x.Id == item.PlannedBarrier.Id);
+            if (barrier == null)
             {
                 // A missing evaluation or a null realisation value both count as 0.
                 Barriers.Add(item.PlannedBarrier,
@@ -85,7 +86,7 @@ namespace Melsalor.Adapters.FormularBuilder.DailyEvaluationUI
                 return;
             }
 
-            Barriers[item.PlannedBarrier] = (Barriers[item.PlannedBarrier] +
+            Barriers[barrier] = (Barriers[barrier] +
                                              (evaluation?.RealisationOfBarrierSolution.GetValueOrDefault() ?? 0)) / 2;
         }
 
@@ -127,16 +128,18 @@ namespace Melsalor.Adapters.FormularBuilder.DailyEvaluationUI
             {
                 // Daily aim and barrier ratings only update entries already collected from the
                 // timeframes; they never add new ones.
-                if (!Aims.ContainsKey(e.Aim)) continue;
+                var aim = Aims.Keys.FirstOrDefault(x => x.Id == e.Aim?.Id);
+                if (aim == null) continue;
                 if(e.Compliance != null)
-                    Aims[e.Aim] = e.Compliance.Value;
+                    Aims[aim] = e.Compliance.Value;
 
             }
             foreach (var e in barrierEvaluation)
             {
-                if (!Barriers.ContainsKey(e.Barrier)) continue;
+                var barrier = Barriers.Keys.FirstOrDefault(x => x.Id == e.Barrier?.Id);
+                if (barrier == null) continue;
                 if (e.Compliance != null)
-                    Barriers[e.Barrier] = e.Compliance.Value;
+                    Barriers[barrier] = e.Compliance.Value;
              
             }
         }

@@ -5,19 +5,14 @@ using Android.Views;
 using Android.Widget;
 using Melsalor.Adapters.FormularBuilder.EvaluationUI;
 using Melsalor.Chart.Model;
-using Melsalor.Modules.FormularBuilder.UI;
-using Ixvirio.Controls;
-using Ixvirio.Extensions;
 using Ixvirio.Service;
-using Ixvirio.Service.Settings;
-using Ixvirio.Wrapper;
 
 namespace Melsalor.Adapters.FormularBuilder.EvaluationUI
 {
     /// <summary>
     /// Rows of the overall evaluation form; each header precedes its group.
     /// </summary>
-    public enum EntryType { HeaderAktivitäten, Aktivitäten, HeaderEvaluation, Vorsatz, Stolperstein, HeaderSonstiges, Dauer, Befinden }
+    public enum EntryType { Header, TaskItem, Header1, AimScore, BarrierScore, Header2, Duration, Wellbeing }
 
     /// <summary>
     /// Same text and value split as in the other form entries.

@@ -6,9 +6,6 @@ using Android.Views;
 using Android.Widget;
 using Melsalor.Adapters.FormularBuilder.GraduationUI;
 using Melsalor.Chart.Model;
-using Melsalor.Modules.FormularBuilder.Model;
-using Melsalor.Modules.FormularBuilder.UI;
-using Ixvirio.Extensions;
 
 namespace Melsalor.Adapters.FormularBuilder.GraduationUI
 {

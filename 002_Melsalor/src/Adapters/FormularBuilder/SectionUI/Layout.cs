@@ -59,6 +59,8 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
 
 	        l.Add(new Entry((int)EntryType.Text, "Bezeichnung", model != null ? model.Bezeichnung : string.Empty, ItemStyle.TextInput));
 
+	        l.Add(new Entry((int)EntryType.Notice, "Notizen", model != null ? model.Notiz : string.Empty, ItemStyle.TextInput));
+
             // An area with a colour shows it as a tag; with none an arrow row leads to choosing
             // one.
             l.Add(new Entry((int) EntryType.Color, "Farbe", model != null ? model.RGBColor : string.Empty,
@@ -94,9 +96,9 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
             l.Add(new HeaderEntry((int)EntryType.Header, "Aktivität"));
 
             // Without a chosen section the row becomes an arrow for picking one; with one it shows
-            // its name as a colour tag.
+            // its name as the row's value.
             l.Add(new Entry((int)EntryType.SectionId, "Lebensbereich", model?.IdSection == null ? string.Empty : model.SectionText,
-                model?.IdSection == null ? ItemStyle.ArrowRight : ItemStyle.ColorTag));
+                model?.IdSection == null ? ItemStyle.ArrowRight : ItemStyle.Value));
 
             l.Add(new Entry((int)EntryType.Text, "Text", model != null ? model.Text : string.Empty, ItemStyle.TextInput));
 
@@ -115,7 +117,7 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
             l.Add(new HeaderEntry((int)EntryType.Header, "Vorsatz"));
 
             l.Add(new Entry((int)EntryType.SectionId, "Lebensbereich", model?.IdSection == null ? string.Empty : model.SectionText,
-                model?.IdSection == null ? ItemStyle.ArrowRight : ItemStyle.ColorTag));
+                model?.IdSection == null ? ItemStyle.ArrowRight : ItemStyle.Value));
 
             l.Add(new Entry((int)EntryType.Text, "Bezeichnung", model != null ? model.Text : string.Empty, ItemStyle.TextInput));
 
@@ -130,7 +132,7 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
 
             l.Add(new Entry((int)EntryType.SectionId, "Lebensbereich",
                 model?.IdSection == null ? string.Empty : model.SectionText,
-                model?.IdSection == null ? ItemStyle.ArrowRight : ItemStyle.ColorTag));
+                model?.IdSection == null ? ItemStyle.ArrowRight : ItemStyle.Value));
 
             l.Add(new Entry((int)EntryType.Text, "Bezeichnung", model != null ? model.Text : string.Empty, ItemStyle.TextInput));
 
@@ -178,7 +180,7 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
 	        return this;
 	    }
 
-        private IEnumerable<Entry> GetValueItems(EntryType type, IEnumerable<ITextValue> values, 
+        private IEnumerable<Entry> GetValueItems(int type, IEnumerable<ITextValue> values, 
             ItemStyle style = ItemStyle.KeyOnly)
         {
             var l = new List<Entry>();
@@ -188,7 +190,7 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
             return l;
         }
 
-        private IEnumerable<Entry> GetRGBItems(EntryType type, IEnumerable<ITextValue> values)
+        private IEnumerable<Entry> GetRGBItems(int type, IEnumerable<ITextValue> values)
         {
             var list = new List<Entry>();
             foreach (var value in values)

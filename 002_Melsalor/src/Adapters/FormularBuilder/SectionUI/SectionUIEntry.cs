@@ -2,29 +2,25 @@ using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
-using Pinview;
 using Melsalor.Adapters.FormularBuilder.SectionUI;
-using Melsalor.Adapters.FormularBuilder.SectionUI.Items;
-using Melsalor.Adapters.FormularBuilder.SectionUI.Items.Colors;
 using Melsalor.Dialogs;
-using Melsalor.Modules.FormularBuilder.Exceptions;
-using Melsalor.Modules.FormularBuilder.UI;
 using Ixvirio;
-using Ixvirio.Controls;
-using Ixvirio.Core.Base;
-using Ixvirio.Extensions;
 using Ixvirio.Service;
-using Ixvirio.Service.Lib;
-using Ixvirio.Service.Sections;
 
 namespace Melsalor.Adapters.FormularBuilder.SectionUI
 {
     /// <summary>
-    /// Rows of the life area form; each header comes before its items and add row.
+    /// Rows of the life area form; each header comes before its items and add row. Int constants,
+    /// because the screens compare them with BaseEntry.EntryType; the second names are the ones
+    /// the layout and the screens use for the same rows.
     /// </summary>
-    public enum EntryType
+    public static class EntryType
     {
-        Header, Hinzufügen, Text, Color, Reputate, Remind, Notice, Items, TaskHeader, TaskItems, TaskAdd, AimHeader, AimItems, AimAdd, BarrierHeader, BarrierItems, BarrierAdd, Recurring, SectionSelect, Solution, Delete
+        public const int Header = 0, Hinzufügen = 1, Text = 2, Color = 3, Reputate = 4, Remind = 5, Notice = 6, Items = 7, TaskHeader = 8, TaskItems = 9, TaskAdd = 10, AimHeader = 11, AimItems = 12, AimAdd = 13, BarrierHeader = 14, BarrierItems = 15, BarrierAdd = 16, Recurring = 17, SectionSelect = 18, Solution = 19, Delete = 20;
+
+        public const int Header3 = TaskHeader, NewTask = TaskAdd, Header4 = AimHeader, NewAim = AimAdd, Header5 = BarrierHeader, NewBarrier = BarrierAdd, Evaluate = Reputate, SectionId = SectionSelect, Abhilfe = Solution;
+        public const int Memo = Notice, RecurringSwitch = Recurring, Section = SectionSelect, Navigation = Items;
+        public const int TaskEntry = TaskItems, TaskAddEntry = TaskAdd, AimEntry = AimItems, AimAddEntry = AimAdd, BarrierEntry = BarrierItems, BarrierAddEntry = BarrierAdd;
     }
 
     /// <summary>

@@ -3,15 +3,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Melsalor.Adapters.FormularBuilder.SettingsUI;
-using Melsalor.Modules.FormularBuilder.UI;
 using Ixvirio;
-using Ixvirio.Changelog;
-using Ixvirio.Controls;
-using Ixvirio.Core.Base;
-using Ixvirio.Extensions;
-using Ixvirio.Service.Lib;
-using Ixvirio.Service.Settings;
-using Ixvirio.Wrapper;
 
 namespace Melsalor.Adapters.FormularBuilder.SettingsUI
 {

@@ -1,10 +1,4 @@
-using fenlario.Stat;
 using Melsalor.Adapters.FormularBuilder.SettingsUI;
-using Melsalor.Modules.FormularBuilder.UI;
-using Ixvirio.Controls;
-using Ixvirio.Core.Base;
-using Ixvirio.Service.Settings;
-using Ixvirio.Wrapper;
 
 namespace Melsalor.Adapters.FormularBuilder.SocioDataUI
 {

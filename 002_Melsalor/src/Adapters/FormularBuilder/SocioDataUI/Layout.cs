@@ -16,27 +16,27 @@ namespace Melsalor.Adapters.FormularBuilder.SocioDataUI
 	    {
 	        var l = new List<BaseEntry>();
 
-	        var header = new HeaderEntry((int) EntryType.Header, "Datenerfassung");
+	        var header = new HeaderEntry((int) EntryType.HeaderAllgemein, "Datenerfassung");
 	        l.Add(header);
 
-	        var age = new Entry((int) EntryType.Age, "Wie alt bist du?", GetAge(), ItemStyle.NumberInput);
+	        var age = new Entry((int) EntryType.Alter, "Wie alt bist du?", GetAge(), ItemStyle.NumberInput);
 	        l.Add(age);
 
 	        // The chosen graduation name is shown inside the label because the row's value is left
 	        // empty for the arrow style.
-	        var graduation = new Entry((int)EntryType.Graduation, "Höchster Schulabschluss? " + GetGraduation(),
+	        var graduation = new Entry((int)EntryType.Schulabschluss, "Höchster Schulabschluss? " + GetGraduation(),
                 string.Empty,  ItemStyle.ArrowRight);
 	        l.Add(graduation);
 
-	        var smartphoneUsageHours = new Entry((int)EntryType.SmartphoneUsageHours, "Tägl. Smartphone Nutzung in Stunden", 
+	        var smartphoneUsageHours = new Entry((int)EntryType.SmartphoneNutzungZeit, "Tägl. Smartphone Nutzung in Stunden", 
                 GetSmartphoneUsageHours(), ItemStyle.NumberInput);
             l.Add(smartphoneUsageHours);
 
-	        var smartphoneUsage = new Entry((int)EntryType.SmartphoneUsage, 
+	        var smartphoneUsage = new Entry((int)EntryType.SmartphoneNutzungApps, 
                 "Für was nutzen Sie Ihr Smartphone? " + GetSmartphoneUsage(), string.Empty, ItemStyle.ArrowRight);
             l.Add(smartphoneUsage);
 
-	        var smartphoneAtWork = new Entry((int) EntryType.UsageAtWork, "Smartphone auf Arbeit nutzbar?",
+	        var smartphoneAtWork = new Entry((int) EntryType.SmartphoneAufArbeit, "Smartphone auf Arbeit nutzbar?",
 	            GetSmartphoneAtWork(), ItemStyle.Toggle);
             l.Add(smartphoneAtWork);
 

@@ -17,7 +17,7 @@ namespace Melsalor.Adapters.FormularBuilder.SyncPermissionUI
 	    {
 	        var l = new List<BaseEntry>();
 
-	        var header = new HeaderEntry((int) EntryType.Header, "Synchronisierung");
+	        var header = new HeaderEntry((int) EntryType.HeaderAllgemein, "Synchronisierung");
 	        l.Add(header);
 
 	        var dEval = new Entry((int) EntryType.DailyEvaluation, "Tägliche Bewertung",
@@ -28,16 +28,16 @@ namespace Melsalor.Adapters.FormularBuilder.SyncPermissionUI
 	            IsEnabled(PermissionType.Evaluation), ItemStyle.Toggle);
 	        l.Add(eval);
 
-	        var phq9 = new Entry((int)EntryType.Phq9, "PHQ-9 Fragebogen", 
-                IsEnabled(PermissionType.PHQ9), ItemStyle.Toggle);
+	        var phq9 = new Entry((int)EntryType.Questionairy, "PHQ-9 Fragebogen", 
+                IsEnabled(PermissionType.Questionairy), ItemStyle.Toggle);
             l.Add(phq9);
 
-            var life = new Entry((int)EntryType.LifeAreas, "Lebensbereiche",
-                IsEnabled(PermissionType.LifeAreas), ItemStyle.Toggle);
+            var life = new Entry((int)EntryType.Section, "Lebensbereiche",
+                IsEnabled(PermissionType.Section), ItemStyle.Toggle);
             l.Add(life);
 
-            var time = new Entry((int)EntryType.Timeframes, "Zeitfenster", 
-                IsEnabled(PermissionType.Timeframes), ItemStyle.Toggle);
+            var time = new Entry((int)EntryType.Timeframe, "Zeitfenster", 
+                IsEnabled(PermissionType.Timeframe), ItemStyle.Toggle);
             l.Add(time);
 
 	        return l;

@@ -1,16 +1,6 @@
-using fenlario.Tools;
 using Ixvirio;
-using Ixvirio.Changelog;
-using Ixvirio.Controls;
-using Ixvirio.Core.Base;
-using Ixvirio.Database.Interface;
-using Ixvirio.Extensions;
 using Ixvirio.Model;
 using Ixvirio.Service;
-using Ixvirio.Service.Lib;
-using Ixvirio.Service.Settings;
-using Ixvirio.Service.Sections;
-using Ixvirio.Wrapper;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
@@ -18,11 +8,9 @@ using Android.Graphics.Drawables;
 using Android.Support.V4.Content;
 using Android.Views;
 using Android.Widget;
-using Pinview;
 using Melsalor.Adapters.FormularBuilder.TemplateUI;
 using Melsalor.Adapters.Todo;
 using Melsalor.Dialogs;
-using Melsalor.Modules.FormularBuilder.UI;
 
 namespace Melsalor.Adapters.FormularBuilder.TemplateUI
 {

@@ -2,7 +2,6 @@ using Melsalor.Statistics;
 using System;
 using System.Collections.Generic;
 using Melsalor.Adapters.FormularBuilder.TimeframeUI;
-using Melsalor.Model;
 
 namespace Melsalor.Adapters.FormularBuilder.TemplateUI
 {
@@ -40,23 +39,23 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
         {
             var params_List = new List<BaseEntry>
             {
-                new HeaderEntry((int)EntryType.Header, "Zeitfenster Vorlage"),
+                new HeaderEntry((int)EntryType.HeaderAllgemein, "Zeitfenster Vorlage"),
 
-                GetValuedTextEntry((int)EntryType.Section, "Lebensbereich", Section),
-                GetDurationEntry((int)EntryType.Duration, "Uhrzeit"),
+                GetValuedTextEntry((int)EntryType.Lebensbereich, "Lebensbereich", Section),
+                GetDurationEntry((int)EntryType.Uhrzeit, "Uhrzeit"),
             };
             // Simple mode leaves out the aim and obstacle rows, so the activities header moves up
             // two positions.
             if (!simpleMode)
             {
-                params_List.Add(GetValuedTextEntry((int)EntryType.Aim, "Vorsatz", Aim));
-                params_List.Add(GetValuedTextEntry((int)EntryType.Barrier, "Stolperstein", Barrier));
+                params_List.Add(GetValuedTextEntry((int)EntryType.Vorsatz, "Vorsatz", Aim));
+                params_List.Add(GetValuedTextEntry((int)EntryType.Stolperstein, "Stolperstein", Barrier));
             }
             // A null TaskHolder still shows the activities header and the add row, just with no
             // task rows between them.
-            params_List.Add(new HeaderEntry((int)EntryType.TasksHeader, "Aktivitäten")); params_List.AddRange(TaskHolder == null ? new List<Entry>() : GetSortableItems(EntryType.SortableTask, TaskHolder.TextValues));
-            params_List.Add(new Entry((int)EntryType.TasksCreate, "Hinzufügen", ItemStyle.ArrowRight));
-            params_List.Add(new HeaderEntry((int)EntryType.EvaluateHeader, "Sonstiges"));
+            params_List.Add(new HeaderEntry((int)EntryType.HeaderInhalt, "Aktivitäten")); params_List.AddRange(TaskHolder == null ? new List<Entry>() : GetSortableItems(EntryType.SortableTask, TaskHolder.TextValues));
+            params_List.Add(new Entry((int)EntryType.Hinzufügen, "Hinzufügen", ItemStyle.ArrowRight));
+            params_List.Add(new HeaderEntry((int)EntryType.HeaderSonstiges, "Sonstiges"));
             params_List.Add(new Entry((int)EntryType.Delete, "Zeitfenster löschen", ItemStyle.KeyDeletable));
 
             return params_List;
@@ -71,9 +70,9 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
             var params_List = new List<BaseEntry>();
             foreach (var task in Tasks)
             {
-                params_List.Add(new Entry((int)EntryType.TaskSelection, task.Text, task.Id.ToString(), task.Id.ToString(), ItemStyle.KeyOnly));
+                params_List.Add(new Entry((int)EntryType.Items, task.Text, task.Id.ToString(), task.Id.ToString(), ItemStyle.KeyOnly));
             }
-            params_List.Add(new Entry((int)EntryType.TasksCreate, "Neu erstellen", ItemStyle.ArrowRight));
+            params_List.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
 
             return params_List;
         }
@@ -87,9 +86,9 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
             var params_List = new List<BaseEntry>();
             foreach (var aim in Aims)
             {
-                params_List.Add(new Entry((int)EntryType.TaskSelection, aim.Text, aim.Id.ToString(), aim.Id.ToString(), ItemStyle.KeyOnly));
+                params_List.Add(new Entry((int)EntryType.Items, aim.Text, aim.Id.ToString(), aim.Id.ToString(), ItemStyle.KeyOnly));
             }
-            params_List.Add(new Entry((int)EntryType.TasksCreate, "Neu erstellen", ItemStyle.ArrowRight));
+            params_List.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
 
             return params_List;
         }
@@ -103,9 +102,9 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
             var params_List = new List<BaseEntry>();
             foreach (var barrier in Barriers)
             {
-                params_List.Add(new Entry((int)EntryType.TaskSelection, barrier.Id.ToString(), barrier.Value, barrier.Id.ToString(), ItemStyle.MultiLineTextView));
+                params_List.Add(new Entry((int)EntryType.Items, barrier.Id.ToString(), barrier.Value, barrier.Id.ToString(), ItemStyle.MultiLineTextView));
             }
-            params_List.Add(new Entry((int)EntryType.TasksCreate, "Neu erstellen", ItemStyle.ArrowRight));
+            params_List.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
 
             return params_List;
         }
@@ -118,10 +117,10 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
         {
             var params_List = new List<BaseEntry>
             {
-                new HeaderEntry((int)EntryType.Header, "Zeitangabe"),
+                new HeaderEntry((int)EntryType.HeaderAllgemein, "Zeitangabe"),
 
-                new Entry((int)EntryType.TimeBegin, "Start", begin != DateTime.MinValue ? begin.ToShortTimeString() : string.Empty, begin != DateTime.MinValue ? ItemStyle.Value : ItemStyle.ArrowRight),
-                new Entry((int)EntryType.TimeEnd, "Ende", end != DateTime.MinValue ? end.ToShortTimeString() : string.Empty, end != DateTime.MinValue ? ItemStyle.Value : ItemStyle.ArrowRight),
+                new Entry((int)EntryType.Start, "Start", begin != DateTime.MinValue ? begin.ToShortTimeString() : string.Empty, begin != DateTime.MinValue ? ItemStyle.Value : ItemStyle.ArrowRight),
+                new Entry((int)EntryType.End, "Ende", end != DateTime.MinValue ? end.ToShortTimeString() : string.Empty, end != DateTime.MinValue ? ItemStyle.Value : ItemStyle.ArrowRight),
             };
 
             return params_List;
@@ -133,11 +132,11 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
         public IEnumerable<BaseEntry> GetRecurrenceSelection(IEnumerable<ITextValue> items)
         {
             var params_List = new List<BaseEntry>();
-            params_List.Add(new HeaderEntry((int)EntryType.Header, "Arten"));
+            params_List.Add(new HeaderEntry((int)EntryType.HeaderAllgemein, "Arten"));
 
             foreach (var item in items)
             {
-                params_List.Add(new Entry((int)EntryType.TaskSelection, item.Text, item.Id.ToString(), item.Id.ToString(), ItemStyle.KeyOnly));
+                params_List.Add(new Entry((int)EntryType.Items, item.Text, item.Id.ToString(), item.Id.ToString(), ItemStyle.KeyOnly));
             }
 
             return params_List;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ixvirio.IO;
 using Ixvirio.Model;
 
 namespace Melsalor.Adapters.FormularBuilder.TimeframeUI

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ixvirio.DI;
 
 namespace Melsalor.Adapters.FormularBuilder.TimeframeUI
 {
@@ -57,6 +56,8 @@ namespace Melsalor.Adapters.FormularBuilder.TimeframeUI
 			entries.Add(new Entry(6, "Hinzufügen", ItemStyle.ArrowRight));
 
 			entries.Add(new HeaderEntry(7, "Sonstiges"));
+
+			entries.Add(GetValuedTextEntry(8, "Wiederholung", Recurrence));
 
 			// False is shown as an empty value, not as "False".
 			entries.Add(new Entry(9, "Bewerten", Evaluate ? Evaluate.ToString() : string.Empty, ItemStyle.Toggle));

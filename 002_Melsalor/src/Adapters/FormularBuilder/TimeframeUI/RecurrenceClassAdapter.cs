@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Ixvirio.Persistence.Calendar.RepetitionProvider;
-using Ixvirio.DI;
 
 namespace Melsalor.Adapters.FormularBuilder.TimeframeUI
 {

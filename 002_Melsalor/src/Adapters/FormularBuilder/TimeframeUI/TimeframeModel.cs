@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixvirio.Model;
-using Ixvirio.DI;
 
 namespace Melsalor.Adapters.FormularBuilder.TimeframeUI
 {

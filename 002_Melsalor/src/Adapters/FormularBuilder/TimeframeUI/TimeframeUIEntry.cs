@@ -1,10 +1,4 @@
-using fenlario.Tools;
 using Melsalor.Adapters.FormularBuilder.TimeframeUI;
-using Melsalor.Modules.FormularBuilder.UI;
-using Ixvirio.Controls;
-using Ixvirio.Extensions;
-using Ixvirio.Service.Settings;
-using Ixvirio.Wrapper;
 using System;
 using System.Collections.Generic;
 

@@ -1,0 +1,21 @@
+// Stand-in for Android.App.IntentFilterAttribute: the actions a receiver, screen or service takes; the device
+// delivers a broadcast of one of them to the receiver.
+using System;
+
+namespace Android.App
+{
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public sealed class IntentFilterAttribute : Attribute
+    {
+        public IntentFilterAttribute(string[] actions)
+        {
+            Actions = actions;
+        }
+
+        public string[] Actions { get; private set; }
+        public string[] Categories { get; set; }
+        public string DataScheme { get; set; }
+        public string DataMimeType { get; set; }
+        public int Priority { get; set; }
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for Android.Content.ISharedPreferences and its editor and change listener: named values kept in a file
+// per name in the device's data folder.
+using System.Collections.Generic;
+using Android.Runtime;
+
+namespace Android.Content
+{
+    public interface ISharedPreferences : IJavaObject
+    {
+        IDictionary<string, object> All { get; }
+        bool Contains(string key);
+        ISharedPreferencesEditor Edit();
+        bool GetBoolean(string key, bool defValue);
+        float GetFloat(string key, float defValue);
+        int GetInt(string key, int defValue);
+        long GetLong(string key, long defValue);
+        string GetString(string key, string defValue);
+        ICollection<string> GetStringSet(string key, ICollection<string> defValues);
+        void RegisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener listener);
+        void UnregisterOnSharedPreferenceChangeListener(ISharedPreferencesOnSharedPreferenceChangeListener listener);
+    }
+
+    public interface ISharedPreferencesEditor : IJavaObject
+    {
+        void Apply();
+        ISharedPreferencesEditor Clear();
+        bool Commit();
+        ISharedPreferencesEditor PutBoolean(string key, bool value);
+        ISharedPreferencesEditor PutFloat(string key, float value);
+        ISharedPreferencesEditor PutInt(string key, int value);
+        ISharedPreferencesEditor PutLong(string key, long value);
+        ISharedPreferencesEditor PutString(string key, string value);
+        ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values);
+        ISharedPreferencesEditor Remove(string key);
+    }
+
+    public interface ISharedPreferencesOnSharedPreferenceChangeListener : IJavaObject
+    {
+        void OnSharedPreferenceChanged(ISharedPreferences sharedPreferences, string key);
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for Android.OS.SystemClock: milliseconds since the device started.
+using System.Diagnostics;
+
+namespace Android.OS
+{
+    public static class SystemClock
+    {
+        static readonly Stopwatch sinceBoot = Stopwatch.StartNew();
+
+        public static long ElapsedRealtime()
+        {
+            return sinceBoot.ElapsedMilliseconds;
+        }
+
+        public static long UptimeMillis()
+        {
+            return sinceBoot.ElapsedMilliseconds;
+        }
+    }
+}

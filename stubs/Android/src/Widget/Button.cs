@@ -1,0 +1,19 @@
+// Stand-in for Android.Widget.Button: a text view that is tapped.
+using Android.Content;
+using Android.Util;
+
+namespace Android.Widget
+{
+    public class Button : TextView
+    {
+        public Button(Context context) : base(context)
+        {
+            Clickable = true;
+        }
+
+        public Button(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            Clickable = true;
+        }
+    }
+}
