@@ -29,6 +29,8 @@ namespace Melsalor.Tests.Core
             timeframe.End = first.AddHours(11);
             timeframe.IdRepetition = (int)Mode.Weekly;
             data.Context.Timeframe.Save(timeframe, true, false);
+            // Everything stored is loaded once, as the app's lists do, before the range is asked for.
+            data.Context.Timeframe.Load();
 
             var dates = data.Context.Timeframe.Load(first, first.AddDays(27)).OrderBy(x => x.Begin).ToList();
             Assert.Equal(new[] { 0, 7, 14, 21 }, dates.Select(x => (x.Begin.Date - first).Days));

@@ -486,12 +486,6 @@ namespace Ixvirio.Persistence.Sqlite
             SetSchedule(from, to);
             #endregion
 
-            // Once everything is in the cache, the range is served from it and neither the
-            // database nor the calendar is read.
-            if (_completlyLoaded)
-            {
-                return _cache.Where <Timeframe>(x => x.Begin.Date >= from.Date && x.End.Date <= to.Date);
-            }
 
 
 
