@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Ixvirio.Persistence.Calendar;
 using Ixvirio.Persistence.Sqlite;
 using Ixvirio.Source.Android.Source.Cache;
@@ -14,12 +16,18 @@ namespace Melsalor.Tests
         public string Data { get; }
         public Android.Device Device { get; private set; }
 
+        /// <summary>
+        /// The platform's addresses point where nothing answers, unless a test names its own server.
+        /// </summary>
+        static readonly string[] Nowhere = { "prefCoachingUrl=http://127.0.0.1:9", "prefFeedbackUrl=http://127.0.0.1:9/Client/ReceiveFeedback", "prefAudioProviderUrl=http://127.0.0.1:9/audio",
+            "prefSyncServiceUrl=http://127.0.0.1:9/SyncService.asmx", "prefRestoreServiceUrl=http://127.0.0.1:9/RestoreService.asmx", "prefVersionedSyncServiceUrl=http://127.0.0.1:9/VersionedSyncService.asmx" };
+
         /// <param name="preferences">name=value pairs preset in the app's settings before it starts</param>
         public AppDevice(params string[] preferences)
         {
             Data = Path.Combine(Path.GetTempPath(), "melsalor-device-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Data);
-            Start(preferences);
+            Start(Nowhere.Concat(preferences).ToArray());
         }
 
         /// <summary>
@@ -31,6 +39,14 @@ namespace Melsalor.Tests
             global::Melsalor.Core.Context = null;
             global::Melsalor.Core.Service = null;
             global::Melsalor.Notification.NotificationHandler.SetRepository(null);
+            const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            typeof(global::Melsalor.Notification.Provider).GetField("instance", statics).SetValue(null, null);
+            global::Melsalor.Services.PinComponentService.IsPermitted = false;
+            typeof(global::Melsalor.Services.PinComponentService).GetField("PasscodeManager", statics).SetValue(null, null);
+            typeof(global::Melsalor.Activities.PINActivity).GetField("_PinComponentService", statics).SetValue(null, null);
+            typeof(global::Melsalor.Activities.PINActivity).GetProperty("Running", statics).SetValue(null, false);
+            typeof(global::Melsalor.Activities.FeedbackFormActivity).GetField("_PersistenceService", statics).SetValue(null, null);
+            typeof(global::Melsalor.BaseActivity).GetField("_HardwareStatsLastSent", statics).SetValue(null, null);
             CacheManager.Instance().ClearAll();
             Device = Android.Device.Open(new Uri(typeof(global::Melsalor.Core).Assembly.CodeBase).LocalPath, Data);
             foreach (string preference in preferences)

@@ -1,5 +1,7 @@
 // The device program: starts the app on the Android stand-in's device and runs the commands read from standard
-// input (stubs/Android/src/Device/Device.cs lists them).
+// input (stubs/Android/src/Device/Device.cs lists them: screen, tap, long, item, type, check, rate, menu, nav, dialog,
+// back, touch, wait, alarms, fire, notifications, open, quit; IDs are Resource.Id names or "texts" in double quotes,
+// and tap, long, type, check and rate take the row form LIST N CHILD).
 //   mono Device.exe --app <Melsalor.dll> --data <folder> [--pref name=value ...] [--network off] [--wifi off]
 // --pref presets a value in the app's default shared preferences ("file:key=value" in another preferences file);
 // --network off takes the device offline, --wifi off leaves it on the mobile network only.

@@ -17,12 +17,13 @@ namespace Melsalor.Tests.Core
         {
             ICacheManager cache = CacheManager.Instance();
             cache.ClearAll();
-            cache.Store(new LoadedEvaluation { Id = 4 });
+            // A saved model and the proxy loaded for the same row are one entry.
+            cache.Store(new Evaluation { Id = 4 });
             cache.Store(new LoadedEvaluation { Id = 4 });
             cache.Disable<WeekTemplate>();
             cache.Store(new WeekTemplate { Id = 1 });
 
-            Assert.Equal(4, cache.GetAll<Evaluation>().Single().Id);
+            Assert.IsType<LoadedEvaluation>(cache.GetAll<Evaluation>().Single());
             Assert.False(cache.Any<WeekTemplate>());
             cache.ClearAll();
         }

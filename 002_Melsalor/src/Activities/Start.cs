@@ -50,11 +50,32 @@ namespace Melsalor.Activities
             InitContext();
             InitService();
             DefaultSections.CreateDefaultSections(Core.Context.Section);
+            RestoreFromPlatform();
 
             // The code has just been entered, so the PIN is first asked for at the next start.
             PinComponentService.IsPermitted = true;
 
             OpenTodo();
+        }
+
+        /// <summary>
+        /// The data the platform keeps for the code (a phone that synced before) replaces the tables it has rows
+        /// for; without a connection the user starts afresh.
+        /// </summary>
+        private void RestoreFromPlatform()
+        {
+            var sync = new VersionedSync(this);
+            if (!sync.IsCoachingPlattformAvailable)
+                return;
+
+            try
+            {
+                sync.Restore();
+            }
+            catch (Exception)
+            {
+                Toast.MakeText(this, "Ihre Daten konnten nicht vom Server geladen werden.", ToastLength.Long).Show();
+            }
         }
 
         private void OpenTodo()

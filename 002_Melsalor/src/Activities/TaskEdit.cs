@@ -39,7 +39,7 @@ namespace Melsalor.Activities
 
             SetContentView(Resource.Layout.TaskEdit);
 
-            InitRestore();
+            InitRestore(savedInstanceState);
             InitFrame();
             InitColor();
             InitContent();
@@ -91,10 +91,11 @@ namespace Melsalor.Activities
         /// Later intent extras override earlier ones: a task id replaces any loaded by Selected,
         /// and a fixed section overrides a default one.
         /// </summary>
-        private void InitRestore()
+        private void InitRestore(Android.OS.Bundle savedInstanceState)
         {
-            // Keeps an existing draft so a recreated screen still has the chosen section.
-            if (_SavedInstance == null)
+            // A new start begins a new draft (one left through the drawer would edit its task);
+            // a screen recreated by the system keeps its draft and the chosen section.
+            if (_SavedInstance == null || savedInstanceState == null)
             {
                 _SavedInstance = new TaskModel();
             }

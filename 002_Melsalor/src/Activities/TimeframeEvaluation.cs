@@ -26,12 +26,6 @@ namespace Melsalor.Activities
         protected Evaluation _evaluation;
         protected FloatingActionButton _actionButton => this.FindViewById<FloatingActionButton>(Resource.Id.actionButton);
 
-        /// <summary>
-        /// Loaded once, when the activity is created; task check changes edit and save these
-        /// instances.
-        /// </summary>
-        readonly IEnumerable<AssignedTask> _assignedTasks = Core.Context.AssignedTask.Load();
-
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
@@ -256,8 +250,9 @@ namespace Melsalor.Activities
 
         void OnTaskChecked(CheckBox checkbox, int id, bool isChecked)
         {
-            // Matches against the list loaded at creation; an unknown id changes nothing.
-            var assignedTask = _assignedTasks.FirstOrDefault(x => (x.Id ?? -1) == id);
+            // The timeframe's own task is changed, because saving the timeframe saves its tasks
+            // too; an unknown id changes nothing.
+            var assignedTask = _timeframe.Tasks.FirstOrDefault(x => (x.Id ?? -1) == id);
 
             if (assignedTask != null)
             {

@@ -20,7 +20,10 @@ namespace Melsalor.BroadcastReceivers
     {
         public override void OnReceive(Context context, Intent intent)
         {
-            var repository = new Repository(string.Format("{0}/notificationData.json", context.FilesDir.AbsolutePath), new Settings(context).NextNotificationId);
+            // The handler's repository, once set, keeps the store in memory: a second one on the same
+            // file would have the delivered reminder written back by the handler's next save.
+            var repository = Melsalor.Notification.NotificationHandler.IsInitialized() ? Melsalor.Notification.NotificationHandler.GetRepository()
+                : new Repository(string.Format("{0}/notificationData.json", context.FilesDir.AbsolutePath), new Settings(context).NextNotificationId);
             // Only entries no more than three minutes overdue are picked up, with the cutoff at
             // now minus 3 min.
             var next = repository.GetNext(DateTime.Now.AddMinutes(-3));

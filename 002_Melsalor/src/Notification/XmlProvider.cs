@@ -220,7 +220,7 @@ namespace Melsalor.Notification
             else
             {
                 using (StreamReader reader = new StreamReader(filePath))
-                using (XmlReader xmlReader = XmlReader.Create(reader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
+                using (XmlReader xmlReader = XmlReader.Create(reader, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null, IgnoreWhitespace = true }))
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(XmlProvider));
                     result = (XmlProvider) serializer.Deserialize(xmlReader);

@@ -2,19 +2,26 @@
 // keeps the activity stack, dialogs, toasts, shared preferences (a file per name in <data>/shared_prefs), alarms,
 // broadcast receivers, services and notifications, builds views from the app's layout files, shows a screen of
 // 1080 x 1920 (density 1), and runs the UI queue behind Application.SynchronizationContext. After each command the
-// queue runs until the app is idle (nothing more is posted for a moment). Commands, one a line ('#' lines ignored):
-//   screen                       the top screen's title and views, an open dialog, new toasts and notifications
-//   tap ID                       a click on the view with that Resource.Id name
-//   long ID                      a long press on the view ID
-//   item ID N                    row N (from 0) of the list ID clicked
-//   tap ID N CHILD               a click on the view CHILD inside row N of the list ID
-//   type ID TEXT                 TEXT typed into the text field ID (replacing its text)
-//   check ID                     the check box, switch or radio button ID tapped
-//   rate ID N                    the rating bar ID set to N
-//   menu ID                      the options menu's entry ID selected
-//   nav ID                       the drawer's entry ID selected
-//   dialog BUTTON [VALUE]        the open dialog's button (its text, or positive / negative / neutral; a list item
-//                                by its number) pressed; VALUE first sets a picker dialog (yyyy-MM-dd or HH:mm)
+// queue runs until the app is idle (nothing more is posted for a moment). Commands, one a line ('#' lines ignored).
+// ID is a Resource.Id name, or a view's text in double quotes ("Speichern", a check box's "Mails lesen"; it may hold
+// spaces): the view showing it, one that is shown first. In a row form, LIST is a list's id, N a row from 0 and CHILD
+// the id or "text" of a view in that row (FormularBuilder screens repeat editText_input, toggle_setting,
+// ratingBar_value in every row).
+//   screen                       the top screen's title and views (list rows marked [N] with their views), an open
+//                                dialog, new toasts and notifications
+//   tap ID                       a click on the view ID (a view that takes no click passes it to its row or parent)
+//   tap LIST N CHILD             a click on the view CHILD inside row N of the list LIST
+//   long ID | long LIST N CHILD  a long press on the view
+//   item LIST N                  row N (from 0) of the list LIST clicked
+//   type ID TEXT                 TEXT typed into the text field ID (replacing its text), as typed to the line's end
+//   type LIST N CHILD TEXT       TEXT typed into the field CHILD of row N (when LIST is a list and N a number)
+//   check ID | check LIST N CHILD   the check box, switch or radio button tapped
+//   rate ID V | rate LIST N CHILD V the rating bar set to V
+//   menu ID | menu "TITLE"       the options menu's entry selected
+//   nav ID | nav "TITLE"         the drawer's entry selected
+//   dialog BUTTON [VALUE]        the open dialog's button (its text, bare or in quotes, or positive / negative /
+//                                neutral; a list item by its number) pressed; VALUE first sets a picker dialog
+//                                (yyyy-MM-dd or HH:mm)
 //   back                         the back key
 //   touch ID down|move|up X Y    a touch at X,Y in the view ID
 //   wait MS                      lets MS milliseconds pass, running what is posted to the UI queue
@@ -258,13 +265,22 @@ namespace Android
         }
 
         // The view with that Resource.Id name (the app's, or a library's own): in the open dialog when there is one,
-        // else on the top screen.
+        // else on the top screen. A text in double quotes ("Speichern") names the view that shows that text (one that is
+        // shown first).
         public T FindViewById<T>(string id) where T : View
         {
+            View root = TopDialog != null ? TopDialog.Content : TopActivity != null ? TopActivity.Content : screen.Root;
+            string text = QuotedText(id);
+            if (text != null)
+            {
+                View shown = root == null ? null : ViewActions.FindByText(root, text);
+                if (shown == null)
+                    throw new ArgumentException("No view shows \"" + text + "\"" + (TopDialog != null ? " in the dialog" : " on the screen"));
+                return (T)shown;
+            }
             List<int> candidates = IdsOf(id);
             if (candidates.Count == 0)
                 throw new ArgumentException("Resource.Id has no " + id);
-            View root = TopDialog != null ? TopDialog.Content : TopActivity != null ? TopActivity.Content : screen.Root;
             View view = root == null ? null : candidates.Select(candidate => root.FindViewById(candidate)).FirstOrDefault(found => found != null);
             if (view == null)
                 throw new ArgumentException("No view " + id + (TopDialog != null ? " in the dialog" : " on the screen"));
@@ -383,9 +399,56 @@ namespace Android
             return activity.OnCreateOptionsMenu(menu) && activity.OnPrepareOptionsMenu(menu) ? menu : null;
         }
 
+        // A command's words, split on spaces; a text in double quotes is one word (with its quotes, so that it names a
+        // view by its text) and may hold spaces.
+        static List<KeyValuePair<int, string>> Words(string command)
+        {
+            List<KeyValuePair<int, string>> words = new List<KeyValuePair<int, string>>();
+            int i = 0;
+            while (i < command.Length)
+            {
+                if (char.IsWhiteSpace(command[i]))
+                {
+                    i++;
+                    continue;
+                }
+                int start = i;
+                if (command[i] == '"')
+                {
+                    int close = command.IndexOf('"', i + 1);
+                    i = close < 0 ? command.Length : close + 1;
+                }
+                else
+                {
+                    while (i < command.Length && !char.IsWhiteSpace(command[i]))
+                        i++;
+                }
+                words.Add(new KeyValuePair<int, string>(start, command.Substring(start, i - start)));
+            }
+            return words;
+        }
+
+        static int Number(string word)
+        {
+            return int.Parse(word, CultureInfo.InvariantCulture);
+        }
+
+        static bool IsNumber(string word)
+        {
+            int number;
+            return int.TryParse(word, NumberStyles.Integer, CultureInfo.InvariantCulture, out number);
+        }
+
+        // Runs one command (the list at the top of this file) and returns what it prints. Wherever a command takes an
+        // ID, a text in double quotes names the view that shows that text instead (a button's "Speichern", a check
+        // box's "Mails"); in a row form (LIST N CHILD) it names the view in row N.
         public string Execute(string command)
         {
-            string[] words = command.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            List<KeyValuePair<int, string>> positioned = Words(command);
+            if (positioned.Count == 0)
+                return "";
+            string[] words = positioned.Select(word => word.Value).ToArray();
+            Func<int, string> rest = n => n < positioned.Count ? command.Substring(positioned[n].Key).TrimEnd() : "";
             string output = "";
             switch (words[0])
             {
@@ -393,33 +456,47 @@ namespace Android
                     return Screen();
                 case "tap":
                     if (words.Length >= 4)
-                        TapInRow(words[1], int.Parse(words[2], CultureInfo.InvariantCulture), words[3]);
+                        TapInRow(words[1], Number(words[2]), words[3]);
                     else
                         Tap(words[1]);
                     break;
                 case "long":
-                    LongTap(words[1]);
+                    if (words.Length >= 4)
+                        LongTapInRow(words[1], Number(words[2]), words[3]);
+                    else
+                        LongTap(words[1]);
                     break;
                 case "item":
-                    Item(words[1], int.Parse(words[2], CultureInfo.InvariantCulture));
+                    Item(words[1], Number(words[2]));
                     break;
                 case "type":
-                    Type(words[1], Rest(command, 2));
+                    // type LIST N CHILD TEXT when ID is a list and N a number; else type ID TEXT.
+                    if (words.Length >= 4 && IsNumber(words[2]) && FindViewById<View>(words[1]) is AdapterView)
+                        Type(words[1], Number(words[2]), words[3], rest(4));
+                    else
+                        Type(words[1], rest(2));
                     break;
                 case "check":
-                    Check(words[1]);
+                    if (words.Length >= 4)
+                        Check(words[1], Number(words[2]), words[3]);
+                    else
+                        Check(words[1]);
                     break;
                 case "rate":
-                    Rate(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                    if (words.Length >= 5)
+                        Rate(words[1], Number(words[2]), words[3], float.Parse(words[4], CultureInfo.InvariantCulture));
+                    else
+                        Rate(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
                     break;
                 case "menu":
-                    Menu(words[1]);
+                    Menu(rest(1));
                     break;
                 case "nav":
-                    Navigate(words[1]);
+                    Navigate(rest(1));
                     break;
                 case "dialog":
-                    PressDialog(Rest(command, 1));
+                    string button = QuotedText(words.ElementAtOrDefault(1));
+                    PressDialog(button != null ? (button + " " + rest(2)).TrimEnd() : rest(1));
                     break;
                 case "back":
                     Back();
@@ -429,7 +506,7 @@ namespace Android
                     Touch(FindViewById<View>(words[1]), action, float.Parse(words[3], CultureInfo.InvariantCulture), float.Parse(words[4], CultureInfo.InvariantCulture));
                     break;
                 case "wait":
-                    Wait(int.Parse(words[1], CultureInfo.InvariantCulture));
+                    Wait(Number(words[1]));
                     break;
                 case "alarms":
                     return Alarms();
@@ -439,25 +516,13 @@ namespace Android
                 case "notifications":
                     return Notifications();
                 case "open":
-                    OpenNotification(int.Parse(words[1], CultureInfo.InvariantCulture));
+                    OpenNotification(Number(words[1]));
                     break;
                 default:
                     return "unknown command: " + command + Environment.NewLine;
             }
             Settle();
             return output;
-        }
-
-        // The command's text from its word N on, as typed.
-        static string Rest(string command, int word)
-        {
-            string rest = command.TrimStart();
-            for (int i = 0; i < word; i++)
-            {
-                int space = rest.IndexOf(' ');
-                rest = space < 0 ? "" : rest.Substring(space + 1).TrimStart();
-            }
-            return rest;
         }
 
         // Reads one command a line until "quit" or the end; empty lines and lines starting with # are passed over. A
@@ -485,7 +550,8 @@ namespace Android
             }
         }
 
-        // The view actions of the commands (ViewActions does them as a finger would).
+        // The view actions of the commands (ViewActions does them as a finger would). ID is a Resource.Id name or a
+        // text in double quotes; CHILD the same within row N of the list LIST.
 
         public void Tap(string id)
         {
@@ -510,9 +576,12 @@ namespace Android
 
         public void TapInRow(string id, int position, string child)
         {
-            View list = FindViewById<View>(id);
-            Idle();
-            ViewActions.TapInRow(list, position, IdOf(child));
+            ViewActions.Tap(RowChild(id, position, child));
+        }
+
+        public void LongTapInRow(string id, int position, string child)
+        {
+            ViewActions.LongTap(RowChild(id, position, child));
         }
 
         public void Type(string id, string text)
@@ -522,6 +591,11 @@ namespace Android
             ViewActions.Type(view, text);
         }
 
+        public void Type(string id, int position, string child, string text)
+        {
+            ViewActions.Type(RowChild(id, position, child), text);
+        }
+
         public void Check(string id)
         {
             View view = FindViewById<View>(id);
@@ -529,11 +603,38 @@ namespace Android
             ViewActions.Check(view);
         }
 
+        public void Check(string id, int position, string child)
+        {
+            ViewActions.Check(RowChild(id, position, child));
+        }
+
         public void Rate(string id, float rating)
         {
             View view = FindViewById<View>(id);
             Idle();
             ViewActions.Rate(view, rating);
+        }
+
+        public void Rate(string id, int position, string child, float rating)
+        {
+            ViewActions.Rate(RowChild(id, position, child), rating);
+        }
+
+        // The view CHILD (an id name or a "text") in row N of the list ID, the frame laid out.
+        View RowChild(string id, int position, string child)
+        {
+            View list = FindViewById<View>(id);
+            Idle();
+            string text = QuotedText(child);
+            return text != null ? ViewActions.RowChild(list, position, text) : ViewActions.RowChild(list, position, IdOf(child));
+        }
+
+        // The text of a word in double quotes ("Mails" -> Mails); null for an id name.
+        static string QuotedText(string word)
+        {
+            if (word == null || !word.StartsWith("\""))
+                return null;
+            return word.Length > 1 && word.EndsWith("\"") ? word.Substring(1, word.Length - 2) : word.Substring(1);
         }
 
         public void Menu(string id)
@@ -545,7 +646,8 @@ namespace Android
             if (TopDialog != null)
                 throw new InvalidOperationException("A dialog is open");
             DeviceMenu menu = OptionsMenu(top);
-            IMenuItem item = menu == null ? null : menu.FindItem(IdOf(id));
+            string title = QuotedText(id);
+            IMenuItem item = menu == null ? null : title != null ? menu.Items.FirstOrDefault(entry => entry.Title == title) : menu.FindItem(IdOf(id));
             if (item == null || !item.IsVisible)
                 throw new InvalidOperationException("The options menu has no entry " + id);
             if (!item.IsEnabled)
@@ -561,7 +663,11 @@ namespace Android
             Idle();
             if (TopDialog != null)
                 throw new InvalidOperationException("A dialog is open");
-            ViewActions.Navigate(top.Content, IdOf(id));
+            string title = QuotedText(id);
+            if (title != null)
+                ViewActions.Navigate(top.Content, title);
+            else
+                ViewActions.Navigate(top.Content, IdOf(id));
         }
 
         // "dialog Nur diese" presses that button; "dialog OK 2026-12-24" sets the picker's value first.
@@ -618,7 +724,8 @@ namespace Android
             Stopwatch all = Stopwatch.StartNew();
             Stopwatch quiet = Stopwatch.StartNew();
             long seen = queue.PostedCount;
-            while (quiet.ElapsedMilliseconds < QuietMilliseconds && all.ElapsedMilliseconds < MaxSettleMilliseconds)
+            // A shown progress dialog stands for work still running in the background.
+            while ((quiet.ElapsedMilliseconds < QuietMilliseconds || dialogs.OfType<ProgressDialog>().Any(dialog => dialog.IsShowing)) && all.ElapsedMilliseconds < MaxSettleMilliseconds)
             {
                 Thread.Sleep(5);
                 if (queue.PostedCount != seen)

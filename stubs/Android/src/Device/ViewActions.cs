@@ -79,13 +79,7 @@ namespace Android
                 throw new InvalidOperationException(Name(list) + " does not react to a tap on a row");
         }
 
-        // tap ID N CHILD: the view with the id CHILD in row N of the list is tapped.
-        public static void TapInRow(View list, int position, int childId)
-        {
-            Tap(RowChild(list, position, childId));
-        }
-
-        // The view with the id in row N of the list, for the actions on a view in a row (type, check, rate).
+        // The view with the id in row N of the list, for the actions on a view in a row (tap, long, type, check, rate).
         public static View RowChild(View list, int position, int childId)
         {
             AdapterView adapterView = list as AdapterView;
@@ -95,6 +89,36 @@ namespace Android
             if (child == null)
                 throw new InvalidOperationException("row " + position + " has no view with that id");
             return child;
+        }
+
+        // The view in row N of the list that shows the text (a check box's or button's label), for "text" in a row form.
+        public static View RowChild(View list, int position, string text)
+        {
+            AdapterView adapterView = list as AdapterView;
+            if (adapterView == null)
+                throw new InvalidOperationException(Name(list) + " is not a list");
+            View child = FindByText(adapterView.RowAt(position), text);
+            if (child == null)
+                throw new InvalidOperationException("row " + position + " has no view that shows \"" + text + "\"");
+            return child;
+        }
+
+        // The view in the tree (list rows included) whose text is that text: one that the user reaches first, else
+        // the first; null when none shows it.
+        public static View FindByText(View root, string text)
+        {
+            List<View> found = All(root).Where(view => view is TextView && ((TextView)view).Text == text).ToList();
+            return found.FirstOrDefault(Reachable) ?? found.FirstOrDefault();
+        }
+
+        static bool Reachable(View view)
+        {
+            for (View shown = view; shown != null; shown = shown.Parent as View)
+            {
+                if (shown.Visibility != ViewStates.Visible)
+                    return false;
+            }
+            return true;
         }
 
         // type ID TEXT: the text replaces an input's text (TextChanged is raised); a date picker takes "yyyy-MM-dd" or
@@ -155,6 +179,22 @@ namespace Android
                 throw new InvalidOperationException("the drawer entry is hidden or disabled");
         }
 
+        // nav "TITLE": the drawer entry with that title is selected.
+        public static void Navigate(View root, string title)
+        {
+            foreach (NavigationView navigation in All(root).OfType<NavigationView>())
+            {
+                DeviceMenu.Item item = ((DeviceMenu)navigation.Menu).Items.FirstOrDefault(entry => entry.Title == title);
+                if (item != null)
+                {
+                    if (!navigation.SelectItem(item.ItemId))
+                        throw new InvalidOperationException("the drawer entry is hidden or disabled");
+                    return;
+                }
+            }
+            throw new InvalidOperationException("no drawer entry \"" + title + "\"");
+        }
+
         // The texts of the toasts shown on the device since the last call.
         public static IList<string> TakeToasts(Device device)
         {
@@ -176,8 +216,9 @@ namespace Android
         }
 
         // The view tree, one view a line, children indented: id name (- for none), type, text, state (checked, rating,
-        // date, time, background colour, disabled, gone); a list's rows (as its adapter built them) marked [N]; the
-        // texts that a custom view draws, at x,y in it. Layouts without id that only hold other views are left out.
+        // date, time, background colour, disabled, gone); a list's rows (as its adapter built them) marked [N] with the
+        // views in them; a closed drawer's entries (id and title); the texts that a custom view draws, at x,y in it.
+        // Layouts without id that only hold other views are left out.
         public static string Print(View root, Func<int, string> idName, string indent = "")
         {
             StringWriter output = new StringWriter();
@@ -266,8 +307,9 @@ namespace Android
                 List<string> entries = new List<string>();
                 for (int i = 0; i < navigation.Menu.Size(); i++)
                 {
+                    DeviceMenu.Item entry = navigation.Menu.GetItem(i) as DeviceMenu.Item;
                     if (navigation.Menu.GetItem(i).IsVisible)
-                        entries.Add(idName(navigation.Menu.GetItem(i).ItemId) ?? "-");
+                        entries.Add((idName(navigation.Menu.GetItem(i).ItemId) ?? "-") + (entry != null ? " \"" + entry.Title + "\"" : ""));
                 }
                 state += " entries: " + string.Join(" ", entries);
             }

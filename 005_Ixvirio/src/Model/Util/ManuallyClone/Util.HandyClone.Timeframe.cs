@@ -19,6 +19,7 @@ namespace Ixvirio.Model.Util.ManuallyClone
             destination.Section = source.Section;
             destination.Aim = source.Aim;
             destination.Title = source.Title;
+            destination.ReminderDurationMinutes = source.ReminderDurationMinutes;
 
             return destination;
         }

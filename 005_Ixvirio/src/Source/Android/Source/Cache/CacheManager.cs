@@ -7,7 +7,8 @@ namespace Ixvirio.Source.Android.Source.Cache {
     /// The process-wide object cache of the stores. Objects are kept under their runtime type and
     /// every read matches with "is T", so a ProxyEvaluation stored by a store is found by
     /// GetAll&lt;Evaluation&gt;(). A stored object replaces the entry that is the same instance or
-    /// has the same runtime type and the same non-null Id.
+    /// has the same model (its topmost base class) and the same non-null Id, so a loaded proxy
+    /// replaces the model that was saved.
     /// </summary>
     public class CacheManager : ICacheManager {
         static readonly CacheManager _instance = new CacheManager();
@@ -41,9 +42,9 @@ namespace Ixvirio.Source.Android.Source.Cache {
                     return;
 
                 List<Entry> list;
-                if (!_items.TryGetValue(obj.GetType(), out list)) {
+                if (!_items.TryGetValue(ModelOf(obj), out list)) {
                     list = new List<Entry>();
-                    _items.Add(obj.GetType(), list);
+                    _items.Add(ModelOf(obj), list);
                 }
 
                 Entry entry = new Entry { Obj = obj, Id = IdOf(obj) };
@@ -55,13 +56,20 @@ namespace Ixvirio.Source.Android.Source.Cache {
             }
         }
 
+        static Type ModelOf(object obj) {
+            Type type = obj.GetType();
+            while (type.BaseType != null && type.BaseType != typeof(object))
+                type = type.BaseType;
+            return type;
+        }
+
         public void Remove<T>(T obj) where T : class {
             if (obj == null)
                 return;
 
             lock (_lock) {
                 List<Entry> list;
-                if (!_items.TryGetValue(obj.GetType(), out list))
+                if (!_items.TryGetValue(ModelOf(obj), out list))
                     return;
 
                 int index = IndexOf(list, new Entry { Obj = obj, Id = IdOf(obj) });

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Melsalor.Tests.App
+{
+    /// <summary>
+    /// E3: a feedback that cannot be sent stays in the queue.
+    /// </summary>
+    public class FeedbackTests : IDisposable
+    {
+        readonly AppDevice phone = AppProcess.SignedIn();
+
+        public void Dispose() { phone.Dispose(); }
+
+        string Queue { get { return File.ReadAllText(Path.Combine(phone.Data, "files", "feedback.json")); } }
+
+        [Fact]
+        public void AFeedbackThatCannotBeSentStaysQueued()
+        {
+            phone.Run("nav NavViewItemSamples", "type txtFeedbackSubject Frage", "type txtFeedbackText Wie lege ich ein Zeitfenster an?",
+                "tap btnFeedbackSend", "wait 500");
+
+            Assert.Contains("Das Feedback konnte nicht gesendet werden", phone.Screen);
+            Assert.Contains("Wie lege ich ein Zeitfenster an?", Queue);
+
+            AppProcess.Restart(phone);
+            phone.Run("wait 500");
+            Assert.Contains("Wie lege ich ein Zeitfenster an?", Queue);
+        }
+
+        [Fact]
+        public void AFeedbackWithoutTextIsRefused()
+        {
+            phone.Run("nav NavViewItemSamples", "type txtFeedbackSubject Frage", "tap btnFeedbackSend");
+
+            Assert.Contains("Bitte geben Sie einen Text ein.", phone.Screen);
+            Assert.DoesNotContain("Frage", Queue);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Melsalor.Tests.Evaluations
+{
+    /// <summary>
+    /// D5: the PHQ-9 questionnaire offered at the start is answered question by question; the answers and the completed
+    /// survey are saved and the score shows in the statistics.
+    /// </summary>
+    public class QuestionaryTests : IDisposable
+    {
+        readonly AppDevice phone = new AppDevice();
+
+        public void Dispose() { phone.Dispose(); }
+
+        [Fact]
+        public void NineAnswersAreSavedAsACompletedSurveyAndTheScoreShows()
+        {
+            phone.Run("type txtLoginCode 7", "tap btnLogin", "dialog Ja", "tap btnQuestionNext");
+            string unanswered = phone.Screen;
+            for (int question = 0; question < 9; question++)
+                phone.Run("check lstQuestion " + (1 + question % 4) + " CheckboxElement", "tap btnQuestionNext");
+
+            Assert.Contains("Frage 1 von 9", unanswered);
+            Assert.Contains("Bitte wählen Sie eine Antwort aus.", unanswered);
+            string statistics = phone.Screen;
+            Assert.Contains("(EvaluationActivity)", statistics);
+            // The answers 0, 1, 2, 3, 0, 1, 2, 3, 0 add up to 12.
+            Assert.Contains("\"12\"", statistics);
+            var database = phone.Database;
+            var answers = database.Answer.Load().ToList();
+            Assert.Equal(9, answers.Select(x => x.Question.Id).Distinct().Count());
+            Assert.Equal(12, answers.Sum(x => x.AnswerNum));
+            Assert.Equal(DateTime.Today, database.Survey.GetLastSurveyTime().Date);
+        }
+    }
+}
