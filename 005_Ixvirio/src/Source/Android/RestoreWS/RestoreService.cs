@@ -1,7 +1,14 @@
 namespace Ixvirio.Source.Android.RestoreWS {
+    using Aim = Ixvirio.Source.Android.SyncWS.Aim;
+    using AssignedTask = Ixvirio.Source.Android.SyncWS.AssignedTask;
+    using Barrier = Ixvirio.Source.Android.SyncWS.Barrier;
+    using Section = Ixvirio.Source.Android.SyncWS.Section;
+    using Task = Ixvirio.Source.Android.SyncWS.Task;
+    using Timeframe = Ixvirio.Source.Android.SyncWS.Timeframe;
     
     /// <summary>
-    /// Client of the platform's restore web service: each Get call returns one table of the user.
+    /// Client of the platform's restore web service: each Get call returns one table of the user, in the
+    /// sync service's wire types.
     /// </summary>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.18408")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
