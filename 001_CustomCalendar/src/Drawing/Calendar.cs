@@ -71,7 +71,8 @@ namespace CustomCalendar.Drawing
             this.CalendarModel  = calendarModel;
             this.Current        = currentDate;
             this._GestureProcessor = new GestureProcessor(this.CalendarModel, this, scrollSpeed);
-            this._Scroller = new CalendarScroller(this, scrollView, scrollSpeed);
+            // The scroller subscribes to the scroll view's events, so one is enough for the view's life.
+            this._Scroller = this._Scroller ?? new CalendarScroller(this, scrollView, scrollSpeed);
         }
         #endregion
 
