@@ -56,9 +56,10 @@ namespace Android
         public const int ScreenWidth = 1080;
         public const int ScreenHeight = 1920;
 
-        // The app is idle when nothing has been posted to the UI queue for this long (at most MaxSettle in all).
+        // The app is idle when nothing has been posted to the UI queue for this long and no progress dialog shows (at
+        // most MaxSettle in all).
         const int QuietMilliseconds = 100;
-        const int MaxSettleMilliseconds = 3000;
+        const int MaxSettleMilliseconds = 10000;
 
         class Alarm
         {
@@ -138,6 +139,8 @@ namespace Android
             this.resources = resources;
             this.data = System.IO.Path.GetFullPath(data);
             Current = this;
+            // The phone is set to German, the app's language.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
             Network = true;
             Wifi = true;
             Directory.CreateDirectory(System.IO.Path.Combine(this.data, "databases"));
@@ -720,18 +723,19 @@ namespace Android
         // result), so the device waits until nothing has come for a moment.
         void Settle()
         {
+            // The count is read before the queue is run, so work posted while it runs is run on the next round.
+            long seen = queue.PostedCount;
             Idle();
             Stopwatch all = Stopwatch.StartNew();
             Stopwatch quiet = Stopwatch.StartNew();
-            long seen = queue.PostedCount;
             // A shown progress dialog stands for work still running in the background.
             while ((quiet.ElapsedMilliseconds < QuietMilliseconds || dialogs.OfType<ProgressDialog>().Any(dialog => dialog.IsShowing)) && all.ElapsedMilliseconds < MaxSettleMilliseconds)
             {
                 Thread.Sleep(5);
                 if (queue.PostedCount != seen)
                 {
-                    Idle();
                     seen = queue.PostedCount;
+                    Idle();
                     quiet.Restart();
                 }
             }
