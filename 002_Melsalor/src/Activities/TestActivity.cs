@@ -12,7 +12,6 @@ using CustomCalendar.Auxiliaries;
 using Ixvirio.Model;
 using Ixvirio.Persistence;
 using Java.Lang;
-using Java.Util;
 using Android.Widget;
 using Android.Runtime;
 using Microcharts.Droid;

@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Net;
 using Android.OS;
 using Java.Lang;
-using Java.Util;
 using Melsalor.Activities;
 
 namespace Melsalor.Notification

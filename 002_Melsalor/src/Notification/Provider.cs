@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Xml.Serialization;
-using Android.Accounts;
 using Android.Content;
 
 namespace Melsalor.Notification

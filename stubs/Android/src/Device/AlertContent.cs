@@ -1,5 +1,5 @@
 // Not an Android type: what an alert dialog holds (title, message, list items, buttons, a custom view), filled by
-// the builders of Android.App.AlertDialog and Android.Support.V7.App.AlertDialog, printed and pressed by the device.
+// the builder of Android.App.AlertDialog, printed and pressed by the device.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

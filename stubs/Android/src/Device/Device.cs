@@ -20,8 +20,8 @@
 //   menu ID | menu "TITLE"       the options menu's entry selected
 //   nav ID | nav "TITLE"         the drawer's entry selected
 //   dialog BUTTON [VALUE]        the open dialog's button (its text, bare or in quotes, or positive / negative /
-//                                neutral; a list item by its number) pressed; VALUE first sets a picker dialog
-//                                (yyyy-MM-dd or HH:mm)
+//                                neutral; a list item by its number) pressed; VALUE first sets a date picker
+//                                dialog (yyyy-MM-dd)
 //   back                         the back key
 //   touch ID down|move|up X Y    a touch at X,Y in the view ID
 //   wait MS                      lets MS milliseconds pass, running what is posted to the UI queue
