@@ -71,6 +71,17 @@ namespace Melsalor.Tests
         public string Screen { get { return Device.Execute("screen"); } }
 
         /// <summary>
+        /// A new user logs in with the coach's code 7 and reaches today's to-do list; the questionnaire offered there is
+        /// declined.
+        /// </summary>
+        public void LogIn()
+        {
+            Run("type txtLoginCode 7", "tap btnLogin");
+            if (Screen.Contains("Fragebogen"))
+                Run("dialog Nein");
+        }
+
+        /// <summary>
         /// The app's database, read through the core library as the app reads it.
         /// </summary>
         public Context Database

@@ -17,7 +17,7 @@ namespace Melsalor.Tests.Evaluations
         [Fact]
         public void ActualAndPlannedHoursShowPerLifeArea()
         {
-            Plan.LogIn(phone);
+            phone.LogIn();
             var context = global::Melsalor.Core.Context;
             var work = Plan.Section("Arbeit");
             var sport = Plan.Section("Sport & Entspannung");

@@ -17,7 +17,7 @@ namespace Melsalor.Tests.Evaluations
         [Fact]
         public void TodayIsRatedWithItsAimAndObstacleAndAPastDayIsCaughtUp()
         {
-            Plan.LogIn(phone);
+            phone.LogIn();
             var work = Plan.Section("Arbeit");
             var aim = Plan.Aim(work, "Pünktlich anfangen");
             var barrier = Plan.Barrier(work, "Müdigkeit", "Kurze Pause");

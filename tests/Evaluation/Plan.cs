@@ -5,19 +5,11 @@ using Ixvirio.Model;
 namespace Melsalor.Tests.Evaluations
 {
     /// <summary>
-    /// A new user logged in on the device, and the day's plan put into the database through the app's Core.Context
-    /// before a screen opens, as the issue allows.
+    /// The day's plan put into the database through the app's Core.Context before a screen opens, as the issue
+    /// allows.
     /// </summary>
     static class Plan
     {
-        /// <summary>
-        /// Logs a new user in (today's to-do list opens) and declines the questionnaire it offers.
-        /// </summary>
-        public static void LogIn(AppDevice phone)
-        {
-            phone.Run("type txtLoginCode 7", "tap btnLogin", "dialog Nein");
-        }
-
         public static Section Section(string name)
         {
             return global::Melsalor.Core.Context.Section.Load().First(x => x.Bezeichnung == name);

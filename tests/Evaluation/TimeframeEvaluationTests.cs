@@ -16,7 +16,7 @@ namespace Melsalor.Tests.Evaluations
         [Fact]
         public void ARatingWithoutTheAimIsRefusedThenTheFullRatingIsSavedAndTheDonutShows()
         {
-            Plan.LogIn(phone);
+            phone.LogIn();
             var work = Plan.Section("Arbeit");
             var office = Plan.Timeframe(work, DateTime.Today.AddHours(8), 1, Plan.Aim(work, "Pünktlich anfangen"), Plan.Barrier(work, "Müdigkeit", "Kurze Pause"), "Mails");
             Plan.Timeframe(Plan.Section("Familie"), DateTime.Today.AddHours(10), 1);

@@ -16,7 +16,7 @@ namespace Melsalor.Tests.Evaluations
         [Fact]
         public void ATickedTaskGetsItsRealTimesAndANotDoneTimeframeKeepsItsReason()
         {
-            Plan.LogIn(phone);
+            phone.LogIn();
             var work = Plan.Section("Arbeit");
             var office = Plan.Timeframe(work, DateTime.Today.AddHours(8), 1, null, null, "Mails");
             var meeting = Plan.Timeframe(work, DateTime.Today.AddHours(10), 1);
@@ -37,7 +37,7 @@ namespace Melsalor.Tests.Evaluations
         [Fact]
         public void ATimeframeThatIsNotRatedIsMarkedDoneInPlace()
         {
-            Plan.LogIn(phone);
+            phone.LogIn();
             var walk = Plan.Timeframe(Plan.Section("Familie"), DateTime.Today.AddHours(7), 1);
             walk.Evaluate = false;
             global::Melsalor.Core.Context.Timeframe.Save(walk, false, false);

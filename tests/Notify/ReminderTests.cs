@@ -17,13 +17,6 @@ namespace Melsalor.Tests.Notify
 
         public void Dispose() { phone.Dispose(); }
 
-        void LogIn()
-        {
-            phone.Run("type txtLoginCode 7", "tap btnLogin");
-            if (phone.Screen.Contains("-- dialog"))
-                phone.Run("dialog Nein");
-        }
-
         /// <summary>
         /// A timeframe saved as TimeframeEdit saves it: the database, then its reminder set anew.
         /// </summary>
@@ -60,7 +53,7 @@ namespace Melsalor.Tests.Notify
         {
             DateTime begin = DateTime.Now.AddMinutes(10);
             DateTime end = begin.AddMinutes(30).Date == begin.Date ? begin.AddMinutes(30) : begin.Date.AddMinutes(23 * 60 + 59);
-            LogIn();
+            phone.LogIn();
             phone.Run("nav NavViewItemCalendar", "tap showcase_button",
                 "touch calendarView down 500 2600", "wait 1200", "touch calendarView up 500 2600", "tap showcase_button",
                 "item ListView 1", "item lstContent 1",
@@ -80,7 +73,7 @@ namespace Melsalor.Tests.Notify
         [Fact]
         public void ATimeframeMovedToTomorrowIsNotRemindedOfToday()
         {
-            LogIn();
+            phone.LogIn();
             Timeframe timeframe = Plan("Arbeit", "Joggen", DateTime.Now.AddMinutes(10));
 
             timeframe.Begin = timeframe.Begin.AddDays(1);
@@ -93,7 +86,7 @@ namespace Melsalor.Tests.Notify
         [Fact]
         public void ATimeframeInALifeAreaWithRemindersOffIsNotRemindedOf()
         {
-            LogIn();
+            phone.LogIn();
             var section = global::Melsalor.Core.Context.Section.Load().First(x => x.Bezeichnung == "Familie");
             section.Remind = false;
             global::Melsalor.Core.Context.Section.Save(section);
@@ -109,7 +102,7 @@ namespace Melsalor.Tests.Notify
         [Fact]
         public void ADeliveredReminderIsNotPostedAgainAfterTheNextSave()
         {
-            LogIn();
+            phone.LogIn();
             Plan("Arbeit", "Joggen", DateTime.Now.AddMinutes(10));
             Assert.Contains("notification 0 \"Joggen\"", Fire());
             phone.Run("open 0");
@@ -132,7 +125,7 @@ namespace Melsalor.Tests.Notify
             store.Save();
             phone.Start();
 
-            LogIn();
+            phone.LogIn();
 
             Assert.Contains("(Todo)", phone.Screen);
             phone.Run("fire");

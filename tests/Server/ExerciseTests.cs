@@ -34,7 +34,7 @@ namespace Melsalor.Tests.Server
         public void TheListComesFromTheMediaHostAndATappedExercisePlays()
         {
             phone = new AppDevice(PlatformRun.Preferences(platform.Url));
-            PlatformRun.LogIn(phone);
+            phone.LogIn();
 
             phone.Run("nav NavViewItemExercise");
             PlatformRun.AssertShown(phone, "Atmung");

@@ -21,7 +21,7 @@ namespace Melsalor.Tests.Server
 
         void WriteFeedback()
         {
-            PlatformRun.LogIn(phone);
+            phone.LogIn();
             phone.Run("nav NavViewItemSamples", "type txtFeedbackSubject Frage", "type txtFeedbackText Wie lege ich ein Ziel an?", "tap btnFeedbackSend");
         }
 

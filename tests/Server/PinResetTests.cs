@@ -45,7 +45,7 @@ namespace Melsalor.Tests.Server
         public void OnlyTheResetTokenThePlatformMailedResetsThePinAndOnlyOnce()
         {
             phone = new AppDevice(PlatformRun.Preferences(platform.Url));
-            PlatformRun.LogIn(phone);
+            phone.LogIn();
             var pins = global::Melsalor.Core.Service.PinService;
 
             pins.SendRestoreRequest(7, "");

@@ -23,7 +23,7 @@ namespace Melsalor.Tests.Server
         [Fact]
         public void LoginSyncAndExercisesEndInTheAppsOwnMessages()
         {
-            PlatformRun.LogIn(phone);
+            phone.LogIn();
             Assert.Contains("(Todo)", phone.Screen);
 
             phone.Run("nav NavViewItemSettings", "item lstContent 5", "wait 500");

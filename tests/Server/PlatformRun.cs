@@ -37,12 +37,6 @@ namespace Melsalor.Tests.Server
             return port;
         }
 
-        /// <summary>A new user logs in with the code 7 (the platform's user 7) and reaches the to-do list.</summary>
-        public static void LogIn(AppDevice phone)
-        {
-            phone.Run("type txtLoginCode 7", "tap btnLogin");
-        }
-
         /// <summary>A life area of that name with a timeframe of that title tomorrow at 10, saved as the app saves them.</summary>
         public static void AddTimeframe(AppDevice phone, string area, string title)
         {

@@ -22,7 +22,7 @@ namespace Melsalor.Tests.Server
         {
             platform.Start();
             first = new AppDevice(PlatformRun.Preferences(platform.Url));
-            PlatformRun.LogIn(first);
+            first.LogIn();
             PlatformRun.AddTimeframe(first, "Garten", "Beet umgraben");
         }
 
@@ -37,7 +37,7 @@ namespace Melsalor.Tests.Server
         void LogInOnANewPhone()
         {
             second = new AppDevice(PlatformRun.Preferences(platform.Url));
-            PlatformRun.LogIn(second);
+            second.LogIn();
         }
 
         static void AssertTheDataIsThere(AppDevice phone)

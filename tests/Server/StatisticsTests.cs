@@ -29,7 +29,7 @@ namespace Melsalor.Tests.Server
         {
             phone = new AppDevice(PlatformRun.Preferences(platform.Url));
 
-            PlatformRun.LogIn(phone);
+            phone.LogIn();
 
             var user = platform.User(7);
             PlatformRun.Until(platform, () => user.HardwareStats.Count == 1);

@@ -28,7 +28,7 @@ namespace Melsalor.Tests.Server
         public void SyncNowSendsTheLifeAreasTimeframesVersionAndSocioData()
         {
             phone = new AppDevice(PlatformRun.Preferences(platform.Url));
-            PlatformRun.LogIn(phone);
+            phone.LogIn();
             PlatformRun.AddTimeframe(phone, "Garten", "Beet umgraben");
 
             phone.Run("nav NavViewItemSettings", "item lstContent 5");

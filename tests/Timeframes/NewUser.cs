@@ -16,9 +16,7 @@ namespace Melsalor.Tests.Timeframes
 
         protected NewUser()
         {
-            phone.Run("type txtLoginCode 7", "tap btnLogin");
-            if (phone.Screen.Contains("Fragebogen"))
-                phone.Run("dialog Nein");
+            phone.LogIn();
         }
 
         public void Dispose() { phone.Dispose(); }
