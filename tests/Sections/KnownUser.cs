@@ -14,12 +14,7 @@ namespace Melsalor.Tests.Sections
         /// </summary>
         public static readonly string NoSurveyOffer = "LastSurveyDialogDateTime=" + DateTime.Now.AddYears(1).Ticks;
 
-        protected readonly AppDevice phone = new AppDevice("UserId=7", NoSurveyOffer);
-
-        protected KnownUser()
-        {
-            Unlock();
-        }
+        protected readonly AppDevice phone = App.AppProcess.SignedIn(NoSurveyOffer);
 
         public void Dispose() { phone.Dispose(); }
 
@@ -28,15 +23,7 @@ namespace Melsalor.Tests.Sections
         /// </summary>
         protected void Restart()
         {
-            phone.Start();
-            Unlock();
-        }
-
-        // The PIN lock shows once per process; its first code becomes the PIN.
-        void Unlock()
-        {
-            if (phone.Screen.Contains("(PINActivity)"))
-                phone.Run("type passcode_input 1234");
+            App.AppProcess.Restart(phone);
         }
 
         /// <summary>
