@@ -60,6 +60,31 @@ namespace Melsalor.Tests.Server
             AssertTheDataIsThere(second);
         }
 
+        /// <summary>
+        /// F1 after the restore: the new phone reminds of a restored timeframe when its time comes. A timeframe begins
+        /// on a whole minute, so its reminder is due at the next one at the soonest.
+        /// </summary>
+        [Fact]
+        public void ANewPhoneRemindsOfTheRestoredTimeframes()
+        {
+            DateTime due = DateTime.Today.AddMinutes(Math.Floor(DateTime.Now.TimeOfDay.TotalMinutes) + 1);
+            var context = global::Melsalor.Core.Context;
+            var timeframe = context.Timeframe.New(context.Section.Load().Single(x => x.Bezeichnung == "Arbeit"));
+            timeframe.Title = "Bericht schreiben";
+            timeframe.Begin = due.AddMinutes(10);
+            timeframe.End = due.AddMinutes(40);
+            timeframe.ReminderDurationMinutes = 10;
+            context.Timeframe.Save(timeframe, true, false);
+            first.Run("nav NavViewItemSettings", "item lstContent 5");
+            PlatformRun.Until(platform, () => platform.User(7).RecordsOf("SocioData").Count == 1);
+
+            LogInOnANewPhone();
+            second.Run("wait " + (int)Math.Max(0, (due - DateTime.Now).TotalMilliseconds + 500));
+
+            Assert.Contains("fired broadcast AlarmReceiver", second.Run("fire"));
+            Assert.Contains("notification 0 \"Bericht schreiben\"", second.Run("notifications"));
+        }
+
         [Fact]
         public void TheRestoreServiceBringsBackWhatTheSyncServiceMatched()
         {

@@ -71,6 +71,7 @@ namespace Melsalor.Activities
             try
             {
                 sync.Restore();
+                TimeframeNotificationInitializer.SetDefault();
             }
             catch (Exception)
             {
