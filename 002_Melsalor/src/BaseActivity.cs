@@ -289,6 +289,8 @@ namespace Melsalor
             Core.Service.BackupService.NotificationPath = $"{ApplicationContext.FilesDir.AbsolutePath}/Notifications.xml";
 
             Core.Context.Timeframe.SetNotificationProvider(Core.Service.NotificationService);
+            // A later date of a series is copied when it is first shown, and is reminded of like a saved timeframe.
+            Core.Context.Timeframe.OnItemOfRepetitionAdded += (sender, args) => Core.Service.NotificationService.Add(args.Timeframe);
             Core.Context.Timeframe.SetDailyTime(Settings.DailyEvaluationTime);
             Core.Context.Timeframe.SetWeeklyTime(Settings.QuestionaryTime);
             Notification.NotificationService.Run(this);

@@ -66,6 +66,30 @@ namespace Melsalor.Tests.Timeframes
             Assert.Contains("1. Mails beantworten", string.Join("|", Boxes()));
         }
 
+        /// <summary>
+        /// A weekly timeframe moved on the calendar and then deleted for today only, its first date: next week's
+        /// date, first shown then, comes as planned, with its task, not as moved on its own, and is reminded of.
+        /// </summary>
+        [Fact]
+        public void NextWeeksDateOfAWeeklyTimeframeMovedAndDeletedTodayComesAsPlannedWithItsReminder()
+        {
+            OpenNew(10);
+            phone.Run("item ListView 6", "type lstContent 2 editText_input Mails beantworten", "tap fab");
+            phone.Run("item ListView 9", "item lstContent 4", "tap fab");
+            Drag(10, 14);
+            TapBox(14);
+            phone.Run("item ListView 12", "dialog Ja");
+            Assert.DoesNotContain("Arbeit 14:00", Boxes());
+
+            for (int day = 0; day < 7; day++)
+                phone.Run("tap NextButton");
+            Assert.Contains("Arbeit 10:00", Boxes());
+            Assert.Contains("1. Mails beantworten", string.Join("|", Boxes()));
+            TapBox(10);
+            Assert.Contains("\"Wöchentlich\"", phone.Screen);
+            AssertReminder(phone.Database.Timeframe.Load().Single(x => !x.Section.IsSystemSection && x.Begin.Date == DateTime.Today.AddDays(7)), 10);
+        }
+
         [Fact]
         public void DeleteAsksFirstAndOnlyYesRemovesTheTimeframe()
         {

@@ -295,6 +295,13 @@ namespace Ixvirio.Persistence.Sqlite
                 CalendarProvider.Save();
             }
 
+            // The origin of a series keeps its row and tasks when only its own date is deleted: the series' other
+            // dates are copied from it.
+            if (!affectSeries && CalendarProvider.Find(CalendarKey.TimeframeId.ToString(), item.Id.ToString()) != null)
+            {
+                return;
+            }
+
             AssignedTaskProvider.Delete(item);
 
             // Evaluations of the timeframe are deleted with it in the same command.
@@ -555,6 +562,8 @@ namespace Ixvirio.Persistence.Sqlite
                             insert.End = repetition.End;
                             insert.Tasks = new List<AssignedTask>();
                             insert.Master = false;
+                            // A copy is not moved on its own, even when its master was.
+                            insert.IsDetached = false;
                             // Resets LastBegin and LastEnd, so the copy's later moves are measured
                             // from its own dates and not the master's.
                             insert.ResetLastDates();
@@ -596,10 +605,12 @@ namespace Ixvirio.Persistence.Sqlite
             }
 
             // Stored timeframes with no calendar repetition in the range are appended; those
-            // already added via a repetition are not added twice.
+            // already added via a repetition are not added twice, nor the origin of a series on its own deleted
+            // date.
             foreach (Timeframe item in timeframes)
             {
-                if (list.All(x => x.Id != item.Id))
+                Entry series = CalendarProvider.Find(CalendarKey.TimeframeId.ToString(), item.Id.ToString());
+                if (list.All(x => x.Id != item.Id) && (series == null || series.Deleted.All(x => x.Begin != item.Begin)))
                 {
                     list.Add(item);
                 }
