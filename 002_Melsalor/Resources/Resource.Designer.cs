@@ -168,6 +168,9 @@ namespace Melsalor
 			// aapt resource value: 0x7F0B001C
 			public const int closeSelectionBtn = 2131427356;
 			
+			// aapt resource value: 0x7F0B0087
+			public const int copytemplate = 2131427463;
+			
 			// aapt resource value: 0x7F0B001D
 			public const int CurrentButton = 2131427357;
 			
@@ -686,6 +689,9 @@ namespace Melsalor
 		public partial class Menu
 		{
 			
+			// aapt resource value: 0x7F0C0002
+			public const int Calendar = 2131492866;
+			
 			// aapt resource value: 0x7F0C0000
 			public const int navigation_drawer = 2131492864;
 			
@@ -786,6 +792,9 @@ namespace Melsalor
 			
 			// aapt resource value: 0x7F0D0014
 			public const int menu_clear = 2131558420;
+			
+			// aapt resource value: 0x7F0D002A
+			public const int menu_copytemplate = 2131558442;
 			
 			// aapt resource value: 0x7F0D0015
 			public const int menu_evaluation = 2131558421;

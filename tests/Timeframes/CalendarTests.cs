@@ -6,7 +6,8 @@ namespace Melsalor.Tests.Timeframes
 {
     /// <summary>
     /// C1: the day calendar opened from the drawer on today: a long press opens a new timeframe for that slot, a
-    /// dragged box is saved at its new time with its reminder set anew.
+    /// dragged box is saved at its new time with its reminder set anew, the options menu copies the model week's slots
+    /// of the shown day.
     /// </summary>
     public class CalendarTests : NewUser
     {
@@ -57,6 +58,30 @@ namespace Melsalor.Tests.Timeframes
             var timeframe = phone.Database.Timeframe.Load().Single(x => !x.Section.IsSystemSection);
             Assert.Equal(DateTime.Today.AddHours(14), timeframe.Begin);
             Assert.Equal(DateTime.Today.AddHours(15), timeframe.End);
+            AssertReminder(timeframe, 10);
+        }
+
+        [Fact]
+        public void TheOptionsMenuCopiesMondaysModelWeekSlotsIntoAMonday()
+        {
+            phone.Run("nav NavViewItemTemplateWeek");
+            CloseHints();
+            LongPress(8);
+            CloseHints();
+            phone.Run("item ListView 1", "item lstContent 1", "tap fab", "nav NavViewItemCalendar");
+            CloseHints();
+            do
+                phone.Run("tap NextButton");
+            while (!phone.Screen.Contains("CurrentButton TextView \"Montag"));
+
+            phone.Run("menu copytemplate");
+
+            Assert.Contains("Arbeit 08:00", Boxes());
+            var timeframe = phone.Database.Timeframe.Load().Single(x => !x.Section.IsSystemSection);
+            Assert.Equal(DayOfWeek.Monday, timeframe.Begin.DayOfWeek);
+            Assert.True(timeframe.Begin > DateTime.Today);
+            Assert.Equal(new TimeSpan(8, 0, 0), timeframe.Begin.TimeOfDay);
+            Assert.Equal(new TimeSpan(9, 0, 0), timeframe.End.TimeOfDay);
             AssertReminder(timeframe, 10);
         }
     }

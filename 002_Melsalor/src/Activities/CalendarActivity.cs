@@ -5,6 +5,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
+using Android.Views;
 using Android.Widget;
 using CustomCalendar.Auxiliaries;
 using CustomCalendar.CCalendar.Drawing.Touch;
@@ -203,6 +204,44 @@ namespace Melsalor.Activities
 
             _guidesInitialized = false;
             this.InitGuides();
+        }
+
+        public override bool OnCreateOptionsMenu(IMenu menu)
+        {
+            this.MenuInflater.Inflate(Resource.Menu.Calendar, menu);
+
+            return true;
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            if (item.ItemId == Resource.Id.copytemplate)
+            {
+                this.CopyTemplateDay();
+                this.InitContent();
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// The shown day's slots of the active model week become timeframes of that day, saved and reminded as a new
+        /// timeframe of the edit screen.
+        /// </summary>
+        void CopyTemplateDay()
+        {
+            var weekTemplate = Core.Context.WeekTemplate.LoadActive();
+
+            if (weekTemplate == null)
+                return;
+
+            foreach (var template in weekTemplate.GetTimeframeTemplatesForDay(this.CurrentDate.DayOfWeek).Select(x => x.Current).Where(x => !x.IsDeleted))
+            {
+                var timeframe = Core.Context.Timeframe.New(template, this.CurrentDate, Settings.DefaultTimeframeReminder);
+                timeframe = Core.Context.Timeframe.Save(timeframe, true, true, true, false);
+
+                Core.Service.NotificationService.Add(timeframe);
+            }
         }
 
         /// <summary>
