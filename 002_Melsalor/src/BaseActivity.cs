@@ -11,6 +11,7 @@ using Android.Runtime;
 using Android.Support.V7.App;
 using Melsalor.ActionBarSupport;
 using Melsalor.BroadcastReceivers;
+using Melsalor.Help;
 using Melsalor.Services;
 using Ixvirio.Auth;
 using Ixvirio.Persistence.Calendar;
@@ -19,6 +20,8 @@ using Ixvirio.Service;
 using Ixvirio.Source.Android.Source.Model;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
+using SharpShowcaseView;
+using SharpShowcaseView.Targets;
 
 namespace Melsalor
 {
@@ -351,6 +354,33 @@ namespace Melsalor
             var toolbar = FindViewById<Android.Support.V7.Widget.Toolbar>(Resource.Id.drawer_toolbar);
             // ParseColor throws on strings it cannot parse, such as a missing '#'.
             toolbar.SetBackgroundColor(Android.Graphics.Color.ParseColor(rgbColor));
+        }
+
+        /// <summary>
+        /// Shows the hints in turn, each over the view of the same place in targetIds, as TemplateActivity shows its
+        /// tour: each one's button opens the next, and all are marked as shown when the last is closed. Nothing
+        /// shows when the first is marked as shown.
+        /// </summary>
+        protected void ShowGuides(Guidance[] guides, int[] targetIds, int index = 0)
+        {
+            if (index == 0 && Settings.GuidanceState.IsGuideAlreadyUsed(guides[0]))
+                return;
+
+            var scv = ShowcaseView.InsertShowcaseView(new ViewTarget(FindViewById(targetIds[index])), this);
+            scv.SetText("Hinweis", Settings.GuidanceState.GetText(guides[index]));
+            scv.OverrideButtonClick((s, e) =>
+            {
+                scv.Hide();
+
+                if (index + 1 < guides.Length)
+                {
+                    ShowGuides(guides, targetIds, index + 1);
+                    return;
+                }
+
+                foreach (var guide in guides)
+                    Settings.SetGuidanceShown(guide);
+            });
         }
 
         #endregion

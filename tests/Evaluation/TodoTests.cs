@@ -5,7 +5,8 @@ using Xunit;
 namespace Melsalor.Tests.Evaluations
 {
     /// <summary>
-    /// D1: today's to-do list: a task is ticked, a timeframe is marked not done with a reason.
+    /// D1: today's to-do list: a task is ticked, a timeframe is marked not done with a reason, the green button makes a
+    /// new timeframe.
     /// </summary>
     public class TodoTests : IDisposable
     {
@@ -48,6 +49,21 @@ namespace Melsalor.Tests.Evaluations
             var done = phone.Database.Timeframe.Load(walk.Id.Value);
             Assert.True(done.IsEvaluated);
             Assert.True(done.IsRealized);
+        }
+
+        [Fact]
+        public void TheGreenButtonMakesANewTimeframeOfTheShownDay()
+        {
+            phone.LogIn();
+
+            phone.Run("nav NavViewItemTodo", "tap fab");
+            Assert.Contains("(TimeframeEdit)", phone.Screen);
+            phone.Run("item ListView 1", "item lstContent 1", "tap fab");
+
+            Assert.Contains("(Todo)", phone.Screen);
+            Assert.Contains("\"Arbeit\"", phone.Screen);
+            var timeframe = phone.Database.Timeframe.Load().Single(x => !x.Section.IsSystemSection);
+            Assert.Equal(DateTime.Today, timeframe.Begin.Date);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Melsalor.Help;
 using Xunit;
 
 namespace Melsalor.Tests.Timeframes
@@ -7,7 +8,7 @@ namespace Melsalor.Tests.Timeframes
     /// <summary>
     /// C1: the day calendar opened from the drawer on today: a long press opens a new timeframe for that slot, a
     /// dragged box is saved at its new time with its reminder set anew, the options menu copies the model week's slots
-    /// of the shown day.
+    /// of the shown day; its hints and the to-do list's show in turn.
     /// </summary>
     public class CalendarTests : NewUser
     {
@@ -83,6 +84,34 @@ namespace Melsalor.Tests.Timeframes
             Assert.Equal(new TimeSpan(8, 0, 0), timeframe.Begin.TimeOfDay);
             Assert.Equal(new TimeSpan(9, 0, 0), timeframe.End.TimeOfDay);
             AssertReminder(timeframe, 10);
+        }
+
+        /// <summary>
+        /// The screen shows each hint, one after the other as the one before is closed, and then none.
+        /// </summary>
+        void AssertHintsInTurn(params Guidance[] guides)
+        {
+            foreach (var guide in guides)
+            {
+                Assert.Contains(new GuidanceService(new Guidance[0]).GetText(guide), phone.Screen);
+                phone.Run("tap showcase_button");
+            }
+            Assert.DoesNotContain("showcase_button", phone.Screen);
+        }
+
+        [Fact]
+        public void TheHintsOfTheToDoListAndTheCalendarShowInTurnOnceAndAgainAfterTheSettingsResetThem()
+        {
+            AssertHintsInTurn(Guidance.TodoIntroduction, Guidance.TodoIntroduceTimeframe, Guidance.TodoIntroduceTimeframeAdd);
+            phone.Run("nav NavViewItemCalendar");
+            AssertHintsInTurn(Guidance.CalendarIntroduction, Guidance.CalendarIntroduceTemplateCopy, Guidance.CalendarIntroduceTodo);
+            phone.Run("nav NavViewItemTodo");
+            AssertHintsInTurn();
+
+            phone.Run("nav NavViewItemSettings", "item lstContent 2", "nav NavViewItemTodo");
+            AssertHintsInTurn(Guidance.TodoIntroduction, Guidance.TodoIntroduceTimeframe, Guidance.TodoIntroduceTimeframeAdd);
+            phone.Run("nav NavViewItemCalendar");
+            AssertHintsInTurn(Guidance.CalendarIntroduction, Guidance.CalendarIntroduceTemplateCopy, Guidance.CalendarIntroduceTodo);
         }
     }
 }

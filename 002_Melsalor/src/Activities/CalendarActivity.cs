@@ -11,8 +11,6 @@ using CustomCalendar.Auxiliaries;
 using CustomCalendar.CCalendar.Drawing.Touch;
 using CustomCalendar.DrawModel;
 using Melsalor.Help;
-using SharpShowcaseView;
-using SharpShowcaseView.Targets;
 
 namespace Melsalor.Activities
 {
@@ -42,6 +40,11 @@ namespace Melsalor.Activities
         /// </summary>
         public static Column TimeColumn = new Column(0.15f, 0, 0);
         public static Column ContentColumn = new Column(0.85f, 10, 10);
+
+        /// <summary>
+        /// The calendar's hints, shown in turn: the day, the model week in the options menu, the to-do list.
+        /// </summary>
+        static readonly Guidance[] Guides = { Guidance.CalendarIntroduction, Guidance.CalendarIntroduceTemplateCopy, Guidance.CalendarIntroduceTodo };
 
         bool _guidesInitialized = false;
 
@@ -141,16 +144,7 @@ namespace Melsalor.Activities
         {
             if (_guidesInitialized) return;
 
-            if (!this.Settings.GuidanceState.IsGuideAlreadyUsed(Guidance.CalendarIntroduction))
-            {
-                var scv = ShowcaseView.InsertShowcaseView(new ViewTarget(FindViewById(Resource.Id.CurrentButton)), this);
-                scv.SetText("Hinweis", Settings.GuidanceState.GetText(Guidance.CalendarIntroduction));
-                scv.OverrideButtonClick((s, e) =>
-                {
-                    scv.Hide();
-                    this.Settings.SetGuidanceShown(Guidance.CalendarIntroduction);
-                });
-            }
+            this.ShowGuides(Guides, new[] { Resource.Id.CurrentButton, Resource.Id.drawer_toolbar, Resource.Id.drawer_toolbar });
 
             _guidesInitialized = true;
         }
@@ -200,7 +194,8 @@ namespace Melsalor.Activities
         /// </summary>
         protected virtual void Help_Click(object sender, EventArgs e)
         {
-            this.Settings.ResetGuidance(Guidance.CalendarIntroduction);
+            foreach (var guide in Guides)
+                this.Settings.ResetGuidance(guide);
 
             _guidesInitialized = false;
             this.InitGuides();

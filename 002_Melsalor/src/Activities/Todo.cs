@@ -4,12 +4,14 @@ using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Android.Support.Design.Widget;
 using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
 using Ixvirio.Model;
 using Melsalor.Adapters;
 using Melsalor.Adapters.Todo;
+using Melsalor.Help;
 using Melsalor.Services;
 
 namespace Melsalor.Activities
@@ -52,8 +54,16 @@ namespace Melsalor.Activities
 
             InitDate();
             InitFrame();
+            InitActionButton(Resource.Drawable.Pencil, true);
             Title = string.Format("Tagesplan {0}", _date.ToString("dd.MM.yyyy"));
             OfferSurvey();
+
+            var fab = FindViewById<FloatingActionButton>(Resource.Id.fab);
+            fab.Click -= Fab_Click;
+            fab.Click += Fab_Click;
+
+            ShowGuides(new[] { Guidance.TodoIntroduction, Guidance.TodoIntroduceTimeframe, Guidance.TodoIntroduceTimeframeAdd },
+                new[] { Resource.Id.drawer_toolbar, Resource.Id.lstTodo, Resource.Id.fab });
         }
 
         protected override void OnResume()
@@ -148,6 +158,15 @@ namespace Melsalor.Activities
             Core.Context.Timeframe.Save(timeframe, false, false, true, false);
 
             InitContent(timeframeId);
+        }
+
+        /// <summary>
+        /// A new timeframe of the shown day, from the shown hour for the default length.
+        /// </summary>
+        private void Fab_Click(object sender, EventArgs e)
+        {
+            var begin = _date.Date.AddHours(_date.Hour);
+            TimeframeEdit.Start(this, begin, begin.AddMinutes(Settings.DefaultTimeframeDuration), typeof(Todo));
         }
 
         public static void Start(AppCompatActivity activity, DateTime date)
