@@ -5,13 +5,12 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
+using Android.Views;
 using Android.Widget;
 using CustomCalendar.Auxiliaries;
 using CustomCalendar.CCalendar.Drawing.Touch;
 using CustomCalendar.DrawModel;
 using Melsalor.Help;
-using SharpShowcaseView;
-using SharpShowcaseView.Targets;
 
 namespace Melsalor.Activities
 {
@@ -41,6 +40,11 @@ namespace Melsalor.Activities
         /// </summary>
         public static Column TimeColumn = new Column(0.15f, 0, 0);
         public static Column ContentColumn = new Column(0.85f, 10, 10);
+
+        /// <summary>
+        /// The calendar's hints, shown in turn: the day, the model week in the options menu, the to-do list.
+        /// </summary>
+        static readonly Guidance[] Guides = { Guidance.CalendarIntroduction, Guidance.CalendarIntroduceTemplateCopy, Guidance.CalendarIntroduceTodo };
 
         bool _guidesInitialized = false;
 
@@ -140,16 +144,7 @@ namespace Melsalor.Activities
         {
             if (_guidesInitialized) return;
 
-            if (!this.Settings.GuidanceState.IsGuideAlreadyUsed(Guidance.CalendarIntroduction))
-            {
-                var scv = ShowcaseView.InsertShowcaseView(new ViewTarget(FindViewById(Resource.Id.CurrentButton)), this);
-                scv.SetText("Hinweis", Settings.GuidanceState.GetText(Guidance.CalendarIntroduction));
-                scv.OverrideButtonClick((s, e) =>
-                {
-                    scv.Hide();
-                    this.Settings.SetGuidanceShown(Guidance.CalendarIntroduction);
-                });
-            }
+            this.ShowGuides(Guides, new[] { Resource.Id.CurrentButton, Resource.Id.drawer_toolbar, Resource.Id.drawer_toolbar });
 
             _guidesInitialized = true;
         }
@@ -199,10 +194,49 @@ namespace Melsalor.Activities
         /// </summary>
         protected virtual void Help_Click(object sender, EventArgs e)
         {
-            this.Settings.ResetGuidance(Guidance.CalendarIntroduction);
+            foreach (var guide in Guides)
+                this.Settings.ResetGuidance(guide);
 
             _guidesInitialized = false;
             this.InitGuides();
+        }
+
+        public override bool OnCreateOptionsMenu(IMenu menu)
+        {
+            this.MenuInflater.Inflate(Resource.Menu.Calendar, menu);
+
+            return true;
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            if (item.ItemId == Resource.Id.copytemplate)
+            {
+                this.CopyTemplateDay();
+                this.InitContent();
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// The shown day's slots of the active model week become timeframes of that day, saved and reminded as a new
+        /// timeframe of the edit screen.
+        /// </summary>
+        void CopyTemplateDay()
+        {
+            var weekTemplate = Core.Context.WeekTemplate.LoadActive();
+
+            if (weekTemplate == null)
+                return;
+
+            foreach (var template in weekTemplate.GetTimeframeTemplatesForDay(this.CurrentDate.DayOfWeek).Select(x => x.Current).Where(x => !x.IsDeleted))
+            {
+                var timeframe = Core.Context.Timeframe.New(template, this.CurrentDate, Settings.DefaultTimeframeReminder);
+                timeframe = Core.Context.Timeframe.Save(timeframe, true, true, true, false);
+
+                Core.Service.NotificationService.Add(timeframe);
+            }
         }
 
         /// <summary>
