@@ -89,13 +89,12 @@ namespace Ixvirio.Source.RFC5545.RRule
                     case Frequence.Daily:
                         return (Date - CompareItem.StartDate).TotalDays % CompareItem.Item.Interval == 0;
                     case Frequence.Weekly:
-                        return (Date - CompareItem.StartDate).TotalDays / 7 % CompareItem.Item.Interval == 0;
+                        // Whole weeks, Monday to Sunday, counted from the week of the start.
+                        return Math.Floor(((Date.Date - CompareItem.StartDate.Date).TotalDays + ((int)CompareItem.StartDate.DayOfWeek + 6) % 7) / 7) % CompareItem.Item.Interval == 0;
                     case Frequence.Monthly:
-                        // Months are approximated as 30 days and, below, years as 365 days. Weeks
-                        // and months divide a fractional total.
-                        return (Date - CompareItem.StartDate).TotalDays / 30 % CompareItem.Item.Interval == 0;
+                        return ((Date.Year - CompareItem.StartDate.Year) * 12 + Date.Month - CompareItem.StartDate.Month) % CompareItem.Item.Interval == 0;
                     case Frequence.Yearly:
-                        return (Date - CompareItem.StartDate).Days / 365 % CompareItem.Item.Interval == 0;
+                        return (Date.Year - CompareItem.StartDate.Year) % CompareItem.Item.Interval == 0;
                 }
 
                 return true;
@@ -106,9 +105,9 @@ namespace Ixvirio.Source.RFC5545.RRule
         {
             get
             {
-                // The end is exclusive: a date equal to Until does not match.
+                // The end is inclusive: a date equal to Until matches.
                 if (CompareItem.Item.Until.HasValue)
-                    return CompareItem.Item.Until.Value > Date;
+                    return CompareItem.Item.Until.Value >= Date;
 
                 return true;
             }
