@@ -28,6 +28,7 @@ namespace Melsalor.Tests.App
             string screen = phone.Screen;
             Assert.Contains("\"34\"", screen);
             Assert.Contains("Realschule", screen);
+            Assert.Contains("Für was nutzen Sie Ihr Smartphone? Social Media (Whatsapp, Facebook, Youtube), SMS", screen);
             var data = new global::Melsalor.Settings(phone.Device.Context).GetSocioData();
             Assert.Equal(34, data.Age);
             Assert.Equal(5, data.SmartphoneUsageHours);

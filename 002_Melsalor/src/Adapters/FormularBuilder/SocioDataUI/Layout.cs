@@ -75,7 +75,8 @@ namespace Melsalor.Adapters.FormularBuilder.SocioDataUI
 
 	    private string GetSmartphoneUsage()
 	    {
-	        var item = string.Empty;
+	        var item = string.Join(", ", new AppUsageUI.Layout().SetSocioData(_data).Get(false).Cast<Entry>()
+	            .Where(x => bool.Parse(x.Value.ToString())).Select(x => x.Key));
 	        return item;
 	    }
 
