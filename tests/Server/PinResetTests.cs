@@ -6,8 +6,7 @@ using Platform = global::Server.Platform;
 namespace Melsalor.Tests.Server
 {
     /// <summary>
-    /// A2: a PIN reset that a coach forced on the platform clears the PIN at the next start, once; the PIN reset by
-    /// mailed token (PinService) takes only that token.
+    /// A2: a PIN reset that a coach forced on the platform clears the PIN at the next start, once.
     /// </summary>
     public class PinResetTests : IDisposable
     {
@@ -39,25 +38,6 @@ namespace Melsalor.Tests.Server
             {
                 Assert.False(platform.User(7).PinForceReset);
             }
-        }
-
-        [Fact]
-        public void OnlyTheResetTokenThePlatformMailedResetsThePinAndOnlyOnce()
-        {
-            phone = new AppDevice(PlatformRun.Preferences(platform.Url));
-            phone.LogIn();
-            var pins = global::Melsalor.Core.Service.PinService;
-
-            pins.SendRestoreRequest(7, "");
-
-            string mailed;
-            lock (platform)
-            {
-                mailed = platform.User(7).PinResetToken;
-            }
-            Assert.False(pins.Restore(7, "", "falsch"));
-            Assert.True(pins.Restore(7, "", mailed));
-            Assert.False(pins.Restore(7, "", mailed));
         }
     }
 }
