@@ -1095,7 +1095,8 @@ namespace Android
         }
 
         // Delivers the alarms whose time has come (a repeating one comes again an interval from now); what the
-        // receivers set in turn and is due already follows, up to 20 rounds.
+        // receivers set in turn and is due already follows, up to 20 rounds. An alarm set for the current millisecond
+        // is due: a time rounded to the nearest millisecond can lie one ahead of the clock cut to whole ones.
         public string Fire()
         {
             StringWriter output = new StringWriter();
@@ -1104,7 +1105,7 @@ namespace Android
                 List<Alarm> due;
                 lock (alarms)
                 {
-                    due = alarms.Where(alarm => alarm.Trigger <= Now(alarm.Type)).ToList();
+                    due = alarms.Where(alarm => alarm.Trigger <= Now(alarm.Type) + 1).ToList();
                     foreach (Alarm alarm in due)
                     {
                         if (alarm.Interval > 0)
