@@ -25,7 +25,6 @@ namespace Android.App
         internal bool Created;
         internal bool Resumed;
         internal bool Stopped;
-        internal bool Destroyed;
         // Who started it for a result, and with which request code; what it returns.
         internal Activity ResultTo;
         internal int RequestCode = -1;
@@ -44,9 +43,6 @@ namespace Android.App
 
         public Intent Intent { get; set; }
         public Application Application { get { return Device.Application; } }
-        public bool IsFinishing { get { return Finishing; } }
-        public bool IsDestroyed { get { return Destroyed; } }
-        public IWindowManager WindowManager { get { return (IWindowManager)GetSystemService(WindowService); } }
         public LayoutInflater LayoutInflater { get { return layoutInflater ?? (layoutInflater = LayoutInflater.From(this)); } }
         public MenuInflater MenuInflater { get { return new MenuInflater(this); } }
         public Window Window { get { return window ?? (window = new Window(this)); } }
@@ -106,10 +102,6 @@ namespace Android.App
         {
         }
 
-        protected virtual void OnSaveInstanceState(Bundle outState)
-        {
-        }
-
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
         }
@@ -137,10 +129,6 @@ namespace Android.App
         public virtual bool OnMenuOpened(int featureId, IMenu menu)
         {
             return true;
-        }
-
-        public virtual void InvalidateOptionsMenu()
-        {
         }
 
         public virtual void SetContentView(int layoutResID)
@@ -228,14 +216,6 @@ namespace Android.App
         {
         }
 
-        public void RunOnUiThread(Action action)
-        {
-            if (Device.OnUiThread)
-                action();
-            else
-                Application.SynchronizationContext.Post(state => action(), null);
-        }
-
         // The lifecycle as the device runs it.
         internal void PerformCreate(Bundle savedInstanceState)
         {
@@ -277,7 +257,6 @@ namespace Android.App
 
         internal void PerformDestroy()
         {
-            Destroyed = true;
             OnDestroy();
         }
 

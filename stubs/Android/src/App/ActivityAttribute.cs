@@ -9,7 +9,6 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public sealed class ActivityAttribute : Attribute
     {
-        public ConfigChanges ConfigurationChanges { get; set; }
         public bool Exported { get; set; }
         public string Icon { get; set; }
         public string Label { get; set; }

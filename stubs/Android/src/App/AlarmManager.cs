@@ -4,11 +4,6 @@ namespace Android.App
 {
     public class AlarmManager : Java.Lang.Object
     {
-        public const long IntervalFifteenMinutes = 900000;
-        public const long IntervalHalfHour = 1800000;
-        public const long IntervalHour = 3600000;
-        public const long IntervalDay = 86400000;
-
         readonly Device device;
 
         internal AlarmManager(Device device)
@@ -21,27 +16,7 @@ namespace Android.App
             device.SetAlarm(type, triggerAtMillis, 0, operation);
         }
 
-        public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation)
-        {
-            device.SetAlarm(type, triggerAtMillis, 0, operation);
-        }
-
-        public void SetAndAllowWhileIdle(AlarmType type, long triggerAtMillis, PendingIntent operation)
-        {
-            device.SetAlarm(type, triggerAtMillis, 0, operation);
-        }
-
-        public void SetExactAndAllowWhileIdle(AlarmType type, long triggerAtMillis, PendingIntent operation)
-        {
-            device.SetAlarm(type, triggerAtMillis, 0, operation);
-        }
-
         public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
-        {
-            device.SetAlarm(type, triggerAtMillis, intervalMillis, operation);
-        }
-
-        public void SetInexactRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
         {
             device.SetAlarm(type, triggerAtMillis, intervalMillis, operation);
         }

@@ -1,4 +1,4 @@
-// Stand-in for Android.App.AlertDialog and its Builder: a title, a message or list items, a custom view and up to
+// Stand-in for Android.App.AlertDialog and its Builder: a title, a message, a custom view and up to
 // three buttons; a pressed button runs its handler and closes the dialog.
 using System;
 using System.Collections.Generic;
@@ -65,7 +65,6 @@ namespace Android.App
             public Builder SetTitle(int titleId) { alert.Title = context.GetString(titleId); return this; }
             public Builder SetMessage(string message) { alert.Message = message; return this; }
             public Builder SetMessage(int messageId) { alert.Message = context.GetString(messageId); return this; }
-            public Builder SetIcon(int iconId) { return this; }
             public Builder SetCancelable(bool cancelable) { alert.Cancelable = cancelable; return this; }
             public Builder SetView(View view) { alert.View = view; return this; }
             public Builder SetView(int layoutResId) { alert.View = LayoutInflater.From(context).Inflate(layoutResId, null); return this; }
@@ -76,22 +75,6 @@ namespace Android.App
             public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) { return SetNegativeButton(context.GetString(textId), handler); }
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { alert.SetButton(DialogInterface.ButtonNeutral, text, handler); return this; }
             public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) { return SetNeutralButton(context.GetString(textId), handler); }
-
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
-            {
-                alert.Items = items;
-                alert.ItemHandler = handler;
-                return this;
-            }
-
-            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
-            {
-                alert.Items = items;
-                alert.CheckedItem = checkedItem;
-                alert.SingleChoice = true;
-                alert.ItemHandler = handler;
-                return this;
-            }
 
             public AlertDialog Create()
             {

@@ -28,9 +28,5 @@ namespace Android.App
         public virtual void OnTerminate()
         {
         }
-
-        public virtual void OnLowMemory()
-        {
-        }
     }
 }

@@ -6,8 +6,6 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = false, Inherited = false)]
     public sealed class ApplicationAttribute : Attribute
     {
-        public bool AllowBackup { get; set; }
-        public bool Debuggable { get; set; }
         public string Icon { get; set; }
         public string Label { get; set; }
         public string Name { get; set; }

@@ -59,8 +59,6 @@ namespace Android.App
 
             public DateTime Date { get; private set; }
             public int Year { get { return Date.Year; } }
-            public int MonthOfYear { get { return Date.Month - 1; } }
-            public int DayOfMonth { get { return Date.Day; } }
         }
     }
 }

@@ -93,10 +93,6 @@ namespace Android.App
             Cancelable = flag;
         }
 
-        public void SetCanceledOnTouchOutside(bool cancel)
-        {
-        }
-
         public T FindViewById<T>(int id) where T : View
         {
             return Content == null ? null : Content.FindViewById<T>(id);
@@ -156,7 +152,7 @@ namespace Android.App
 
         internal virtual IList<string> Buttons { get { return new string[0]; } }
 
-        // Presses the button with that text (or "positive", "negative", "neutral"; or an item's number), with a value
+        // Presses the button with that text (or "positive", "negative", "neutral"), with a value
         // typed first where the dialog takes one. False when it has no such button.
         internal virtual bool Press(string button, string value)
         {

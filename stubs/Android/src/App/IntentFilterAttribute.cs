@@ -1,4 +1,4 @@
-// Stand-in for Android.App.IntentFilterAttribute: the actions a receiver, screen or service takes; the device
+// Stand-in for Android.App.IntentFilterAttribute: the actions a receiver or screen takes; the device
 // delivers a broadcast of one of them to the receiver.
 using System;
 
@@ -13,9 +13,5 @@ namespace Android.App
         }
 
         public string[] Actions { get; private set; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataMimeType { get; set; }
-        public int Priority { get; set; }
     }
 }

@@ -5,9 +5,6 @@ namespace Android.App
 {
     public class Notification : Java.Lang.Object
     {
-        public const int FlagAutoCancel = 16;
-        public const int FlagOngoingEvent = 2;
-
         internal Notification()
         {
         }

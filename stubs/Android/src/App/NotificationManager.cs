@@ -30,14 +30,5 @@ namespace Android.App
         {
             device.CancelNotification(tag, id);
         }
-
-        public void CancelAll()
-        {
-            device.CancelAllNotifications();
-        }
-
-        public void CreateNotificationChannel(NotificationChannel channel)
-        {
-        }
     }
 }

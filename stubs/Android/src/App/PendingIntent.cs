@@ -1,5 +1,5 @@
-// Stand-in for Android.App.PendingIntent: an intent kept by the device to start a screen, deliver a broadcast or
-// start a service later (an alarm, a notification tapped). Two pending intents of the same kind, request code,
+// Stand-in for Android.App.PendingIntent: an intent kept by the device to start a screen or deliver a broadcast
+// later (an alarm, a notification tapped). Two pending intents of the same kind, request code,
 // class and action are the same one (the device keeps them), as on Android: UpdateCurrent takes the new extras, CancelCurrent replaces it.
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +9,7 @@ namespace Android.App
 {
     public sealed class PendingIntent : Java.Lang.Object
     {
-        internal enum Kind { Activity, Broadcast, Service }
+        internal enum Kind { Activity, Broadcast }
 
         internal readonly Kind Target;
         internal readonly int RequestCode;
@@ -40,11 +40,6 @@ namespace Android.App
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
         {
             return Get(Kind.Broadcast, context, requestCode, new[] { intent }, flags);
-        }
-
-        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
-        {
-            return Get(Kind.Service, context, requestCode, new[] { intent }, flags);
         }
 
         static PendingIntent Get(Kind target, Context context, int requestCode, Intent[] intents, PendingIntentFlags flags)
@@ -95,9 +90,6 @@ namespace Android.App
                     break;
                 case Kind.Broadcast:
                     device.SendBroadcast(new Intent(Intent));
-                    break;
-                case Kind.Service:
-                    device.StartService(new Intent(Intent));
                     break;
             }
         }

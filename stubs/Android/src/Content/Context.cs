@@ -2,7 +2,6 @@
 // broadcasts and the device's system services. Every context runs on the one device.
 using System;
 using Android.App;
-using Android.Content.PM;
 using Android.Content.Res;
 using Android.OS;
 
@@ -11,9 +10,7 @@ namespace Android.Content
     public abstract class Context : Java.Lang.Object
     {
         public const string AlarmService = "alarm";
-        public const string AudioService = "audio";
         public const string ConnectivityService = "connectivity";
-        public const string InputMethodService = "input_method";
         public const string LayoutInflaterService = "layout_inflater";
         public const string NotificationService = "notification";
         public const string PowerService = "power";
@@ -31,13 +28,11 @@ namespace Android.Content
 
         public virtual Context ApplicationContext { get { return Device.Application; } }
         public virtual string PackageName { get { return Device.PackageName; } }
-        public virtual PackageManager PackageManager { get { return Device.PackageManager; } }
         public virtual Resources Resources { get { return Device.Resources; } }
         public virtual Resources.Theme Theme { get { return Device.Resources.NewTheme(); } }
         public virtual Looper MainLooper { get { return Looper.MainLooper; } }
 
         public virtual Java.IO.File FilesDir { get { return Device.Folder("files"); } }
-        public virtual Java.IO.File CacheDir { get { return Device.Folder("cache"); } }
 
         public virtual Java.IO.File GetDatabasePath(string name)
         {
@@ -83,16 +78,6 @@ namespace Android.Content
         public virtual void UnregisterReceiver(BroadcastReceiver receiver)
         {
             Device.UnregisterReceiver(receiver);
-        }
-
-        public virtual ComponentName StartService(Intent service)
-        {
-            return Device.StartService(service);
-        }
-
-        public virtual bool StopService(Intent name)
-        {
-            return Device.StopService(name);
         }
 
         public virtual Java.Lang.Object GetSystemService(string name)

@@ -1,4 +1,4 @@
-// Stand-in for Android.Content.Intent: what a screen, receiver or service is started with: its class or action,
+// Stand-in for Android.Content.Intent: what a screen or receiver is started with: its class or action,
 // flags and extras.
 using System;
 using System.Collections.Generic;
@@ -12,12 +12,7 @@ namespace Android.Content
         public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ActionMain = "android.intent.action.MAIN";
-        public const string ActionPackageReplaced = "android.intent.action.PACKAGE_REPLACED";
-        public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
-        public const string ActionSendto = "android.intent.action.SENDTO";
-        public const string ActionView = "android.intent.action.VIEW";
-        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string ExtraCc = "android.intent.extra.CC";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraIntent = "android.intent.extra.INTENT";
@@ -78,10 +73,6 @@ namespace Android.Content
 
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetType(string type) { Type = type; return this; }
-        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
-        public Intent SetClass(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); return this; }
-        public Intent SetComponent(ComponentName component) { Component = component; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
 
         public Intent PutExtra(string name, string value) { Values.Put(name, value); return this; }
@@ -104,25 +95,10 @@ namespace Android.Content
             return this;
         }
 
-        public Intent PutStringArrayListExtra(string name, IList<string> value)
-        {
-            Values.Put(name, value.ToList());
-            return this;
-        }
-
-        public bool HasExtra(string name) { return extras != null && extras.ContainsKey(name); }
-        public void RemoveExtra(string name) { if (extras != null) extras.Remove(name); }
-
         public string GetStringExtra(string name) { return Values.Get<string>(name, null); }
         public int GetIntExtra(string name, int defaultValue) { return Values.Get(name, defaultValue); }
         public long GetLongExtra(string name, long defaultValue) { return Values.Get(name, defaultValue); }
         public bool GetBooleanExtra(string name, bool defaultValue) { return Values.Get(name, defaultValue); }
-        public double GetDoubleExtra(string name, double defaultValue) { return Values.Get(name, defaultValue); }
-        public float GetFloatExtra(string name, float defaultValue) { return Values.Get(name, defaultValue); }
-        public string[] GetStringArrayExtra(string name) { return Values.Get<string[]>(name, null); }
-        public int[] GetIntArrayExtra(string name) { return Values.Get<int[]>(name, null); }
-        public Bundle GetBundleExtra(string name) { return Values.Get<Bundle>(name, null); }
-        public IList<string> GetStringArrayListExtra(string name) { return Values.Get<List<string>>(name, null); }
 
         public static Intent CreateChooser(Intent target, string title)
         {

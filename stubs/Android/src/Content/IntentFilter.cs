@@ -16,11 +16,6 @@ namespace Android.Content
             Actions.Add(action);
         }
 
-        public void AddAction(string action)
-        {
-            Actions.Add(action);
-        }
-
         public bool HasAction(string action)
         {
             return Actions.Contains(action);

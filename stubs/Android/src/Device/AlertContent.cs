@@ -1,8 +1,7 @@
-// Not an Android type: what an alert dialog holds (title, message, list items, buttons, a custom view), filled by
+// Not an Android type: what an alert dialog holds (title, message, buttons, a custom view), filled by
 // the builder of Android.App.AlertDialog, printed and pressed by the device.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Android.App;
@@ -22,10 +21,6 @@ namespace Android
 
         internal string Title;
         internal string Message;
-        internal string[] Items;
-        internal int CheckedItem = -1;
-        internal bool SingleChoice;
-        internal EventHandler<DialogClickEventArgs> ItemHandler;
         internal bool Cancelable = true;
         internal View View;
         internal readonly List<Button> ButtonList = new List<Button>();
@@ -49,8 +44,6 @@ namespace Android
         {
             if (Message != null)
                 output.WriteLine(indent + "message \"" + Message + "\"");
-            for (int i = 0; Items != null && i < Items.Length; i++)
-                output.WriteLine(indent + "item " + i + (SingleChoice ? (i == CheckedItem ? " (x)" : " ( )") : "") + " \"" + Items[i] + "\"");
         }
 
         internal IList<string> Buttons
@@ -60,17 +53,6 @@ namespace Android
 
         internal bool Press(Dialog dialog, string name)
         {
-            int item;
-            if (Items != null && int.TryParse(name, NumberStyles.Integer, CultureInfo.InvariantCulture, out item) && item >= 0 && item < Items.Length)
-            {
-                CheckedItem = item;
-                if (ItemHandler != null)
-                    ItemHandler(dialog, new DialogClickEventArgs(item));
-                if (!SingleChoice)
-                    dialog.Dismiss();
-                return true;
-            }
-
             Button pressed = ButtonList.FirstOrDefault(button => string.Equals(button.Text, name, StringComparison.OrdinalIgnoreCase))
                 ?? ButtonList.FirstOrDefault(button => string.Equals(WhichName(button.Which), name, StringComparison.OrdinalIgnoreCase));
             if (pressed == null)

@@ -1,6 +1,6 @@
 // Not an Android type: the phone that the app runs on. It starts the app's [Application] and its launcher screen,
 // keeps the activity stack, dialogs, toasts, shared preferences (a file per name in <data>/shared_prefs), alarms,
-// broadcast receivers, services and notifications, builds views from the app's layout files, shows a screen of
+// broadcast receivers and notifications, builds views from the app's layout files, shows a screen of
 // 1080 x 1920 (density 1), and runs the UI queue behind Application.SynchronizationContext. After each command the
 // queue runs until the app is idle (nothing more is posted for a moment). Commands, one a line ('#' lines ignored).
 // ID is a Resource.Id name, or a view's text in double quotes ("Speichern", a check box's "Mails lesen"; it may hold
@@ -20,8 +20,7 @@
 //   menu ID | menu "TITLE"       the options menu's entry selected
 //   nav ID | nav "TITLE"         the drawer's entry selected
 //   dialog BUTTON [VALUE]        the open dialog's button (its text, bare or in quotes, or positive / negative /
-//                                neutral; a list item by its number) pressed; VALUE first sets a date picker
-//                                dialog (yyyy-MM-dd)
+//                                neutral) pressed; VALUE first sets a date picker dialog (yyyy-MM-dd)
 //   back                         the back key
 //   touch ID down|move|up X Y    a touch at X,Y in the view ID
 //   wait MS                      lets MS milliseconds pass, running what is posted to the UI queue
@@ -101,13 +100,10 @@ namespace Android
         readonly List<Alarm> alarms = new List<Alarm>();
         readonly List<Posted> notifications = new List<Posted>();
         readonly List<KeyValuePair<BroadcastReceiver, IntentFilter>> receivers = new List<KeyValuePair<BroadcastReceiver, IntentFilter>>();
-        readonly Dictionary<Type, Service> services = new Dictionary<Type, Service>();
         // The pending intents the app has made (PendingIntent keeps them here).
         internal readonly List<PendingIntent> PendingIntents = new List<PendingIntent>();
         Dictionary<string, XElement> values;
         Android.Content.Res.Resources appResources;
-        PackageManager packageManager;
-        int serviceStarts;
 
         // The application context: the app's [Application] once started.
         public Context Context { get; private set; }
@@ -205,9 +201,7 @@ namespace Android
         }
 
         internal Application Application { get { return (Application)Context; } }
-        internal bool OnUiThread { get { return queue.OnThread; } }
         internal string PackageName { get { return app.GetName().Name.ToLowerInvariant(); } }
-        internal PackageManager PackageManager { get { return packageManager ?? (packageManager = new PackageManager(PackageName, app)); } }
         internal Android.Content.Res.Resources Resources { get { return appResources ?? (appResources = new Android.Content.Res.Resources(this)); } }
 
         // Presets a value in the app's default shared preferences; "file:key" names another preferences file.
@@ -948,7 +942,7 @@ namespace Android
             }
         }
 
-        // Broadcasts, receivers and services: delivered on the UI queue, as on Android.
+        // Broadcasts and receivers: delivered on the UI queue, as on Android.
 
         internal void SendBroadcast(Intent intent)
         {
@@ -990,37 +984,6 @@ namespace Android
                 if (receivers.RemoveAll(pair => pair.Key == receiver) == 0)
                     throw new Java.Lang.IllegalArgumentException("Receiver not registered: " + receiver);
             }
-        }
-
-        internal ComponentName StartService(Intent intent)
-        {
-            Type type = intent.ComponentType;
-            if (type == null || !typeof(Service).IsAssignableFrom(type))
-                return null;
-            int startId = ++serviceStarts;
-            queue.Post(state =>
-            {
-                Service service;
-                if (!services.TryGetValue(type, out service))
-                {
-                    service = (Service)Invoke(() => Activator.CreateInstance(type, true));
-                    service.Device = this;
-                    services[type] = service;
-                    service.OnCreate();
-                }
-                service.OnStartCommand(intent, 0, startId);
-            }, null);
-            return intent.Component;
-        }
-
-        internal bool StopService(Intent intent)
-        {
-            Service service;
-            if (intent.ComponentType == null || !services.TryGetValue(intent.ComponentType, out service))
-                return false;
-            services.Remove(intent.ComponentType);
-            service.OnDestroy();
-            return true;
         }
 
         internal Java.Lang.Object GetSystemService(string name)
@@ -1144,12 +1107,6 @@ namespace Android
         {
             lock (notifications)
                 notifications.RemoveAll(shown => shown.Tag == tag && shown.Id == id);
-        }
-
-        internal void CancelAllNotifications()
-        {
-            lock (notifications)
-                notifications.Clear();
         }
 
         static string Describe(Android.App.Notification notification)

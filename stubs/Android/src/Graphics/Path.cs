@@ -5,7 +5,6 @@ namespace Android.Graphics
     {
         public sealed class FillType
         {
-            public static readonly FillType Winding = new FillType();
             public static readonly FillType EvenOdd = new FillType();
             FillType() { }
         }

@@ -22,14 +22,12 @@ namespace Android.Media
         }
 
         public event EventHandler Prepared;
-        public event EventHandler Completion;
         public event EventHandler<ErrorEventArgs> Error;
 
         public string DataSource { get; private set; }
         public int AudioSessionId { get; private set; }
         public int Duration { get { return 0; } }
         public bool IsPlaying { get { return state == State.Started; } }
-        public bool Looping { get; set; }
 
         public int CurrentPosition
         {
@@ -37,10 +35,6 @@ namespace Android.Media
         }
 
         public void SetAudioStreamType(Stream streamtype)
-        {
-        }
-
-        public void SetVolume(float leftVolume, float rightVolume)
         {
         }
 

@@ -10,7 +10,6 @@ namespace Android.Net
         }
 
         public ConnectivityType Type { get; private set; }
-        public string TypeName { get { return Type == ConnectivityType.Wifi ? "WIFI" : "MOBILE"; } }
         public bool IsConnected { get; private set; }
         public bool IsAvailable { get { return true; } }
 

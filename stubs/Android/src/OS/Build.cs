@@ -5,7 +5,6 @@ namespace Android.OS
     {
         public static readonly string Manufacturer = "Stand-in";
         public static readonly string Model = "Device";
-        public static readonly string Brand = "stand-in";
         public static readonly string Device = "device";
         public static readonly string Product = "device_8.1";
         public static readonly string Id = "OPM1.171019";
@@ -13,7 +12,6 @@ namespace Android.OS
 
         public static class VERSION
         {
-            public static readonly BuildVersionCodes SdkInt = BuildVersionCodes.OMr1;
             public static readonly string Release = "8.1.0";
         }
     }

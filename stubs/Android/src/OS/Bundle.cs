@@ -18,7 +18,6 @@ namespace Android.OS
 
         public int Size() { return Values.Count; }
         public bool IsEmpty { get { return Values.Count == 0; } }
-        public ICollection<string> KeySet() { return Values.Keys; }
         public bool ContainsKey(string key) { return Values.ContainsKey(key); }
         public void Remove(string key) { Values.Remove(key); }
         public void Clear() { Values.Clear(); }
@@ -33,11 +32,7 @@ namespace Android.OS
         public void PutInt(string key, int value) { Values[key] = value; }
         public void PutLong(string key, long value) { Values[key] = value; }
         public void PutBoolean(string key, bool value) { Values[key] = value; }
-        public void PutDouble(string key, double value) { Values[key] = value; }
         public void PutFloat(string key, float value) { Values[key] = value; }
-        public void PutStringArray(string key, string[] value) { Values[key] = value; }
-        public void PutIntArray(string key, int[] value) { Values[key] = value; }
-        public void PutBundle(string key, Bundle value) { Values[key] = value; }
 
         public string GetString(string key) { return Get<string>(key, null); }
         public string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
@@ -52,8 +47,6 @@ namespace Android.OS
         public float GetFloat(string key) { return Get(key, 0f); }
         public float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public string[] GetStringArray(string key) { return Get<string[]>(key, null); }
-        public int[] GetIntArray(string key) { return Get<int[]>(key, null); }
-        public Bundle GetBundle(string key) { return Get<Bundle>(key, null); }
 
         // As Android's: a value of another type reads as the default.
         internal T Get<T>(string key, T defaultValue)

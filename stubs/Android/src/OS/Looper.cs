@@ -10,10 +10,5 @@ namespace Android.OS
         }
 
         public static Looper MainLooper { get { return main; } }
-
-        public static Looper MyLooper()
-        {
-            return main;
-        }
     }
 }

@@ -24,8 +24,6 @@ namespace Android.OS
                 this.tag = tag;
             }
 
-            public bool IsHeld { get { return count > 0; } }
-
             public void Acquire()
             {
                 count++;

@@ -11,10 +11,5 @@ namespace Android.OS
         {
             return sinceBoot.ElapsedMilliseconds;
         }
-
-        public static long UptimeMillis()
-        {
-            return sinceBoot.ElapsedMilliseconds;
-        }
     }
 }

@@ -13,12 +13,7 @@ namespace Android.Content.Res
         public int GetDimensionPixelSize(int index, int defValue) { return defValue; }
         public float GetFloat(int index, float defValue) { return defValue; }
         public int GetInt(int index, int defValue) { return defValue; }
-        public int GetInteger(int index, int defValue) { return defValue; }
         public string GetString(int index) { return null; }
         public bool HasValue(int index) { return false; }
-
-        public void Recycle()
-        {
-        }
     }
 }

@@ -30,14 +30,6 @@ namespace Java.IO
             get { return Directory.Exists(Path); }
         }
 
-        public bool Mkdirs()
-        {
-            if (Directory.Exists(Path))
-                return false;
-            Directory.CreateDirectory(Path);
-            return true;
-        }
-
         public bool Delete()
         {
             if (System.IO.File.Exists(Path))

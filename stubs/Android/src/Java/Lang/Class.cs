@@ -1,4 +1,4 @@
-// Stand-in for Java.Lang.Class: the class of an activity, receiver or service, named by its .NET type.
+// Stand-in for Java.Lang.Class: the class of an activity or receiver, named by its .NET type.
 namespace Java.Lang
 {
     public sealed class Class : Object
@@ -16,6 +16,5 @@ namespace Java.Lang
         }
 
         public string Name { get { return Type.FullName; } }
-        public string SimpleName { get { return Type.Name; } }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Java.Lang.Object: the base of the objects that live on the Java side of Android. There is no Java
-// side here: the handle is always zero.
+// Stand-in for Java.Lang.Object: the base of the objects that live on the Java side of Android; there is no
+// Java side here.
 using System;
 using Android.Runtime;
 
@@ -14,8 +14,6 @@ namespace Java.Lang
         public Object(IntPtr handle, JniHandleOwnership transfer)
         {
         }
-
-        public IntPtr Handle { get { return IntPtr.Zero; } }
 
         public void Dispose()
         {

@@ -6,11 +6,6 @@ namespace Android.Support.V4.App
 {
     public class NotificationCompat : Java.Lang.Object
     {
-        public const int PriorityDefault = 0;
-        public const int PriorityHigh = 1;
-        public const int PriorityMax = 2;
-        public const int PriorityLow = -1;
-
         public class Builder : Java.Lang.Object
         {
             readonly Notification.Builder builder;

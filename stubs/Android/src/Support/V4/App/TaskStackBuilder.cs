@@ -22,8 +22,6 @@ namespace Android.Support.V4.App
             return new TaskStackBuilder(context);
         }
 
-        public int IntentCount { get { return intents.Count; } }
-
         public TaskStackBuilder AddNextIntent(Intent nextIntent)
         {
             intents.Add(nextIntent);

@@ -1,5 +1,5 @@
-// Stand-in for Android.Support.V7.App.AppCompatActivity: an activity with a support action bar (a Toolbar of its
-// layout, or the device's own title bar).
+// Stand-in for Android.Support.V7.App.AppCompatActivity: an activity whose layout's Toolbar is its action bar; the
+// device shows the activity's title.
 using System;
 using Android.Runtime;
 using Android.Support.V4.App;
@@ -8,8 +8,6 @@ namespace Android.Support.V7.App
 {
     public class AppCompatActivity : FragmentActivity
     {
-        ActionBar supportActionBar;
-
         public AppCompatActivity()
         {
         }
@@ -18,11 +16,8 @@ namespace Android.Support.V7.App
         {
         }
 
-        public ActionBar SupportActionBar { get { return supportActionBar ?? (supportActionBar = new ActionBar(this)); } }
-
         public void SetSupportActionBar(Android.Support.V7.Widget.Toolbar toolbar)
         {
-            supportActionBar = new ActionBar(this);
         }
     }
 }
