@@ -8,7 +8,6 @@ namespace BetterPickers
         {
             public static int betterpickers_time = 0x7e020001;
             public static int betterpickers_done = 0x7e020002;
-            public static int betterpickers_cancel = 0x7e020003;
         }
     }
 }

@@ -1,16 +1,13 @@
 // Stand-in for BetterPickers.TimePickers.TimePickerBuilder: gathers the picker's reference and handlers, and Show
-// opens the time picker. The device has no themes, so the style is only kept.
+// opens the time picker. The device has no fragments or themes, so the fragment manager and the style are not kept.
 using System.Collections.Generic;
 using Android.Support.V4.App;
-using Android.Util;
 
 namespace BetterPickers.TimePickers
 {
     public class TimePickerBuilder
     {
-        int reference = -1;
-        int styleResId = -1;
-        FragmentManager manager;
+        int reference;
         readonly List<TimePickerDialogFragment.ITimePickerDialogHandler> handlers = new List<TimePickerDialogFragment.ITimePickerDialogHandler>();
 
         public TimePickerBuilder SetReference(int reference)
@@ -21,13 +18,11 @@ namespace BetterPickers.TimePickers
 
         public TimePickerBuilder SetFragmentManager(FragmentManager manager)
         {
-            this.manager = manager;
             return this;
         }
 
         public TimePickerBuilder SetStyleResId(int styleResId)
         {
-            this.styleResId = styleResId;
             return this;
         }
 
@@ -37,14 +32,8 @@ namespace BetterPickers.TimePickers
             return this;
         }
 
-        // As the library, it shows nothing without a fragment manager or a style.
         public void Show()
         {
-            if (manager == null || styleResId == -1)
-            {
-                Log.Error("TimePickerBuilder", "setFragmentManager() and setStyleResId() must be called.");
-                return;
-            }
             new TimePickerDialogFragment(reference, handlers).Show();
         }
     }
