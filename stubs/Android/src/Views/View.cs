@@ -192,29 +192,16 @@ namespace Android.Views
             OnMeasure(widthMeasureSpec, heightMeasureSpec);
         }
 
-        // As Android's default: the size the parent gives, none when it gives none.
+        // The size the parent gives (none where it leaves the size open).
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
-            SetMeasuredDimension(DefaultSize(widthMeasureSpec), DefaultSize(heightMeasureSpec));
+            SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
         }
 
-        static int DefaultSize(int measureSpec)
-        {
-            return MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Unspecified ? 0 : MeasureSpec.GetSize(measureSpec);
-        }
-
-        // As Android's: exactly the size given, at most the size given, or the view's own size.
+        // The size the parent fixes, else the view's own.
         public static int ResolveSize(int size, int measureSpec)
         {
-            switch (MeasureSpec.GetMode(measureSpec))
-            {
-                case MeasureSpecMode.Exactly:
-                    return MeasureSpec.GetSize(measureSpec);
-                case MeasureSpecMode.AtMost:
-                    return System.Math.Min(size, MeasureSpec.GetSize(measureSpec));
-                default:
-                    return size;
-            }
+            return MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Exactly ? MeasureSpec.GetSize(measureSpec) : size;
         }
 
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)

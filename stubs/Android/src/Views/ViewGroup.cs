@@ -91,8 +91,9 @@ namespace Android.Views
 
         protected abstract override void OnLayout(bool changed, int l, int t, int r, int b);
 
-        // As Android's getChildMeasureSpec: what a child with the dimension (pixels, MatchParent or WrapContent) may
-        // take of the space that the parent's spec gives, less the padding.
+        // What a child with the dimension may take of the space that the parent's spec gives, less the padding: its
+        // pixels, all of it (MatchParent) or at most all of it (WrapContent: a chart whose height is a resource the
+        // device does not read draws in it); none where the parent's size is open.
         public static int GetChildMeasureSpec(int spec, int padding, int childDimension)
         {
             MeasureSpecMode mode = MeasureSpec.GetMode(spec);
