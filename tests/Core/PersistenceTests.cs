@@ -123,6 +123,28 @@ namespace Melsalor.Tests.Core
             Assert.True(loadedEvaluation.IsDone);
         }
 
+        /// <summary>
+        /// A backup's rows are inserted without their last change, which then reads as the earliest date.
+        /// </summary>
+        [Fact]
+        public void AnEvaluationInsertedFromABackupIsLoaded()
+        {
+            Timeframe timeframe = data.Context.Timeframe.New(NewSection("Arbeit"));
+            timeframe.Begin = DateTime.Today.AddHours(10);
+            timeframe.End = DateTime.Today.AddHours(11);
+            data.Context.Timeframe.Save(timeframe, true, false);
+            Evaluation evaluation = data.Context.Evaluation.New(timeframe);
+            evaluation.Id = 5;
+            evaluation.Wellbeeing = 4;
+            data.Context.Evaluation.InsertBackup(new[] { evaluation });
+
+            var context = data.Restart();
+
+            Assert.Equal(4, context.Evaluation.Load().Single().Wellbeeing);
+            Assert.Equal(4, context.Evaluation.LoadByTimeframe(timeframe.Id.Value).Wellbeeing);
+            Assert.Equal(DateTime.MinValue, context.Evaluation.Load(5).LastRelevantChange);
+        }
+
         [Fact]
         public void DailyEvaluationAndWeekTemplateSlotsAreKept()
         {

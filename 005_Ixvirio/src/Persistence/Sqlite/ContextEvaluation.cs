@@ -228,7 +228,7 @@ namespace Ixvirio.Persistence.Sqlite
 								SatisfyAim = Convert.ToInt32 (reader ["SatisfyAim"]),
 								Duration = Convert.ToInt32 (reader ["Duration"]),
 								IsDone = Convert.ToBoolean (reader ["IsDone"]),
-								LastRelevantChange = Convert.ToDateTime(reader ["LastRelevantChange"])
+								LastRelevantChange = reader ["LastRelevantChange"] != DBNull.Value ? Convert.ToDateTime(reader ["LastRelevantChange"]) : DateTime.MinValue
 							};
 
 							// With onlyLatest, rows whose timeframe is not in the timeframe cache
@@ -295,7 +295,7 @@ namespace Ixvirio.Persistence.Sqlite
 								SatisfyAim = Convert.ToInt32 (reader ["SatisfyAim"]),
 								Duration = Convert.ToInt32 (reader ["Duration"]),
 								IsDone = Convert.ToBoolean (reader ["IsDone"]),
-								LastRelevantChange = Convert.ToDateTime(reader ["LastRelevantChange"])
+								LastRelevantChange = reader ["LastRelevantChange"] != DBNull.Value ? Convert.ToDateTime(reader ["LastRelevantChange"]) : DateTime.MinValue
 							};
 
 							var tmp = reader ["RealisationOfBarrierSolution"];
@@ -347,7 +347,7 @@ namespace Ixvirio.Persistence.Sqlite
 								SatisfyAim = Convert.ToInt32 (reader ["SatisfyAim"]),
 								Duration = Convert.ToInt32 (reader ["Duration"]),
 								IsDone = Convert.ToBoolean (reader ["IsDone"]),
-								LastRelevantChange = Convert.ToDateTime (reader ["LastRelevantChange"])
+								LastRelevantChange = reader ["LastRelevantChange"] != DBNull.Value ? Convert.ToDateTime (reader ["LastRelevantChange"]) : DateTime.MinValue
 							};
 
 							var tmp = reader ["RealisationOfBarrierSolution"];

@@ -890,8 +890,8 @@ namespace Ixvirio.Persistence.Sqlite
             item.NotRealizedReason = Reader["NotRealizedReason"].ToString();
 
             string lastRelevantChange = Reader["LastRelevantChange"].ToString();
-            // LastRelevantChange has no NULL check; an empty value makes Convert.ToDateTime throw.
-            item.LastRelevantChange = Convert.ToDateTime(lastRelevantChange);
+            // A NULL LastRelevantChange (a row restored from a backup) becomes DateTime.MinValue.
+            item.LastRelevantChange = lastRelevantChange == string.Empty ? DateTime.MinValue : Convert.ToDateTime(lastRelevantChange);
 
             if (Reader["IsEvaluated"] != DBNull.Value)
             {

@@ -19,8 +19,8 @@ namespace Ixvirio.Source.Android.Source.Persistence.StructureUpdates
 			
 			// ALTER TABLE ADD COLUMN fails if the column already exists, so this step must not be
 			// applied twice to the same database. New rows hold NULL here until a later step fills
-			// them; Timeframe and Evaluation rows, which are read back as dates, default to the earliest date.
-			Updates.Add("ALTER TABLE Timeframe ADD COLUMN LastRelevantChange DATETIME DEFAULT '0001-01-01 00:00:00'");
+			// them.
+			Updates.Add("ALTER TABLE Timeframe ADD COLUMN LastRelevantChange DATETIME");
 			Updates.Add("ALTER TABLE Section ADD COLUMN LastRelevantChange DATETIME");
 			Updates.Add("ALTER TABLE TimeframeTemplate ADD COLUMN LastRelevantChange DATETIME");
 			Updates.Add("ALTER TABLE TimeframeTemplateTasks ADD COLUMN LastRelevantChange DATETIME");
@@ -33,7 +33,7 @@ namespace Ixvirio.Source.Android.Source.Persistence.StructureUpdates
 			Updates.Add("ALTER TABLE AnswerType ADD COLUMN LastRelevantChange DATETIME");
 			Updates.Add("ALTER TABLE AssignedTask ADD COLUMN LastRelevantChange DATETIME");
 			Updates.Add("ALTER TABLE DailyEvaluation ADD COLUMN LastRelevantChange DATETIME");
-			Updates.Add("ALTER TABLE Evaluation ADD COLUMN LastRelevantChange DATETIME DEFAULT '0001-01-01 00:00:00'");
+			Updates.Add("ALTER TABLE Evaluation ADD COLUMN LastRelevantChange DATETIME");
 			Updates.Add("ALTER TABLE Survey ADD COLUMN LastRelevantChange DATETIME");
 			Updates.Add("ALTER TABLE SurveysCompleted ADD COLUMN LastRelevantChange DATETIME");
 			Updates.Add("ALTER TABLE Task ADD COLUMN LastRelevantChange DATETIME");				
