@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using Ixvirio.Persistence.Calendar;
 using Ixvirio.Persistence.Sqlite;
 using Ixvirio.Source.Android.Source.Cache;
+using Ixvirio.Source.Android.Source.Persistence.Sqlite;
 using Xunit;
 
 // The app keeps one database, one calendar and one cache per process; the tests do the same one at a time.
@@ -40,9 +43,19 @@ namespace Melsalor.Tests
 
         Context Open()
         {
+            ForgetSchemaSteps();
             CacheManager.Instance().ClearAll();
             calendar = CalendarProvider.GetInstance(new XmlConfiguration(Folder + "/CalendarLog.xml"));
             return new Context(new Sqlite3Connection(DatabasePath, 7), calendar);
+        }
+
+        /// <summary>
+        /// The schema steps register themselves once per process, when the app's one Context first reads its updates;
+        /// a test that opens another Context in the same process starts their registry empty, as a new process does.
+        /// </summary>
+        public static void ForgetSchemaSteps()
+        {
+            ((IDictionary)typeof(ContextUpdates).GetField("_updates", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         }
 
         public void Dispose()

@@ -47,6 +47,7 @@ namespace Melsalor.Tests
             typeof(global::Melsalor.Activities.PINActivity).GetProperty("Running", statics).SetValue(null, false);
             typeof(global::Melsalor.Activities.FeedbackFormActivity).GetField("_PersistenceService", statics).SetValue(null, null);
             typeof(global::Melsalor.BaseActivity).GetField("_HardwareStatsLastSent", statics).SetValue(null, null);
+            AppData.ForgetSchemaSteps();
             CacheManager.Instance().ClearAll();
             Device = Android.Device.Open(new Uri(typeof(global::Melsalor.Core).Assembly.CodeBase).LocalPath, Data);
             foreach (string preference in preferences)
@@ -88,6 +89,7 @@ namespace Melsalor.Tests
         {
             get
             {
+                AppData.ForgetSchemaSteps();
                 CacheManager.Instance().ClearAll();
                 return new Context(new Sqlite3Connection(Data + "/databases/Melsalor.db3", 7), CalendarProvider.GetInstance(new XmlConfiguration(Data + "/files/CalendarLog.xml")));
             }

@@ -124,12 +124,12 @@ namespace Ixvirio.Source.Android.Source.Persistence.Sqlite
         }
 
         /// <summary>
-        /// A step registered again (Updater.Prepare runs once per Context) replaces the earlier
-        /// instance and keeps its place in the order.
+        /// Throws ArgumentException on a duplicate identifier, so each step can be registered only
+        /// once per process.
         /// </summary>
         public static void Register(BaseUpdate update)
         {
-            _updates[update.Identifier] = update;
+            _updates.Add(update.Identifier, update);
         }
     }
 }
