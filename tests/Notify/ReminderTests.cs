@@ -40,6 +40,19 @@ namespace Melsalor.Tests.Notify
         }
 
         /// <summary>
+        /// A begin whose reminder, 15 minutes ahead, is still to come when the timeframe is saved.
+        /// </summary>
+        static DateTime Soon { get { return DateTime.Now.AddMinutes(15).AddSeconds(3); } }
+
+        /// <summary>
+        /// Lets the reminder's time, the begin minus 15 minutes, pass.
+        /// </summary>
+        void WaitForTheReminder(DateTime begin)
+        {
+            phone.Run("wait " + Math.Max(0, (int)(begin.AddMinutes(-15) - DateTime.Now).TotalMilliseconds + 500));
+        }
+
+        /// <summary>
         /// The alarm's receiver runs at the fire (the screens set it), and what it posted is listed.
         /// </summary>
         string Fire()
@@ -49,9 +62,11 @@ namespace Melsalor.Tests.Notify
         }
 
         [Fact]
-        public void ATimeframePlannedInTheCalendarTenMinutesAheadIsRemindedOfAndOpensTheApp()
+        public void ATimeframePlannedInTheCalendarIsRemindedOfAtItsTimeAndOpensTheApp()
         {
-            DateTime begin = DateTime.Now.AddMinutes(10);
+            // Typed in whole minutes, so the reminder comes within the next minute.
+            DateTime soon = DateTime.Now.AddMinutes(16);
+            DateTime begin = new DateTime(soon.Year, soon.Month, soon.Day, soon.Hour, soon.Minute, 0);
             DateTime end = begin.AddMinutes(30).Date == begin.Date ? begin.AddMinutes(30) : begin.Date.AddMinutes(23 * 60 + 59);
             phone.LogIn();
             phone.Run("nav NavViewItemCalendar", "tap showcase_button",
@@ -63,6 +78,7 @@ namespace Melsalor.Tests.Notify
                 "tap fab", "tap fab");
             Assert.Contains("(CalendarActivity)", phone.Screen);
 
+            WaitForTheReminder(begin);
             Assert.Contains("notification 0 \"Arbeit\"", Fire());
 
             phone.Run("open 0");
@@ -74,12 +90,14 @@ namespace Melsalor.Tests.Notify
         public void ATimeframeMovedToTomorrowIsNotRemindedOfToday()
         {
             phone.LogIn();
-            Timeframe timeframe = Plan("Arbeit", "Joggen", DateTime.Now.AddMinutes(10));
+            DateTime begin = Soon;
+            Timeframe timeframe = Plan("Arbeit", "Joggen", begin);
 
             timeframe.Begin = timeframe.Begin.AddDays(1);
             timeframe.End = timeframe.End.AddDays(1);
             Resave(timeframe);
 
+            WaitForTheReminder(begin);
             Assert.Contains("no notifications", Fire());
         }
 
@@ -91,8 +109,10 @@ namespace Melsalor.Tests.Notify
             section.Remind = false;
             global::Melsalor.Core.Context.Section.Save(section);
 
-            Plan("Familie", "Joggen", DateTime.Now.AddMinutes(10));
+            DateTime begin = Soon;
+            Plan("Familie", "Joggen", begin);
 
+            WaitForTheReminder(begin);
             Assert.Contains("no notifications", Fire());
         }
 
@@ -103,7 +123,9 @@ namespace Melsalor.Tests.Notify
         public void ADeliveredReminderIsNotPostedAgainAfterTheNextSave()
         {
             phone.LogIn();
-            Plan("Arbeit", "Joggen", DateTime.Now.AddMinutes(10));
+            DateTime begin = Soon;
+            Plan("Arbeit", "Joggen", begin);
+            WaitForTheReminder(begin);
             Assert.Contains("notification 0 \"Joggen\"", Fire());
             phone.Run("open 0");
 

@@ -40,15 +40,12 @@ namespace Melsalor.Notification
                 return;
             }
 
-            // A timeframe saved after its reminder time but before it begins is reminded of at once:
-            // AlarmReceiver passes over reminders more than 3 minutes overdue.
-            var pushDateTime = item.Begin.AddMinutes(-item.ReminderDurationMinutes);
             var notification = new Melsalor.Notification.Model.Notification () 
             {
                 IconId = Resource.Drawable.icon,
                 Title = String.IsNullOrEmpty(item.Title) ? item.Section.Bezeichnung : item.Title,
                 Message = "Ein neues Zeitfenster steht an!",
-                PushDateTime = pushDateTime < DateTime.Now && item.Begin > DateTime.Now ? DateTime.Now : pushDateTime,
+                PushDateTime = item.Begin.AddMinutes(-item.ReminderDurationMinutes),
                 ReferenceId = item.Id.Value
             };
 
