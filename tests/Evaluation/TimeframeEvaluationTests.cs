@@ -14,19 +14,15 @@ namespace Melsalor.Tests.Evaluations
         public void Dispose() { phone.Dispose(); }
 
         [Fact]
-        public void ARatingWithoutTheAimIsRefusedThenTheFullRatingIsSavedAndTheDonutShows()
+        public void TheRatingIsSavedAndTheDonutShows()
         {
             phone.LogIn();
             var work = Plan.Section("Arbeit");
             var office = Plan.Timeframe(work, DateTime.Today.AddHours(8), 1, Plan.Aim(work, "Pünktlich anfangen"), Plan.Barrier(work, "Müdigkeit", "Kurze Pause"), "Mails");
             Plan.Timeframe(Plan.Section("Familie"), DateTime.Today.AddHours(10), 1);
 
-            phone.Run("nav NavViewItemTodo", "item lstTodo 0", "tap lstTodo 0 list_item_show_button_register", "rate wellbeingRatingBar 6", "tap actionButton");
-            string refused = phone.Screen;
-            phone.Run("rate aimRatingBar 5", "check barrierMetYesRadio", "rate barrierSolutionRating 4", "check \"Mails\"", "type TimePicker 0:45", "tap actionButton");
+            phone.Run("nav NavViewItemTodo", "item lstTodo 0", "tap lstTodo 0 list_item_show_button_register", "rate wellbeingRatingBar 6", "rate aimRatingBar 5", "check barrierMetYesRadio", "rate barrierSolutionRating 4", "check \"Mails\"", "type TimePicker 0:45", "tap actionButton");
 
-            Assert.Contains("(TimeframeEvaluation)", refused);
-            Assert.Contains("Bitte bewerten Sie, wie gut Sie Ihren Vorsatz erfüllt haben.", refused);
             string feedback = phone.Screen;
             Assert.Contains("(TimeframeFeedback)", feedback);
             Assert.Contains("\"Arbeit\"", feedback);

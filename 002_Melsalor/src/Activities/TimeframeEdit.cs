@@ -350,8 +350,8 @@ namespace Melsalor.Activities
                 {
                     if (item.EntryType == EvaluateEntryType)
                     {
-                        // The toggle writes its state as "True" or "False" into the entry's value.
-                        _SavedInstance.Evaluate = bool.Parse(item.Value.ToString());
+                        // Any action other than ItemSelected turns evaluation off.
+                        _SavedInstance.Evaluate = action == TriggerAction.ItemSelected;
                         return;
                     }
 
@@ -764,6 +764,7 @@ namespace Melsalor.Activities
                 _actionProcessor = new ActionProcessor(this);
 
             InitAssignment();
+            InitFrame();
             InitColor();
             InitContent();
             InitTitle();

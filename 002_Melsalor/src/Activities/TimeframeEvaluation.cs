@@ -68,8 +68,6 @@ namespace Melsalor.Activities
 
         void OnSave(object sender, EventArgs e)
         {
-            if (!this.IsComplete()) return;
-
             // All values are copied from the views before the save action runs, because the action
             // reads only the model objects.
             this.WriteAimSatisfaction();
@@ -101,27 +99,6 @@ namespace Melsalor.Activities
             };
 
             processor.Run();
-        }
-
-        /// <summary>
-        /// The aim rating, the solution rating (when the barrier occurred) and the wellbeing must be
-        /// given where they are shown; 0 stars counts as not given.
-        /// </summary>
-        bool IsComplete()
-        {
-            string message = null;
-
-            if (this._timeframe.Aim != null && this._aimRatingBar.Rating < 1)
-                message = "Bitte bewerten Sie, wie gut Sie Ihren Vorsatz erfüllt haben.";
-            else if (this._barrierMetYesRadio.Checked && !string.IsNullOrEmpty(this._timeframe.PlannedBarrier?.Solution) && this._barrierSolutionRating.Rating < 1)
-                message = "Bitte bewerten Sie, wie gut Ihnen die Lösung geholfen hat.";
-            else if (this._wellbeingRatingBar.Rating < 1)
-                message = "Bitte bewerten Sie Ihr Befinden.";
-
-            if (message != null)
-                Toast.MakeText(this, message, ToastLength.Long).Show();
-
-            return message == null;
         }
 
         protected void InitSource()
