@@ -72,12 +72,11 @@ namespace Melsalor
                 ((PelroniaApp)Application).StartPinComponent(this);
             }
 
-            // A stored user without a token gets one first; the statistics need it.
-            if (string.IsNullOrEmpty(Settings?.AuthToken) && Settings.UserId != -1)
+            InitAuthToken();
+            if (Settings?.AuthToken != null)
             {
-                InitAuthToken();
+                CheckSendHardwareStats();
             }
-            CheckSendHardwareStats();
             // The initial timestamp is written only the first time.
             if (Settings != null && !Settings.IsInitTimestampSet())
                 Settings.InitializeTimestamp();
@@ -194,15 +193,7 @@ namespace Melsalor
                 hardwareStats.DeviceName = device.Name;
 
                 Core.Service.SyncService.SetAuthToken(Settings.AuthToken);
-                try
-                {
-                    Core.Service.SyncService.SendHardwareStats(hardwareStats);
-                }
-                catch (Exception error)
-                {
-                    // A failed upload is tried again after the 30 minutes; it must not end the app.
-                    Crashes.TrackError(error);
-                }
+                Core.Service.SyncService.SendHardwareStats(hardwareStats);
             });
 
             stats.Start();

@@ -36,7 +36,7 @@ namespace Melsalor
             if (!device.IsInternetAvailable)
                 return false;
 
-            if (settings.UserId < 0)
+            if (settings.UserId == 0)
                 return false;
 
             try
@@ -66,15 +66,8 @@ namespace Melsalor
                 {
                     settings.PIN = string.Empty;
 
-                    try
-                    {
-                        System.Net.WebClient client = new System.Net.WebClient();
-                        client.DownloadString($"{settings.CoachingUrl}/Client/SetPinForceReset/?id={settings.UserId}&force=false");
-                    }
-                    catch (System.Net.WebException)
-                    {
-                        // The flag stays set on the server, so the next start clears the PIN again.
-                    }
+                    System.Net.WebClient client = new System.Net.WebClient();
+                    client.DownloadString($"{settings.CoachingUrl}/Client/SetPinForceReset/?id={settings.UserId}&force=false");
 
                     action.SendToastThreadSafe("Ihre PIN wurde von einem Coach zurückgesetzt", Android.Widget.ToastLength.Short);
                 }
