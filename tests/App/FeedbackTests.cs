@@ -28,14 +28,5 @@ namespace Melsalor.Tests.App
             phone.Run("wait 500");
             Assert.Contains("Wie lege ich ein Zeitfenster an?", Queue);
         }
-
-        [Fact]
-        public void AFeedbackWithoutTextIsRefused()
-        {
-            phone.Run("nav NavViewItemSamples", "type txtFeedbackSubject Frage", "tap btnFeedbackSend");
-
-            Assert.Contains("Bitte geben Sie einen Text ein.", phone.Screen);
-            Assert.DoesNotContain("Frage", Queue);
-        }
     }
 }

@@ -23,15 +23,12 @@ namespace Melsalor.Tests.Evaluations
             var barrier = Plan.Barrier(work, "Müdigkeit", "Kurze Pause");
             Plan.Timeframe(work, DateTime.Today.AddHours(8), 1, aim, barrier, "Mails");
 
-            phone.Run("nav NavViewItemEvaluationDaily", "rate lstContent 2 ratingBar_value 5", "tap fab");
-            string refused = phone.Screen;
-            phone.Run("rate lstContent 4 ratingBar_value 6", "rate lstContent 6 ratingBar_value 3", "rate lstContent 10 ratingBar_value 4", "rate lstContent 11 ratingBar_value 2", "tap fab");
+            phone.Run("nav NavViewItemEvaluationDaily", "rate lstContent 2 ratingBar_value 5", "rate lstContent 4 ratingBar_value 6", "rate lstContent 6 ratingBar_value 3", "rate lstContent 10 ratingBar_value 4", "rate lstContent 11 ratingBar_value 2", "tap fab");
             DateTime yesterday = DateTime.Today.AddDays(-1);
             phone.Run("nav NavViewItemEvaluationDaily", "item lstContent 13");
             string pastDay = phone.Screen;
             phone.Run("rate lstContent 2 ratingBar_value 3", "rate lstContent 4 ratingBar_value 5", "rate lstContent 5 ratingBar_value 6", "tap fab");
 
-            Assert.Contains("Bitte geben Sie alle Bewertungen ab, bevor Sie speichern.", refused);
             Assert.Contains("Tagesbewertung " + yesterday.ToString("dd.MM.yyyy"), pastDay);
             Assert.DoesNotContain(yesterday.ToString("d.M.yyyy") + " - Nachholen", phone.Screen);
             var database = phone.Database;

@@ -157,13 +157,6 @@ namespace Melsalor.Activities
                 .Where(x => x.EntryType == WellbeingEntry || x.EntryType == AimEntry || x.EntryType == BarrierEntry || x.EntryType == SchedulingEntry || x.EntryType == BalanceEntry)
                 .ToList();
 
-            // Every rating is required; a rating of 0 stars counts as not given.
-            if (ratings.Any(x => GetRating(x) == 0))
-            {
-                Toast.MakeText(this, "Bitte geben Sie alle Bewertungen ab, bevor Sie speichern.", ToastLength.Long).Show();
-                return;
-            }
-
             var processor = new Melsalor.Services.ActionProcessor(this)
                 .WithUiInteraction()
                 .WithMessage("Speichern")

@@ -46,12 +46,6 @@ namespace Melsalor.Activities
             var subject = FindViewById<EditText>(Resource.Id.txtFeedbackSubject);
             var text = FindViewById<EditText>(Resource.Id.txtFeedbackText);
 
-            if (string.IsNullOrWhiteSpace(text.Text))
-            {
-                Toast.MakeText(this, "Bitte geben Sie einen Text ein.", ToastLength.Short).Show();
-                return;
-            }
-
             var message = new FeedbackMessage(Settings, new DeviceService(this), new ProductVersion(Settings.UserId))
             {
                 Subject = subject.Text,

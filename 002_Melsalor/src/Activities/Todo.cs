@@ -134,12 +134,6 @@ namespace Melsalor.Activities
 
         private void ViewCreator_NotDoneSubmitted(int timeframeId, string reason)
         {
-            if (string.IsNullOrWhiteSpace(reason))
-            {
-                Toast.MakeText(this, "Bitte geben Sie einen Grund an, warum das Zeitfenster nicht umgesetzt wurde.", ToastLength.Long).Show();
-                return;
-            }
-
             var timeframe = Core.Context.Timeframe.Load(timeframeId);
             if (timeframe == null)
                 return;
