@@ -43,6 +43,7 @@ namespace Melsalor.Tests
             typeof(global::Melsalor.Notification.Provider).GetField("instance", statics).SetValue(null, null);
             global::Melsalor.Services.PinComponentService.IsPermitted = false;
             typeof(global::Melsalor.Services.PinComponentService).GetField("PasscodeManager", statics).SetValue(null, null);
+            ((System.Collections.IList)typeof(global::Melsalor.Services.PinComponentService).GetField("AdditionalActions", statics).GetValue(null)).Clear();
             typeof(global::Melsalor.Activities.PINActivity).GetField("_PinComponentService", statics).SetValue(null, null);
             typeof(global::Melsalor.Activities.PINActivity).GetProperty("Running", statics).SetValue(null, false);
             typeof(global::Melsalor.Activities.FeedbackFormActivity).GetField("_PersistenceService", statics).SetValue(null, null);

@@ -28,8 +28,8 @@ namespace Melsalor
 
         public IEnumerable<IDepressionAnalysisResultItem> Load()
         {
-            // Uses the current time, not the date field, as the end of the window.
-            var provider = new DepressionAnalysisItemProvider(System.DateTime.Now, this.type);
+            // The date field is the end of the window.
+            var provider = new DepressionAnalysisItemProvider(this.date, this.type);
             var items = provider.Load()
                 .OrderBy(x => x.Created)
                 .ToList();

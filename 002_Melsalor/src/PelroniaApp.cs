@@ -66,8 +66,15 @@ namespace Melsalor
                 {
                     settings.PIN = string.Empty;
 
-                    System.Net.WebClient client = new System.Net.WebClient();
-                    client.DownloadString($"{settings.CoachingUrl}/Client/SetPinForceReset/?id={settings.UserId}&force=false");
+                    try
+                    {
+                        System.Net.WebClient client = new System.Net.WebClient();
+                        client.DownloadString($"{settings.CoachingUrl}/Client/SetPinForceReset/?id={settings.UserId}&force=false");
+                    }
+                    catch (System.Net.WebException)
+                    {
+                        // The flag stays set on the server, so the next start clears the PIN again.
+                    }
 
                     action.SendToastThreadSafe("Ihre PIN wurde von einem Coach zurückgesetzt", Android.Widget.ToastLength.Short);
                 }

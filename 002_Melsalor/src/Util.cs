@@ -32,8 +32,7 @@ namespace Melsalor
 
             emailIntent.SetType(type);
             emailIntent.PutExtra(Intent.ExtraEmail, new string[] { mailTo });
-            // Cc is passed as a single string, while the recipients go in as an array.
-            emailIntent.PutExtra(Intent.ExtraCc, cc);
+            emailIntent.PutExtra(Intent.ExtraCc, new string[] { cc });
             emailIntent.PutExtra(Intent.ExtraSubject, subject);
             emailIntent.PutExtra(Intent.ExtraText, text);
             foreach (var path in filePaths)

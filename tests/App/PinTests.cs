@@ -30,5 +30,18 @@ namespace Melsalor.Tests.App
             phone.Run("type passcode_input 4711");
             Assert.Contains("(Todo)", phone.Screen);
         }
+
+        [Fact]
+        public void AnotherPinServiceIsToldTheResultOfTheCodeEnteredForIt()
+        {
+            phone.Run("type txtLoginCode 7", "tap btnLogin");
+            phone.Start();
+            phone.Run("type passcode_input 4711");
+
+            bool? told = null;
+            new global::Melsalor.Services.PinComponentService(phone.Device.Context).ValidatePin(phone.Device.TopActivity, permitted => { told = permitted; return true; });
+            phone.Run("type passcode_input 4711");
+            Assert.True(told);
+        }
     }
 }

@@ -34,5 +34,17 @@ namespace Melsalor.Tests.Evaluations
             Assert.Equal(12, answers.Sum(x => x.AnswerNum));
             Assert.Equal(DateTime.Today, database.Survey.GetLastSurveyTime().Date);
         }
+
+        [Fact]
+        public void TheAnalysisCoversTheNinetyDaysUpToTheDateAsked()
+        {
+            phone.Run("type txtLoginCode 7", "tap btnLogin", "dialog Ja", "tap btnQuestionNext");
+            for (int question = 0; question < 9; question++)
+                phone.Run("check lstQuestion " + (1 + question % 4) + " CheckboxElement", "tap btnQuestionNext");
+
+            var day = DepressionAnalysisItemProvider.FilterType.Day;
+            Assert.Equal(12, new DepressionAnalysisResultProvider(DateTime.Now, day).Load().Single().TotalValue);
+            Assert.Empty(new DepressionAnalysisResultProvider(DateTime.Now.AddDays(-100), day).Load());
+        }
     }
 }

@@ -12,13 +12,13 @@ namespace Melsalor.Services
 
         /// <summary>
         /// Static, so every instance shares one manager. Its handlers are attached only once, when
-        /// the first instance is created, and they use that instance's Settings and
+        /// the first instance is created, and they use that instance's Settings and the shared
         /// AdditionalActions.
         /// </summary>
         protected static PasscodeManager PasscodeManager;
         protected readonly Settings Settings;
 
-        protected readonly List<Func<bool, bool>> AdditionalActions = new List<Func<bool, bool>>();
+        protected static readonly List<Func<bool, bool>> AdditionalActions = new List<Func<bool, bool>>();
 
         public PinComponentService(Context context)
         {
