@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Ixvirio.Model;
+using Ixvirio.Persistence.Calendar;
 using Ixvirio.Persistence.Calendar.RepetitionProvider;
+using libCalendar;
 using Xunit;
 
 namespace Melsalor.Tests.Core
@@ -46,6 +49,30 @@ namespace Melsalor.Tests.Core
             var after = context.Timeframe.Load(first, first.AddDays(27)).OrderBy(x => x.Begin).ToList();
             Assert.Equal(new[] { 0, 7, 21 }, after.Select(x => (x.Begin.Date - first).Days));
             Assert.Equal(new[] { 10, 14, 10 }, after.Select(x => x.Begin.Hour));
+        }
+
+        [Fact]
+        public void ReadSeriesKeepsPassedDeletedDatesOutAndNewEntriesTakeFreshIds()
+        {
+            ICalendarProvider calendar = data.Context.Timeframe.CalendarProvider;
+            DateTime begin = DateTime.Today.AddDays(-20).AddHours(10);
+            string key = CalendarKey.TimeframeId.ToString();
+            calendar.Add(begin, begin.AddHours(1), new[] { new Key { Name = key, Value = "1" } }).AddInterval(new DayInterval { Value = 7 });
+            calendar.Delete(calendar.Find(key, "1", begin.AddDays(14), begin.AddDays(14).AddHours(1)));
+            calendar.Save();
+            // A new process counts the entries' ids from nought.
+            typeof(Entry).GetField("ObjectId", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+
+            Entry entry = data.Restart().Timeframe.CalendarProvider.Find(key, "1");
+            Assert.Equal(new[] { 0, 7 }, entry.History.Select(x => (x.Begin - begin).Days));
+            Assert.NotEqual(entry, new Entry(DateTime.Now, 60));
+        }
+
+        [Fact]
+        public void WorkingDayIntervalStepsItsValueInWorkingDays()
+        {
+            // Two working days after Thursday 2030-01-10 is Monday.
+            Assert.Equal(new DateTime(2030, 1, 14), new WorkingDayInterval { Value = 2 }.AddValue(new DateTime(2030, 1, 10)));
         }
 
         [Fact]

@@ -51,5 +51,25 @@ namespace Melsalor.Tests.Core
             Assert.True(Matches("FREQ=DAILY;UNTIL=20300120", start, new DateTime(2030, 1, 20)));
             Assert.False(Matches("FREQ=DAILY;UNTIL=20300120", start, new DateTime(2030, 1, 21)));
         }
+
+        [Fact]
+        public void DateTimeListsAreReadWholeAndDaysCountWithinMonthOrYear()
+        {
+            var dates = new Ixvirio.Source.RFC5545.RDate.Item();
+            dates.Parse("RDATE;TZID=Europe/Berlin:20300107T093000,20300109T100000");
+            Assert.Equal(new[] { new DateTime(2030, 1, 7, 9, 30, 0), new DateTime(2030, 1, 9, 10, 0, 0) }, dates.Dates);
+
+            // From Tuesday 2030-01-01: the last Friday, the second Monday, the last day of a month and of the year.
+            DateTime start = new DateTime(2030, 1, 1);
+            Assert.True(Matches("FREQ=MONTHLY;BYDAY=-1FR", start, new DateTime(2030, 1, 25)));
+            Assert.False(Matches("FREQ=MONTHLY;BYDAY=-1FR", start, new DateTime(2030, 1, 18)));
+            Assert.True(Matches("FREQ=MONTHLY;BYDAY=2MO", start, new DateTime(2030, 2, 11)));
+            Assert.False(Matches("FREQ=YEARLY;BYDAY=1MO", start, new DateTime(2030, 2, 4)));
+            Assert.True(Matches("FREQ=MONTHLY;BYMONTHDAY=-1", start, new DateTime(2030, 2, 28)));
+            Assert.False(Matches("FREQ=MONTHLY;BYMONTHDAY=-1", start, new DateTime(2030, 2, 27)));
+            Assert.True(Matches("FREQ=YEARLY;BYYEARDAY=-1", start, new DateTime(2030, 12, 31)));
+            // No date before the start is one of the rule's.
+            Assert.False(Matches("FREQ=MONTHLY;BYMONTHDAY=-1", start, new DateTime(2029, 12, 31)));
+        }
     }
 }

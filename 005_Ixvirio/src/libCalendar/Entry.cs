@@ -187,6 +187,7 @@ namespace libCalendar
 		{
 			foreach (var date in History.Where(x=>x.Confirmed == false))
 			{
+				date.Notification -= OnNotification;
 				date.Notification += OnNotification;
 				date.StartTimer(GetNotificationPeriod(date));
 			}
@@ -560,6 +561,8 @@ namespace libCalendar
 
 			if (NextEvent != null)
 			{
+				// A moved or history date may be the next one again; it keeps a single handler.
+				NextEvent.Notification -= OnNotification;
 				NextEvent.Notification += OnNotification;
 				NextEvent.StartTimer(GetNotificationPeriod(NextEvent));
 			}
@@ -865,6 +868,8 @@ namespace libCalendar
 			reader.Read();
 			
 			Id = reader.ReadElementContentAsInt();
+			if (Id > ObjectId)
+				ObjectId = Id;
 			Begin = Convert.ToDateTime(reader.ReadElementContentAsObject());
 			Duration = reader.ReadElementContentAsInt();
 			
@@ -1019,6 +1024,9 @@ namespace libCalendar
 						item.ReadXml(reader);
 
 						deleted.Add(item);
+						// The history was read before the deleted dates; a passed one leaves it, as in AddDeleted.
+						if (item.Begin < DateTime.Now)
+							RemoveHistory(item);
 
 						reader.Read();
 					}

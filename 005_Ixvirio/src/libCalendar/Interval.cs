@@ -115,14 +115,19 @@ namespace libCalendar
 
 		public override DateTime AddValue(DateTime date)
 		{
-			int temp = 1;
+			for (int i = 0; i < Value; i++)
+			{
+				int temp = 1;
 
-			if (date.DayOfWeek == DayOfWeek.Friday)
-				temp = 3;
-			else if (date.DayOfWeek == DayOfWeek.Saturday)
-				temp = 2;
+				if (date.DayOfWeek == DayOfWeek.Friday)
+					temp = 3;
+				else if (date.DayOfWeek == DayOfWeek.Saturday)
+					temp = 2;
 
-			return date.AddDays(temp);
+				date = date.AddDays(temp);
+			}
+
+			return date;
 		}
 
 		#region Override

@@ -66,8 +66,7 @@ namespace Ixvirio.Persistence.Calendar {
 
         public Entry Add( DateTime begin, DateTime end, IEnumerable<Key> keys ) {
             lock( sync ) {
-                // Entry.ReadXml does not advance the id counter of new entries, so the next id is
-                // taken from the entries of this file.
+                // The next id is taken from the entries of this file.
                 int id = entries.Count > 0 ? entries.Max( x => x.Id ) + 1 : 1;
                 Entry entry = new Entry( id, begin, (int)end.Subtract( begin ).TotalMinutes, new List<Date>(), new List<Date>(), new List<Date>(), new List<Interval>() );
                 foreach( Key key in keys ) {

@@ -61,18 +61,18 @@ namespace Ixvirio.Source.RFC5545.RDate
                     Dates = ParseDateString(valueData);
                     break;
                 case ValueType.DateTime:
-                    // With a TZID present, no dates are parsed and Dates stays empty. Only the
-                    // first value is read, split at 'T' and 'Z'.
-                    if (TimezoneIdentifier == "Undefined")
+                    // Each comma-separated value is split at 'T' and 'Z'; with a TZID the times are
+                    // those of that zone.
+                    List<DateTime> dates = new List<DateTime>();
+                    foreach (string val in value.Split(new string[] { "," }, StringSplitOptions.None))
                     {
-                        string[] datetime = value.Split(new string[] { "T", "Z" }, StringSplitOptions.None);
+                        string[] datetime = val.Split(new string[] { "T", "Z" }, StringSplitOptions.None);
                         if (datetime.Length < 2)
                             throw new FormatException();
 
-                        List<DateTime> dates = new List<DateTime>();
                         dates.Add(ParseDateTimeString(datetime[0], datetime[1]));
-                        Dates = dates;
                     }
+                    Dates = dates;
                     break;
                 case ValueType.Period:
                     throw new NotSupportedException("PERIOD values are not supported");

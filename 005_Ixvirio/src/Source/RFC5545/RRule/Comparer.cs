@@ -36,9 +36,12 @@ namespace Ixvirio.Source.RFC5545.RRule
                 if (CompareItem.Item.ByDay == null || CompareItem.Item.ByDay.ToList().Count == 0)
                     return true;
 
-                // Only entries without a numeric offset can match. An entry such as "2MO" never
-                // matches.
-                if (CompareItem.Item.ByDay.Where(x => x.Offset == 0 && x.Day == Date.DayOfWeek).ToList().Count > 0)
+                // An entry such as "2MO" or "-1FR" counts the weekday from the start or the end of
+                // the month, or of the year in a yearly rule without BYMONTH.
+                bool inYear = CompareItem.Item.Frequence == Frequence.Yearly && CompareItem.Item.ByMonth == null;
+                int day = inYear ? Date.DayOfYear : Date.Day;
+                int days = inYear ? (DateTime.IsLeapYear(Date.Year) ? 366 : 365) : DateTime.DaysInMonth(Date.Year, Date.Month);
+                if (CompareItem.Item.ByDay.Where(x => x.Day == Date.DayOfWeek && (x.Offset == 0 || x.Offset == (day + 6) / 7 || x.Offset == -((days - day) / 7 + 1))).ToList().Count > 0)
                     return true;
 
                 return false;
@@ -47,12 +50,13 @@ namespace Ixvirio.Source.RFC5545.RRule
 
         private bool IsCorrectMonthDay
         {
-            get { return CompareItem.Item.ByMonthDay == null || CompareItem.Item.ByMonthDay.Contains(Date.Day); }
+            // A negative day counts from the end of the month: -1 is its last day.
+            get { return CompareItem.Item.ByMonthDay == null || CompareItem.Item.ByMonthDay.Contains(Date.Day) || CompareItem.Item.ByMonthDay.Contains(Date.Day - DateTime.DaysInMonth(Date.Year, Date.Month) - 1); }
         }
 
         private bool IsCorrectYearDay
         {
-            get { return CompareItem.Item.ByYearDay == null || CompareItem.Item.ByYearDay.Contains(Date.DayOfYear); }
+            get { return CompareItem.Item.ByYearDay == null || CompareItem.Item.ByYearDay.Contains(Date.DayOfYear) || CompareItem.Item.ByYearDay.Contains(Date.DayOfYear - (DateTime.IsLeapYear(Date.Year) ? 366 : 365) - 1); }
         }
 
         private bool IsCorrectWeekNumber
@@ -120,11 +124,12 @@ namespace Ixvirio.Source.RFC5545.RRule
         }
 
         /// <summary>
-        /// Every field check must pass. Counting with COUNT and BYSETPOS is not done here.
+        /// The date must not lie before the start, and every field check must pass. Counting with
+        /// COUNT and BYSETPOS is not done here.
         /// </summary>
         public bool IsAvailable()
         {
-            return IsCorrectSecond && IsCorrectMinute && IsCorrectHour && IsCorrectDay && IsCorrectMonthDay && IsCorrectYearDay &&
+            return Date >= CompareItem.StartDate && IsCorrectSecond && IsCorrectMinute && IsCorrectHour && IsCorrectDay && IsCorrectMonthDay && IsCorrectYearDay &&
                 IsCorrectWeekNumber && IsCorrectMonth && IsCorrectInterval && IsBeforeEndDate;
         }
     }

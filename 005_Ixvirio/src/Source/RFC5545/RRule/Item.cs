@@ -102,8 +102,7 @@ namespace Ixvirio.Source.RFC5545.RRule
                         BySetPos = int.Parse(value);
                         break;
                     case Keys.ByDay:
-                        // Each code goes to DayFormat.Parse. Offsets are kept here, but the
-                        // comparer skips entries that have them.
+                        // Each code goes to DayFormat.Parse, offsets included.
                         string[] days = value.Split(new string[] { "," }, StringSplitOptions.None);
                         List<DayFormat> byDay = new List<DayFormat>();
                         foreach (string item in days)
