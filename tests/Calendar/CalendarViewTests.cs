@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Android.Views;
 using CustomCalendar.Auxiliaries;
 using CustomCalendar.DrawModel;
@@ -33,6 +34,19 @@ namespace Melsalor.Tests.Calendar
             {
                 Items = new[] { new Line { Id = id, Text = text } }
             };
+        }
+
+        /// <summary>
+        /// The day calendar of today over the model, on the device's screen.
+        /// </summary>
+        static CustomCalendar.Drawing.Calendar Show(Android.Device device, CustomCalendar.DrawModel.Calendar model)
+        {
+            var scroll = new CustomScrollView(device.Context);
+            var calendar = new CustomCalendar.Drawing.Calendar(device.Context, null);
+            scroll.AddView(calendar);
+            calendar.Initialize(model, scroll, DateTime.Today, 4);
+            device.Show(scroll);
+            return calendar;
         }
 
         [Fact]
@@ -87,6 +101,50 @@ namespace Melsalor.Tests.Calendar
             device.Wait(100);
             device.Touch(calendar, MotionEventActions.Up, 500, 1650);
             Assert.Contains("new 10:00-" + hhmm(today.AddHours(10).AddMinutes(CustomCalendar.Drawing.Configuration.DefaultLengthTimeframe)), events);
+        }
+
+        /// <summary>
+        /// A long press on empty space comes due while the UI thread goes through the boxes; its new box joins them
+        /// on the UI thread.
+        /// </summary>
+        [Fact]
+        public void ALongPressComingDueWhileTheBoxesAreGoneThroughAddsItsBoxAfterwards()
+        {
+            var device = Android.Device.Open(new Uri(typeof(global::Melsalor.Core).Assembly.CodeBase).LocalPath, data);
+            var time = new Column(0.15f, 0, 0);
+            var content = new Column(0.85f, 10, 10);
+            var model = new CustomCalendar.DrawModel.Calendar();
+            model.Add(time, null);
+            model.Add(content, new[] { Box(1, time, DateTime.Today.AddHours(2), "Bericht schreiben"), Box(2, time, DateTime.Today.AddHours(8), "Laufen") });
+            var calendar = Show(device, model);
+
+            device.Touch(calendar, MotionEventActions.Down, 500, 1575);
+            var busy = Record.Exception(() => { foreach (Container box in model.Content[content]) Thread.Sleep(1000); });
+            device.Wait(100);
+            device.Touch(calendar, MotionEventActions.Up, 500, 1575);
+
+            Assert.Null(busy);
+            Assert.Contains("Zum Anlegen hier klicken.", device.Texts(calendar).Select(x => x.Text));
+        }
+
+        /// <summary>
+        /// A content column set lower draws a box's lines lower by as much, as it does the box's outline.
+        /// </summary>
+        [Fact]
+        public void ABoxsLinesMoveWithTheColumnsOffsetAsItsOutlineDoes()
+        {
+            var device = Android.Device.Open(new Uri(typeof(global::Melsalor.Core).Assembly.CodeBase).LocalPath, data);
+            var time = new Column(0.15f, 0, 0);
+            var content = new Column(0.85f, 10, 10);
+            var model = new CustomCalendar.DrawModel.Calendar();
+            model.Add(time, null);
+            model.Add(content, new[] { Box(1, time, DateTime.Today.AddHours(2), "Laufen") });
+            var calendar = Show(device, model);
+            float y = device.Texts(calendar).Single(x => x.Text == "Laufen").Y;
+
+            content.StartOffsetY = 100;
+
+            Assert.Equal(y + 100, device.Texts(calendar).Single(x => x.Text == "Laufen").Y);
         }
     }
 }

@@ -135,6 +135,25 @@ namespace Melsalor.Tests.Notify
         }
 
         /// <summary>
+        /// The JSON store gives each reminder saved into an empty file its own id, and after Reset holds only what
+        /// is saved anew.
+        /// </summary>
+        [Fact]
+        public void TheReminderStoreKeepsEachReminderAndForgetsWhatResetCleared()
+        {
+            string file = phone.Data + "/notificationData.json";
+            File.WriteAllText(file, "");
+            var store = new Melsalor.Notification.Persistence.Json.Repository(file, 0);
+            store.Save(new Melsalor.Notification.Model.Notification { Title = "Joggen" });
+            store.Save(new Melsalor.Notification.Model.Notification { Title = "Lesen" });
+            Assert.Equal(new[] { "Joggen", "Lesen" }, store.GetAll().Select(x => x.Title));
+
+            store.Reset();
+            store.Save(new Melsalor.Notification.Model.Notification { Title = "Laufen" });
+            Assert.Equal(new[] { "Laufen" }, store.GetAll().Select(x => x.Title));
+        }
+
+        /// <summary>
         /// F2: a Notifications.xml that XmlProvider wrote (as a restored backup brings it) is read back when the app
         /// starts its older chain, which posts the due item.
         /// </summary>

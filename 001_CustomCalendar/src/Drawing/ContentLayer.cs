@@ -59,7 +59,7 @@ namespace CustomCalendar.Drawing
             int itemHeight = 40;
             int itemWidth = (int)(container.Width - 2 * container.HorizontalPadding);
 
-            float startY = container.StartOffsetY + container.VerticalPadding;
+            float startY = contentColumn.StartOffsetY + container.StartOffsetY + container.VerticalPadding;
             float startX = container.StartOffsetX + container.HorizontalPadding;
             var drawableItems = GetDrawableItems(container, availableHeight, ref itemHeight);
             foreach (IContentItem item in drawableItems)

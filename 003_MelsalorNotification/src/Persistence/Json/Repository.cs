@@ -66,6 +66,11 @@ namespace Melsalor.Notification.Persistence.Json
 
             if (string.IsNullOrEmpty(text))
             {
+                if (_nextId == 0)
+                {
+                    _nextId = 1;
+                }
+
                 return;
             }
 
@@ -160,7 +165,7 @@ namespace Melsalor.Notification.Persistence.Json
         }
 
         /// <summary>
-        /// Clears the file and id counter, but a list already loaded stays in memory.
+        /// Clears the file, the list in memory and the id counter.
         /// </summary>
         public void Reset()
         {
@@ -168,6 +173,7 @@ namespace Melsalor.Notification.Persistence.Json
             {
                 File.WriteAllText(_filePath, string.Empty);
 
+                _notifications = new List<INotification>();
                 _nextId = 1;
             }
             catch (Exception)

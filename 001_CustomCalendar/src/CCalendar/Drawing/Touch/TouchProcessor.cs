@@ -133,19 +133,19 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
                     }
                 };
                 inObject.IsCalendarInternal = true;
-                // The placeholder is stored under the second column key, the same column the
-                // content layer draws and SetFocus scans.
-                ViewGroup.CalendarModel.Update(ViewGroup.CalendarModel.Content.Keys.ElementAt(1), inObject);
-                // Invalidate must run on the UI thread, so the redraw is posted to the
-                // application's synchronization context from this worker thread.
-                Android.App.Application.SynchronizationContext.Post((c) => 
-                {
-                    ViewGroup.Invalidate();
-                }, ViewGroup.Context);
                 _NewBegin = begin;
                 _NewEnd = end;
                 DragParameters n = param as DragParameters;
-                _Processor.StartDrag(inObject, n.X, n.Y, n.X_RAW, n.Y_RAW);
+                // The model, the redraw and the drag belong to the UI thread, which draws and
+                // hit-tests the same lists, so they are posted to the application's synchronization
+                // context from this worker thread. The placeholder is stored under the second
+                // column key, the same column the content layer draws and SetFocus scans.
+                Android.App.Application.SynchronizationContext.Post((c) => 
+                {
+                    ViewGroup.CalendarModel.Update(ViewGroup.CalendarModel.Content.Keys.ElementAt(1), inObject);
+                    ViewGroup.Invalidate();
+                    _Processor.StartDrag(inObject, n.X, n.Y, n.X_RAW, n.Y_RAW);
+                }, ViewGroup.Context);
             }
         }
         /// <summary>
