@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixvirio.Model;
+using Ixvirio.Source.Android.Source.Persistence.Sqlite;
 using Mono.Data.Sqlite;
 using Xunit;
 
@@ -54,6 +55,31 @@ namespace Melsalor.Tests.Core
 
             Assert.Equal(steps, Query("SELECT Identifier FROM StructureUpdates").Count());
             Assert.Contains("IsEvaluated", Query("SELECT name FROM pragma_table_info('Timeframe')"));
+        }
+
+        class ProbeTable : BaseUpdate { public ProbeTable() { Updates.Add("CREATE TABLE Probe (Id int)"); } }
+        class ProbeColumn : BaseUpdate { public ProbeColumn() { Updates.Add("ALTER TABLE Missing ADD COLUMN Id int"); } }
+
+        /// <summary>
+        /// A step that ran whole is recorded even when a later step fails, so the next start does not run it again.
+        /// </summary>
+        [Fact]
+        public void AStepBeforeAFailingStepIsRecorded()
+        {
+            AppData.ForgetSchemaSteps();
+            new ProbeTable();
+            new ProbeColumn();
+
+            Assert.Throws<SqliteException>(() => data.Context.Updates.RunUpdates());
+
+            Assert.Contains("ProbeTable", Query("SELECT Identifier FROM StructureUpdates"));
+            Assert.DoesNotContain("ProbeColumn", Query("SELECT Identifier FROM StructureUpdates"));
+        }
+
+        [Fact]
+        public void AContextWhoseStoresWereNotUsedIsDisposed()
+        {
+            data.Restart().Dispose();
         }
 
         [Fact]
@@ -124,6 +150,21 @@ namespace Melsalor.Tests.Core
         }
 
         /// <summary>
+        /// A single timeframe without a calendar entry is read from the table for a range starting on its day.
+        /// </summary>
+        [Fact]
+        public void ARangeFromATimeframesDayFindsIt()
+        {
+            DateTime day = DateTime.Today.AddDays(3);
+            Timeframe timeframe = data.Context.Timeframe.New(NewSection("Arbeit"));
+            timeframe.Begin = day.AddHours(10);
+            timeframe.End = day.AddHours(11);
+            data.Context.Timeframe.Save(timeframe, false, false);
+
+            Assert.Single(data.Restart().Timeframe.Load(day, day));
+        }
+
+        /// <summary>
         /// A backup's rows are inserted without their last change, which then reads as the earliest date.
         /// </summary>
         [Fact]
@@ -175,6 +216,97 @@ namespace Melsalor.Tests.Core
             Assert.Equal(section.Id, loadedSlot.Section.Id);
         }
 
+        /// <summary>
+        /// A load of only the recent rows does not count as a full load.
+        /// </summary>
+        [Fact]
+        public void AFullLoadAfterALoadOfOnlyTheLatestGetsEveryRow()
+        {
+            Section section = NewSection("Arbeit");
+            foreach (DateTime day in new[] { DateTime.Today.AddDays(-70), DateTime.Today })
+            {
+                Timeframe timeframe = data.Context.Timeframe.New(section);
+                timeframe.Begin = day.AddHours(10);
+                timeframe.End = day.AddHours(11);
+                data.Context.Timeframe.Save(timeframe, true, false);
+                data.Context.Evaluation.Save(data.Context.Evaluation.New(timeframe));
+            }
+            var context = data.Restart();
+
+            Assert.Single(context.Timeframe.Load(true));
+            Assert.Single(context.Evaluation.Load(true));
+
+            Assert.Equal(2, context.Timeframe.Load().Count());
+            Assert.Equal(2, context.Evaluation.Load().Count());
+        }
+
+        [Fact]
+        public void DeletedRowsAreNotLoadedFromTheCache()
+        {
+            Section section = NewSection("Arbeit");
+            Timeframe timeframe = data.Context.Timeframe.New(section);
+            timeframe.Begin = DateTime.Today.AddHours(10);
+            timeframe.End = DateTime.Today.AddHours(11);
+            data.Context.Timeframe.Save(timeframe, true, false);
+            data.Context.Evaluation.Save(data.Context.Evaluation.New(timeframe));
+            data.Context.Evaluation.Delete(timeframe);
+            Assert.Null(data.Context.Evaluation.LoadByTimeframe(timeframe.Id.Value));
+            data.Context.Evaluation.Save(data.Context.Evaluation.New(timeframe));
+            Assert.Single(data.Context.Evaluation.Load());
+            DailyEvaluation daily = data.Context.DailyEvaluation.Save(data.Context.DailyEvaluation.New(DateTime.Today));
+            data.Context.DailyEvaluation.Load(daily.Id.Value);
+            Task task = data.Context.Task.New();
+            task.Section = section;
+            data.Context.Task.Save(task);
+            Assert.Single(data.Context.Task.Load());
+            Assert.Single(data.Context.Timeframe.Load());
+
+            data.Context.Evaluation.DeleteAll();
+            data.Context.DailyEvaluation.DeleteAll();
+            data.Context.Task.DeleteAll();
+            data.Context.Timeframe.DeleteAll();
+
+            Assert.Empty(data.Context.Evaluation.Load());
+            Assert.Null(data.Context.DailyEvaluation.Load(DateTime.Today));
+            Assert.Empty(data.Context.Task.Load());
+            Assert.Empty(data.Context.Timeframe.Load());
+        }
+
+        [Fact]
+        public void RowsInsertedFromABackupAfterAFullLoadAreLoaded()
+        {
+            Section section = NewSection("Arbeit");
+            Task task = data.Context.Task.New();
+            task.Section = section;
+            data.Context.Task.Save(task);
+            Timeframe timeframe = data.Context.Timeframe.New(section);
+            timeframe.Begin = DateTime.Today.AddHours(10);
+            timeframe.End = DateTime.Today.AddHours(11);
+            data.Context.AssignedTask.New(timeframe, task);
+            data.Context.Timeframe.Save(timeframe, true, false);
+            data.Context.Task.Load();
+            data.Context.AssignedTask.Load();
+
+            data.Context.Section.InsertBackup(new[] { new Section { Id = 50, Bezeichnung = "Garten", Color = data.Context.Color.Load(3), IdUser = 7 } });
+            data.Context.Task.InsertBackup(new[] { new Task { Id = 60, Section = section, Text = "Rasen", IdUser = 7 } });
+            data.Context.AssignedTask.InsertBackup(new[] { new AssignedTask { Id = 80, Timeframe = timeframe, Task = task, IdUser = 7 } });
+
+            Assert.Equal("Garten", data.Context.Section.Load(50).Bezeichnung);
+            Assert.Equal("Rasen", data.Context.Task.Load(60).Text);
+            Assert.Contains(data.Context.AssignedTask.Load(), x => x.Id == 80);
+        }
+
+        [Fact]
+        public void SyncedRowsAreFoundByTheirId()
+        {
+            Aim aim = data.Context.Aim.New(NewSection("Garten"));
+            aim.Title = "Jeden Tag draußen";
+            data.Context.Aim.Save(aim);
+            data.Context.SyncModelAim.SaveInformation(aim);
+
+            Assert.Equal("Jeden Tag draußen", data.Context.SyncModelAim.Where(x => true).Single().Model.Title);
+        }
+
         [Fact]
         public void UpdateUserIdMovesTheRowsToTheNewUser()
         {
@@ -183,6 +315,37 @@ namespace Melsalor.Tests.Core
             data.Context.UpdateUserId(9);
 
             Assert.Equal("9", Query("SELECT IdUser FROM Section WHERE Bezeichnung = 'Familie'").Single());
+        }
+
+        /// <summary>
+        /// Rows loaded before the user changed are saved again with the new user.
+        /// </summary>
+        [Fact]
+        public void RowsLoadedBeforeUpdateUserIdAreSavedWithTheNewUser()
+        {
+            Section section = NewSection("Familie");
+            Task task = data.Context.Task.New();
+            task.Section = section;
+            data.Context.Task.Save(task);
+            Timeframe timeframe = data.Context.Timeframe.New(section);
+            timeframe.Begin = DateTime.Today.AddHours(10);
+            timeframe.End = DateTime.Today.AddHours(11);
+            data.Context.AssignedTask.New(timeframe, task);
+            data.Context.Timeframe.Save(timeframe, true, false);
+            Evaluation evaluation = data.Context.Evaluation.Save(data.Context.Evaluation.New(timeframe));
+            int daily = data.Context.DailyEvaluation.Save(data.Context.DailyEvaluation.New(DateTime.Today)).Id.Value;
+            data.Context.DailyEvaluation.Load(daily);
+
+            data.Context.UpdateUserId(9);
+            data.Context.Section.Save(data.Context.Section.Load(section.Id.Value));
+            data.Context.Task.Save(task);
+            data.Context.Evaluation.Save(data.Context.Evaluation.Load(evaluation.Id.Value));
+            data.Context.Timeframe.Save(data.Context.Timeframe.Load(timeframe.Id.Value), false, false);
+            data.Context.DailyEvaluation.Save(data.Context.DailyEvaluation.Load(daily));
+
+            Assert.Equal("9", Query("SELECT IdUser FROM Section WHERE Bezeichnung = 'Familie'").Single());
+            foreach (string table in new[] { "Task", "AssignedTask", "Timeframe", "Evaluation", "DailyEvaluation" })
+                Assert.Equal("9", Query("SELECT IdUser FROM " + table).Single());
         }
     }
 }

@@ -442,10 +442,10 @@ namespace Ixvirio.Persistence.Sqlite
         public void Dispose()
         {
             this.CalendarProvider.Reset();
-            this.aim.Rollback();
-            this.section.Rollback();
-            this.task.Rollback();
-            this.timeframe.Rollback();
+            this.aim?.Rollback();
+            this.section?.Rollback();
+            this.task?.Rollback();
+            this.timeframe?.Rollback();
             this.aim = null;
             this.barrier = null;
             this.color = null;

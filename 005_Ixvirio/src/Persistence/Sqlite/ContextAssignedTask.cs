@@ -41,8 +41,8 @@ namespace Ixvirio.Persistence.Sqlite
 
 
         /// <summary>
-        /// Moves every row in the table to newUserId, because there is no WHERE clause. Cached
-        /// items are not changed here.
+        /// Moves every row in the table to newUserId, because there is no WHERE clause, and every
+        /// cached item too.
         /// </summary>
         public void UpdateUser(int newUserId)
         {
@@ -58,6 +58,8 @@ namespace Ixvirio.Persistence.Sqlite
                     cmd.ExecuteNonQuery();
                 }
             }
+            foreach (AssignedTask item in _cache.GetAll<AssignedTask>())
+                item.IdUser = newUserId;
         }
 
         private void OnCacheCleared(Type type)
@@ -72,7 +74,8 @@ namespace Ixvirio.Persistence.Sqlite
 
         /// <summary>
         /// Restores rows with their own Id values instead of letting SQLite assign new ones. Each
-        /// item gets its own connection. The cache and the loaded flag are not changed here.
+        /// item gets its own connection. The cache is cleared at the end, which also resets the
+        /// loaded flag, so Load() reads the restored rows.
         /// </summary>
         public void InsertBackup(AssignedTask[] items)
         {
@@ -102,6 +105,7 @@ namespace Ixvirio.Persistence.Sqlite
                     connection.Close();
                 }
             }
+            _cache.Clear<AssignedTask>();
         }
 
         public void DeleteAll()

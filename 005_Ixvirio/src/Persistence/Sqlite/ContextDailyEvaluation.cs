@@ -35,7 +35,8 @@ namespace Ixvirio.Persistence.Sqlite {
     #endregion
 
     /// <summary>
-    /// There is no WHERE clause, so every daily row is reassigned to newUserId.
+    /// There is no WHERE clause, so every daily row is reassigned to newUserId, and so is every
+    /// cached item.
     /// </summary>
     public void UpdateUser(int newUserId) {
       string sql = "UPDATE DailyEvaluation SET IdUser = @IdUser";
@@ -46,6 +47,8 @@ namespace Ixvirio.Persistence.Sqlite {
           command.ExecuteNonQuery();
         }
       }
+      foreach (var item in _cache.GetAll<Ixvirio.Model.DailyEvaluation>())
+        item.IdUser = newUserId;
     }
 
     /// <summary>
@@ -315,8 +318,8 @@ namespace Ixvirio.Persistence.Sqlite {
       return item;
     }
     /// <summary>
-    /// Removes every row in the table but leaves the cache alone, so Load(int) and Load(DateTime)
-    /// can still return deleted items.
+    /// Removes every row in the table and the cached items, so Load(int) and Load(DateTime) no
+    /// longer return deleted items.
     /// </summary>
     public void DeleteAll() {
       string sql = "DELETE FROM DailyEvaluation";
@@ -326,6 +329,7 @@ namespace Ixvirio.Persistence.Sqlite {
           command.ExecuteNonQuery();
         }
       }
+      _cache.Clear<Ixvirio.Model.DailyEvaluation>();
     }
   }
 }

@@ -46,8 +46,7 @@ namespace Ixvirio.Persistence.Sqlite
 		public void UpdateUser (int newUserId)
 		{
 			// There is no WHERE clause, so every Evaluation row is reassigned to the new user,
-			// whoever owned it before. Cached items keep their old IdUser until the cache is
-			// cleared.
+			// whoever owned it before. Cached items get the new IdUser too, so a later Save keeps it.
 			var sql = "UPDATE Evaluation SET IdUser = @IdUser";
 			using (var conn = new SqliteConnection(this.Connection.ConnectionString)) {
 				conn.Open ();
@@ -56,6 +55,8 @@ namespace Ixvirio.Persistence.Sqlite
 					command.ExecuteNonQuery ();
 				}
 			}
+			foreach (var item in this._cache.GetAll<Evaluation>())
+				item.IdUser = newUserId;
 		}
 
 		#endregion
@@ -91,7 +92,7 @@ namespace Ixvirio.Persistence.Sqlite
 		public void Delete (Timeframe item)
 		{
 			// This matches on the timeframe, not the evaluation Id, so every evaluation of that
-			// timeframe is removed. Cached copies are not evicted here.
+			// timeframe is removed, from the table and from the cache.
 			var sql = "DELETE FROM Evaluation WHERE TimeframeId = @TimeframeId;";
 			using (var conn = new SqliteConnection(this.Connection.ConnectionString)) {
 				conn.Open ();
@@ -101,6 +102,8 @@ namespace Ixvirio.Persistence.Sqlite
 				}
 				conn.Close ();
 			}
+			foreach (var evaluation in this._cache.Where<Evaluation>(x => x.Timeframe?.Id == item.Id))
+				this._cache.Remove (evaluation);
 		}
 
 		/// <summary>
@@ -108,8 +111,7 @@ namespace Ixvirio.Persistence.Sqlite
 		/// </summary>
 		public void DeleteAll ()
 		{
-			// Cached evaluations and the fully-loaded flag stay as they were, so Load can still
-			// return deleted items from the cache.
+			// Clearing the cached evaluations also resets the fully-loaded flag (OnCacheCleared).
 			var sql = "DELETE FROM Evaluation;";
 			using (var conn = new SqliteConnection(this.Connection.ConnectionString)) {
 				conn.Open ();
@@ -118,6 +120,7 @@ namespace Ixvirio.Persistence.Sqlite
 				}
 				conn.Close ();
 			}
+			this._cache.Clear<Evaluation> ();
 		}
 
 		/// <summary>
@@ -232,9 +235,8 @@ namespace Ixvirio.Persistence.Sqlite
 							};
 
 							// With onlyLatest, rows whose timeframe is not in the timeframe cache
-							// are skipped and are not cached either. The flag below is still set,
-							// so a later Load() served from the cache returns only this filtered
-							// subset.
+							// are skipped and are not cached either, so the flag below is then
+							// left unset.
 							if (onlyLatest && this._cache.FirstOrDefault<Timeframe>(x  => x.Id == entry.TimeframeId) == null)
 								continue;
 
@@ -253,9 +255,9 @@ namespace Ixvirio.Persistence.Sqlite
 				conn.Close ();
 			}
 
-			// The flag is set even when no rows were read. Because an empty cache is not trusted,
-			// an empty table is still re-read each time.
-			this._completlyLoaded = true;
+			// A full load sets the flag even when no rows were read. Because an empty cache is not
+			// trusted, an empty table is still re-read each time.
+			this._completlyLoaded = !onlyLatest;
 
 			return items;
 		}

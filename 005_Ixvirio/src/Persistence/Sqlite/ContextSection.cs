@@ -52,7 +52,7 @@ namespace Ixvirio.Persistence.Sqlite {
 
 		/// <summary>
 		/// There is no WHERE clause, so every Section row is moved to newUserId, system sections
-		/// included.
+		/// included, and so is every cached section.
 		/// </summary>
 		public void UpdateUser( int newUserId) {
 			String strSql = "UPDATE "
@@ -65,6 +65,8 @@ namespace Ixvirio.Persistence.Sqlite {
 					command.ExecuteNonQuery() ;
 				}
 			}
+			foreach ( Section section in this._cache.GetAll<Section>() )
+				section.IdUser = newUserId ;
 		}
 
 		#endregion
@@ -114,8 +116,8 @@ namespace Ixvirio.Persistence.Sqlite {
 					connection.Close() ;
 				}
 			}
-			// Refreshes the cache, but if the cache already counts as fully loaded, Load returns
-			// the cached set without reading the new rows.
+			// The cache is cleared first so that Load reads the new rows too.
+			this._cache.Clear<Section>() ;
 			this.Load() ;
 		}
 

@@ -383,10 +383,7 @@ namespace Ixvirio.Persistence.Sqlite
 
             foreach (Answer answer in persistanceModels)
             {
-                // Answers are matched on the loaded sync row's Model, not on ModelId, and also by
-                // question id. LoadSyncModels never sets Model, so Model is null here unless
-                // SyncModel creates it itself.
-                SyncModel<Answer> syncModel = syncModels.FirstOrDefault(x => x.Model.Id == answer.Id.Value && x.Model.Question.Id == answer.Question.Id);
+                SyncModel<Answer> syncModel = syncModels.FirstOrDefault(x => x.ModelId == answer.Id.Value);
                 if (syncModel != null)
                 {
                     syncModel.Model = answer;
@@ -430,10 +427,7 @@ namespace Ixvirio.Persistence.Sqlite
 
             foreach (WeekTemplate week in persistanceModels)
             {
-                // Week templates, aims, barriers and tasks match on the sync row's Model.Id, not
-                // on ModelId. Model is not filled by LoadSyncModels, so this depends on how
-                // SyncModel initialises it.
-                SyncModel<WeekTemplate> syncModel = syncModels.FirstOrDefault(x => x.Model.Id == week.Id.Value);
+                SyncModel<WeekTemplate> syncModel = syncModels.FirstOrDefault(x => x.ModelId == week.Id.Value);
                 if (syncModel != null)
                 {
                     syncModel.Model = week;
@@ -478,7 +472,7 @@ namespace Ixvirio.Persistence.Sqlite
 
             foreach (Aim aim in persistanceModels)
             {
-                SyncModel<Aim> syncModel = syncModels.FirstOrDefault(x => x.Model.Id == aim.Id.Value);
+                SyncModel<Aim> syncModel = syncModels.FirstOrDefault(x => x.ModelId == aim.Id.Value);
                 if (syncModel != null)
                 {
                     syncModel.Model = aim;
@@ -523,7 +517,7 @@ namespace Ixvirio.Persistence.Sqlite
 
             foreach (Barrier barrier in persistanceModels)
             {
-                SyncModel<Barrier> syncModel = syncModels.FirstOrDefault(x => x.Model.Id == barrier.Id.Value);
+                SyncModel<Barrier> syncModel = syncModels.FirstOrDefault(x => x.ModelId == barrier.Id.Value);
                 if (syncModel != null)
                 {
                     syncModel.Model = barrier;
@@ -568,7 +562,7 @@ namespace Ixvirio.Persistence.Sqlite
 
             foreach (Task task in persistanceModels)
             {
-                SyncModel<Task> syncModel = syncModels.FirstOrDefault(x => x.Model.Id == task.Id.Value);
+                SyncModel<Task> syncModel = syncModels.FirstOrDefault(x => x.ModelId == task.Id.Value);
                 if (syncModel != null)
                 {
                     syncModel.Model = task;

@@ -49,8 +49,8 @@ namespace Ixvirio.Persistence.Sqlite
         }
 
         /// <summary>
-        /// Reassigns every task in the table to newUserId, not only the current user's tasks. The
-        /// cached tasks keep their old IdUser.
+        /// Reassigns every task in the table to newUserId, not only the current user's tasks, and
+        /// every cached task.
         /// </summary>
         public void UpdateUser(int newUserId)
         {
@@ -66,6 +66,8 @@ namespace Ixvirio.Persistence.Sqlite
                     command.ExecuteNonQuery();
                 }
             }
+            foreach (Task item in _cache.GetAll<Task>())
+                item.IdUser = newUserId;
         }
 
         /// <summary>
@@ -112,15 +114,14 @@ namespace Ixvirio.Persistence.Sqlite
                     sqliteConnection.Close();
                 }
             }
-            // Reloads after the restore. If a full load has already run, this returns the cache
-            // unchanged, and restored rows the cache never saw are not picked up until the cache
-            // is cleared.
+            // Reloads after the restore; the cache is cleared first, so the restored rows are read
+            // even after a full load.
+            _cache.Clear<Task>();
             Load();
         }
 
         /// <summary>
-        /// Empties the table but leaves the cache and the loaded flag as they are, so Load() may
-        /// still return the deleted tasks from the cache.
+        /// Empties the table and the cache; clearing the cache also resets the loaded flag.
         /// </summary>
         public void DeleteAll()
         {
@@ -136,6 +137,7 @@ namespace Ixvirio.Persistence.Sqlite
                 }
                 sqliteConnection.Close();
             }
+            _cache.Clear<Task>();
         }
 
         /// <summary>
@@ -241,7 +243,7 @@ namespace Ixvirio.Persistence.Sqlite
             // it queries the database, so an empty section is read each time.
             if (_completlyLoaded)
             {
-                items = _cache.Where<Task>(x => x.Section.Id == section.Id)?.ToList();
+                items = _cache.Where<Task>(x => x.Section.Id == section.Id)?.ToList() ?? new List<Task>();
                 if (items != null && items.Any())
                     return items;
             }

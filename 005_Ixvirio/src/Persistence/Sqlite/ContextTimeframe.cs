@@ -164,7 +164,8 @@ namespace Ixvirio.Persistence.Sqlite
         public void UpdateUser(int newUserId)
         {
 
-            // Reassigns every timeframe row to the new user, without a filter.
+            // Reassigns every timeframe row to the new user, without a filter, and every cached
+            // timeframe.
             string sqlCommand = @"UPDATE Timeframe SET IdUser = @IdUser";
             using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
@@ -175,6 +176,8 @@ namespace Ixvirio.Persistence.Sqlite
                     command.ExecuteNonQuery();
                 }
             }
+            foreach (Timeframe item in _cache.GetAll<Timeframe>())
+                item.IdUser = newUserId;
         }
         public void SetEvaluationProvider(IEvaluationProvider provider)
         {
@@ -198,7 +201,7 @@ namespace Ixvirio.Persistence.Sqlite
                 }
                 popDB.Close();
             }
-
+            ClearCache();
         }
 
         public void ClearCache()
@@ -215,7 +218,7 @@ namespace Ixvirio.Persistence.Sqlite
                                 SELECT last_insert_rowid();
                             ";
             // Each item is written with its stored id, then gets its calendar entry and interval;
-            // Load refreshes the cache at the end.
+            // the cache is cleared and refreshed by Load at the end.
             foreach (Timeframe item in items)
             {
                 using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
@@ -247,6 +250,7 @@ namespace Ixvirio.Persistence.Sqlite
                 InsertInterval(item);
             }
 
+            ClearCache();
             Load();
         }
 
@@ -804,7 +808,7 @@ namespace Ixvirio.Persistence.Sqlite
                             }
 
                             // Read stores each row in the cache, which is why _completlyLoaded is
-                            // set from the cache afterwards.
+                            // set from the cache afterwards, unless rows were skipped.
                             Timeframe item = Read(sqlReader, sections);
 
                             list.Add(item);
@@ -814,7 +818,7 @@ namespace Ixvirio.Persistence.Sqlite
 
                 popDB.Close();
             }
-            _completlyLoaded = _cache.Any<Timeframe>();
+            _completlyLoaded = !onlyLatest && _cache.Any<Timeframe>();
             return list;
         }
         public Timeframe Load(int id)

@@ -87,35 +87,40 @@ namespace Ixvirio.Source.Android.Source.Persistence.Sqlite
             using (var connection = new SqliteConnection(_connection.ConnectionString))
             {
                 connection.Open();
-                // Relies on the dictionary keeping insertion order, which is not guaranteed. Steps
-                // that depend on earlier ones need that order.
-                foreach (var update in _updates)
+                try
                 {
-                    // A step is applied only if its identifier is not already recorded.
-                    if (!localUpdates.Any(x => x == update.Key))
+                    // Relies on the dictionary keeping insertion order, which is not guaranteed. Steps
+                    // that depend on earlier ones need that order.
+                    foreach (var update in _updates)
                     {
-                        // Statements run one by one with no transaction. If one throws, the
-                        // statements before it stay applied and nothing is recorded for this step.
-                        foreach (var u in update.Value.Updates)
+                        // A step is applied only if its identifier is not already recorded.
+                        if (!localUpdates.Any(x => x == update.Key))
                         {
-                            using (var cmd = new SqliteCommand(u, connection))
+                            // Statements run one by one with no transaction. If one throws, the
+                            // statements before it stay applied and nothing is recorded for this step.
+                            foreach (var u in update.Value.Updates)
                             {
-                                cmd.ExecuteNonQuery();
+                                using (var cmd = new SqliteCommand(u, connection))
+                                {
+                                    cmd.ExecuteNonQuery();
+                                }
                             }
-                        }
 
-                        toRun.Add(update.Key);
+                            toRun.Add(update.Key);
+                        }
                     }
                 }
-
-                // Identifiers are only written after all pending steps have run, so a failure part
-                // way means none of them are recorded.
-                foreach (string r in toRun)
+                finally
                 {
-                    using (var cmd = new SqliteCommand("INSERT INTO StructureUpdates (Identifier) VALUES (@Identifier)", connection))
+                    // The steps that ran whole are recorded even when a later step fails, so the next
+                    // run does not apply them again.
+                    foreach (string r in toRun)
                     {
-                        cmd.Parameters.AddWithValue("@Identifier", r);
-                        cmd.ExecuteNonQuery();
+                        using (var cmd = new SqliteCommand("INSERT INTO StructureUpdates (Identifier) VALUES (@Identifier)", connection))
+                        {
+                            cmd.Parameters.AddWithValue("@Identifier", r);
+                            cmd.ExecuteNonQuery();
+                        }
                     }
                 }
             }
