@@ -38,5 +38,18 @@ namespace Melsalor.Tests.Evaluations
             Assert.True(rated.IsEvaluated);
             Assert.NotNull(rated.Tasks.Single().RealEnd);
         }
+
+        [Fact]
+        public void AnObstacleMetAndThenAnsweredNoIsSavedAsNo()
+        {
+            phone.LogIn();
+            var work = Plan.Section("Arbeit");
+            var office = Plan.Timeframe(work, DateTime.Today.AddHours(8), 1, null, Plan.Barrier(work, "Müdigkeit", "Kurze Pause"));
+            phone.Run("nav NavViewItemTodo", "item lstTodo 0", "tap lstTodo 0 list_item_show_button_register", "check barrierMetYesRadio", "rate barrierSolutionRating 4", "tap actionButton");
+
+            phone.Run("nav NavViewItemTodo", "item lstTodo 0", "tap lstTodo 0 list_item_show_button_register", "check barrierMetNoRadio", "tap actionButton");
+
+            Assert.Null(phone.Database.Evaluation.LoadByTimeframe(office.Id.Value).RealisationOfBarrierSolution);
+        }
     }
 }

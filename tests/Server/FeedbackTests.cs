@@ -19,10 +19,13 @@ namespace Melsalor.Tests.Server
             platform.Dispose();
         }
 
+        /// <summary>
+        /// The text's Base64 holds a '+', which an unescaped query would turn into a space.
+        /// </summary>
         void WriteFeedback()
         {
             phone.LogIn();
-            phone.Run("nav NavViewItemSamples", "type txtFeedbackSubject Frage", "type txtFeedbackText Wie lege ich ein Ziel an?", "tap btnFeedbackSend");
+            phone.Run("nav NavViewItemSamples", "type txtFeedbackSubject Frage", "type txtFeedbackText Ziel anlegen -> wie?", "tap btnFeedbackSend");
         }
 
         [Fact]
@@ -36,7 +39,7 @@ namespace Melsalor.Tests.Server
             PlatformRun.AssertShown(phone, "Vielen Dank, Ihr Feedback wurde gesendet.");
             PlatformRun.Until(platform, () => platform.Feedback.Count == 1);
             Assert.Contains("\"Subject\":\"Frage\"", platform.Feedback[0]);
-            Assert.Contains("\"Body\":\"Wie lege ich ein Ziel an?\"", platform.Feedback[0]);
+            Assert.Contains("\"Body\":\"Ziel anlegen -> wie?\"", platform.Feedback[0]);
         }
 
         [Fact]

@@ -37,5 +37,19 @@ namespace Melsalor.Tests.Server
             Assert.False(string.IsNullOrEmpty(user.HardwareStats.Single().DeviceName));
             Assert.Equal(user.AuthToken, new global::Melsalor.Settings(phone.Device.Context).AuthToken);
         }
+
+        [Fact]
+        public void TheStoredTokenIsKeptWhenTheNextScreenOpens()
+        {
+            phone = new AppDevice(PlatformRun.Preferences(platform.Url));
+            phone.LogIn();
+            string token = new global::Melsalor.Settings(phone.Device.Context).AuthToken;
+
+            phone.Run("nav NavViewItemCalendar");
+
+            Assert.NotNull(token);
+            Assert.Equal(token, new global::Melsalor.Settings(phone.Device.Context).AuthToken);
+            Assert.Equal(token, platform.User(7).AuthToken);
+        }
     }
 }

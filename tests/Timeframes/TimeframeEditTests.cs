@@ -91,6 +91,18 @@ namespace Melsalor.Tests.Timeframes
         }
 
         [Fact]
+        public void ASavedTimeframesNewReminderMinutesAreReminded()
+        {
+            OpenNew(10);
+            phone.Run("tap fab");
+            TapBox(10);
+
+            phone.Run("type ListView 10 editText_input 20", "tap fab");
+
+            AssertReminder(Saved(), 20);
+        }
+
+        [Fact]
         public void DeleteAsksFirstAndOnlyYesRemovesTheTimeframe()
         {
             OpenNew(10);

@@ -114,7 +114,7 @@ namespace Melsalor.Activities
             var weekTemplate = Core.Context.WeekTemplate.LoadActive();
 
             // If no active template is found, FixIssues is run and the load retried; the tracked
-            // event records the result, which may still be null.
+            // event records the result, which may still be null, and the day then shows no slots.
             if(weekTemplate == null)
             {
                 Core.Context.WeekTemplate.FixIssues();
@@ -129,7 +129,7 @@ namespace Melsalor.Activities
 
             // Deleted templates are skipped below rather than filtered here, so the query result
             // is left as loaded.
-            var templates = weekTemplate.GetTimeframeTemplatesForDay(this.CurrentDate.DayOfWeek);
+            var templates = weekTemplate?.GetTimeframeTemplatesForDay(this.CurrentDate.DayOfWeek) ?? Enumerable.Empty<TimeframeTemplate>();
             var removedTemplates = templates.Where(self => self.Current.IsDeleted == true).ToList();
 
             foreach (var item in templates)

@@ -187,9 +187,11 @@ namespace Melsalor.Activities
 
         protected override void OnCreate(Bundle savedInstanceState) 
         {
-            // OnCreate always clears the static state first, so every creation starts from an
-            // empty model, or from the one named by the intent extras that InitRestore reads.
-            TimeframeEdit.ResetInstance();
+            // A new screen clears the static state first, so it starts from an empty model, or from
+            // the one named by the intent extras that InitRestore reads. A screen the system
+            // re-creates (savedInstanceState set) goes on with the model and task it left.
+            if (savedInstanceState == null)
+                TimeframeEdit.ResetInstance();
 
             if (_actionProcessor == null)
                 _actionProcessor = new ActionProcessor(this);
@@ -200,7 +202,8 @@ namespace Melsalor.Activities
 
             // InitRestore must run before the other Init methods, because InitTitle and
             // InitContent read _SavedInstance.Start and its other fields without a null check.
-            InitRestore();
+            if (TimeframeEdit._SavedInstance == null)
+                InitRestore();
 
             InitAssignment();
             InitFrame();
@@ -566,6 +569,7 @@ namespace Melsalor.Activities
             }
             catch (Exception)
             {
+                deleteActionProcessor?.SendToastThreadSafe("Das Zeitfenster konnte nicht gelöscht werden.", ToastLength.Long);
             }
         }
 

@@ -89,12 +89,12 @@ namespace Melsalor.Adapters.Todo
             
             // Shows the first task that has neither a real start nor a real end, falling back to
             // the last task so a fully worked slot still has text.
-            var unfinishedTask = item.Tasks.FirstOrDefault(x => !x.RealStart.HasValue && !x.RealEnd.HasValue);
+            var unfinishedTask = item.Tasks?.FirstOrDefault(x => !x.RealStart.HasValue && !x.RealEnd.HasValue);
             if (unfinishedTask != null)
             {
                 result.Text = unfinishedTask.Task.Text;
             }
-            else if (item.Tasks.Any())
+            else if (item.Tasks?.Any() == true)
             {
                 result.Text = item.Tasks.Last().Task.Text;
             }
@@ -104,8 +104,8 @@ namespace Melsalor.Adapters.Todo
             result.End = item.End;
             // A task counts as done only when both real start and real end are set, while
             // TaskView.IsDone below needs only a real start.
-            result.ActivitiesDone = item.Tasks.Count(x => x.RealStart.HasValue && x.RealEnd.HasValue);
-            result.ActivitiesTotal = item.Tasks.Count();
+            result.ActivitiesDone = item.Tasks?.Count(x => x.RealStart.HasValue && x.RealEnd.HasValue) ?? 0;
+            result.ActivitiesTotal = item.Tasks?.Count() ?? 0;
             result.AimText = item.Aim?.Title; 
             result.BarrierText = item.PlannedBarrier?.Text;
             result.BarrierSolutionText = item.PlannedBarrier?.Solution;
@@ -114,8 +114,7 @@ namespace Melsalor.Adapters.Todo
             // realized, so entering a reason is enough to mark a slot not done.
             result.IsRealized = !item.IsRealized.HasValue || (item.IsRealized.Value && string.IsNullOrEmpty(item.NotRealizedReason));
 
-            // This null check comes after item.Tasks has already been used above, so it cannot
-            // guard those earlier calls.
+            // A slot without a task collection gets no task list; the counts above are then 0.
             if (item.Tasks != null)
             {
                 result.Tasks = new List<TaskView>();
