@@ -111,9 +111,11 @@ namespace Android
         // The data folder: files/, databases/, shared_prefs/, cache/.
         public string DataFolder { get { return data; } }
 
-        // The network: the device is online (Network) over Wi-Fi (Wifi) unless told otherwise.
+        // The network: the device is online (Network) over Wi-Fi (Wifi) unless told otherwise; a phone without Wi-Fi
+        // has NoWifi set.
         public bool Network { get; set; }
         public bool Wifi { get; set; }
+        public bool NoWifi { get; set; }
 
         public Activity TopActivity { get { return activities.LastOrDefault(); } }
         public IList<Activity> Activities { get { return activities.ToList(); } }

@@ -34,6 +34,8 @@ namespace Android
         readonly Dictionary<string, Dictionary<int, string>> names = new Dictionary<string, Dictionary<int, string>>();
         Dictionary<string, string> strings;
         readonly string resources;
+        // The <shape> drawables read, by name; the views that show one share its state.
+        readonly Dictionary<string, GradientDrawable> shapes = new Dictionary<string, GradientDrawable>();
 
         // resources: the folder that holds layout/, menu/, values/ and drawable/.
         internal LayoutReader(Context context, Assembly app, IDictionary<string, int> ids, string resources)
@@ -141,6 +143,9 @@ namespace Android
 
         Drawable ReadDrawable(string name)
         {
+            GradientDrawable shape;
+            if (shapes.TryGetValue(name, out shape))
+                return shape.Share();
             string path = System.IO.Path.Combine(resources, "drawable", name + ".xml");
             if (!File.Exists(path))
                 return new Drawable();
@@ -152,7 +157,8 @@ namespace Android
             string color = solid == null ? null : new LayoutAttributes(solid, this).Raw("color");
             if (color != null)
                 drawable.SetColor(Color.ParseColor(color));
-            return drawable;
+            shapes[name] = drawable;
+            return drawable.Share();
         }
 
         // The name of a resource id of a kind (Layout, Menu, String, Drawable, Mipmap, Id); null when there is none.

@@ -13,6 +13,8 @@ namespace Android.Net
         // The network of that type, or null when the device has none (as a phone without Wi-Fi).
         public NetworkInfo GetNetworkInfo(ConnectivityType networkType)
         {
+            if (networkType == ConnectivityType.Wifi && device.NoWifi)
+                return null;
             bool connected = networkType == ConnectivityType.Wifi ? device.Wifi : device.Network && !device.Wifi;
             return new NetworkInfo(networkType, connected);
         }

@@ -3,11 +3,33 @@ namespace Android.Graphics.Drawables
 {
     public class GradientDrawable : Drawable
     {
-        public Color Color { get; private set; }
+        class State
+        {
+            internal Color Color;
+        }
+
+        State state = new State();
+        bool mutated;
+
+        public Color Color { get { return state.Color; } }
 
         public void SetColor(int argb)
         {
-            Color = new Color(argb);
+            state.Color = new Color(argb);
+        }
+
+        // Another drawable of the same resource, sharing this one's state.
+        internal GradientDrawable Share()
+        {
+            return new GradientDrawable { state = state };
+        }
+
+        public override Drawable Mutate()
+        {
+            if (!mutated)
+                state = new State { Color = state.Color };
+            mutated = true;
+            return this;
         }
     }
 }
