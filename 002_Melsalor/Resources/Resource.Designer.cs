@@ -480,6 +480,9 @@ namespace Melsalor
 			// aapt resource value: 0x7F0B0083
 			public const int txtTodoEmpty = 2131427459;
 			
+			// aapt resource value: 0x7F0B0088
+			public const int txtWeek = 2131427464;
+			
 			// aapt resource value: 0x7F0B0084
 			public const int view_separator = 2131427460;
 			

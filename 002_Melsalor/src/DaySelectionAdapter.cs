@@ -112,9 +112,10 @@ namespace Melsalor
             var label = view.FindViewById<TextView>(Resource.Id.DaySelectionItemText);
             var checkbox = view.FindViewById<CheckBox>(Resource.Id.DaySelectionItemBox);
 
-            // The checkbox is not set from the stored state, so a view that is recreated shows
-            // unchecked.
+            // The checkbox is set from the stored state before its handler is attached, so a view
+            // that is recreated shows the selection.
             label.Text = this.DAYS_OF_WEEK[day.Key];
+            checkbox.Checked = day.Value;
 
             checkbox.CheckedChange += (sender, e) =>
             {

@@ -121,9 +121,9 @@ namespace Melsalor
 
                 // fetch the section model from the db
                 Section section = Core.Context.Section.Load(item.Id);
-                // Returning null for a section that cannot be loaded leaves that row without a
-                // view; the position still counts in Count.
-                if (section == null) return null;
+                // A section that cannot be loaded leaves its row as an empty bar; the position
+                // still counts in Count.
+                if (section == null) return view;
 
                 // Set the section color as the progress bar color
                 // and set the in bar text color as the sections bright font setting

@@ -218,8 +218,9 @@ namespace Melsalor
 				if (string.IsNullOrEmpty(InitTimestamp))
 					return null;
 
-				// Parsed with the current culture, the same culture InitializeTimestamp used to
-				// write it; a change of culture can make this throw.
+				// InitializeTimestamp writes the sortable ISO form, which parses in any culture; a
+				// timestamp written before in the culture's short date form is parsed in the
+				// current culture.
 				return DateTime.Parse(InitTimestamp);
 			}
 		}
@@ -541,7 +542,7 @@ namespace Melsalor
 			if (IsInitTimestampSet())
 				throw new NotSupportedException("Timestamp is already initialized");
 
-			SharedPreferences.Edit().PutString("InitTimestamp", DateTime.Now.Date.ToShortDateString()).Apply();
+			SharedPreferences.Edit().PutString("InitTimestamp", DateTime.Now.Date.ToString("s")).Apply();
 		}
 
 		private const int Version105112 = 112;

@@ -28,5 +28,22 @@ namespace Melsalor.Tests.App
             phone.Run("wait 500");
             Assert.Contains("Wie lege ich ein Zeitfenster an?", Queue);
         }
+
+        /// <summary>
+        /// A step behind the spinner that fails ends as not done: its handler is told and the spinner goes.
+        /// </summary>
+        [Fact]
+        public void AFailingStepBehindTheSpinnerEndsAsNotDone()
+        {
+            bool? done = null;
+            var step = new global::Melsalor.Services.ActionProcessor(phone.Device.TopActivity).WithUiInteraction().WithMessage("Feedback wird gesendet ...")
+                .WithAction(() => { throw new IOException("Kein Speicherplatz"); });
+            step.Finish += x => done = x;
+            step.Run();
+            phone.Run("wait 300");
+
+            Assert.False(done);
+            Assert.DoesNotContain("Feedback wird gesendet", phone.Screen);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using Ixvirio.Source.Android.Source.Model;
 using Xunit;
+using System.Globalization;
 
 namespace Melsalor.Tests.App
 {
@@ -67,6 +68,36 @@ namespace Melsalor.Tests.App
             Assert.Contains("(SocioDataActivity)", phone.Screen);
             phone.Run("back", "item lstContent 13");
             Assert.Contains("(CeProductActivity)", phone.Screen);
+        }
+
+        /// <summary>
+        /// The date of the first start is read the same after the phone's language changed.
+        /// </summary>
+        [Fact]
+        public void TheFirstStartIsReadAfterTheLanguageChanged()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                Assert.Equal(DateTime.Today, Settings.InitDate);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            }
+        }
+
+        /// <summary>
+        /// On a phone without Wi-Fi, sync now with "Nur WLAN" on waits for Wi-Fi.
+        /// </summary>
+        [Fact]
+        public void SyncNowOnAPhoneWithoutWifiWaitsForWifi()
+        {
+            phone.Device.NoWifi = true;
+            phone.Device.Wifi = false;
+            phone.Run("nav NavViewItemSettings", "item lstContent 5");
+
+            Assert.Contains("Keine WLAN Verbindung", phone.Screen);
         }
     }
 }

@@ -54,5 +54,23 @@ namespace Melsalor.Tests.Evaluations
             slot.End = slot.Begin.AddHours(hours);
             context.TimeframeTemplate.Save(slot);
         }
+
+        /// <summary>
+        /// A planned slot whose life area cannot be loaded (as a restore can leave it) gets a row of its own, and the
+        /// others show as before.
+        /// </summary>
+        [Fact]
+        public void APlannedSlotOfALifeAreaThatIsGoneLeavesTheOtherRows()
+        {
+            phone.LogIn();
+            Slot(Plan.Section("Arbeit"), 8, 4);
+            Slot(new Ixvirio.Model.Section { Id = 999 }, 18, 1);
+
+            phone.Run("nav NavViewItemEvaluationOverall");
+
+            var rows = phone.Screen.Split(new[] { "ratio_seekbar" }, StringSplitOptions.None).Skip(1).ToList();
+            Assert.Equal(2, rows.Count);
+            Assert.Contains("\"Soll (4)\"", rows.Single(x => x.Contains("\"Arbeit\"")));
+        }
     }
 }

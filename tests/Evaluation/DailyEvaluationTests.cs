@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Widget;
 using Xunit;
 
 namespace Melsalor.Tests.Evaluations
@@ -42,6 +45,25 @@ namespace Melsalor.Tests.Evaluations
             Assert.Equal(3, past.Wellbeeing);
             Assert.Equal(5, past.RealizationOfScheduling);
             Assert.Equal(6, past.SatisfactionBalance);
+        }
+
+        /// <summary>
+        /// The day's plan shows each timeframe in the colour of its life area.
+        /// </summary>
+        [Fact]
+        public void ThePlanShowsEachTimeframeInTheColourOfItsLifeArea()
+        {
+            phone.LogIn();
+            var work = Plan.Section("Arbeit");
+            var sport = Plan.Section("Sport & Entspannung");
+            Plan.Timeframe(work, DateTime.Today.AddHours(8), 1);
+            Plan.Timeframe(sport, DateTime.Today.AddHours(18), 1);
+
+            phone.Run("nav NavViewItemEvaluationDaily", "screen");
+
+            var plan = phone.Device.FindViewById<ListView>("lstDailyPlan");
+            var shown = Enumerable.Range(0, plan.ChildCount).Select(x => ((GradientDrawable)plan.GetChildAt(x).FindViewById(Resource.Id.row_daily_plan_container).Background).Color);
+            Assert.Equal(new[] { work, sport }.Select(x => Color.ParseColor("#" + x.Color.RGBCode)), shown);
         }
     }
 }

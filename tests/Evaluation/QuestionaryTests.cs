@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using Android.Widget;
+using Melsalor.Adapters;
+using Melsalor.Adapters.QuestionaryRange;
 using Xunit;
 
 namespace Melsalor.Tests.Evaluations
@@ -33,6 +36,34 @@ namespace Melsalor.Tests.Evaluations
             Assert.Equal(9, answers.Select(x => x.Question.Id).Distinct().Count());
             Assert.Equal(12, answers.Sum(x => x.AnswerNum));
             Assert.Equal(DateTime.Today, database.Survey.GetLastSurveyTime().Date);
+        }
+
+        /// <summary>
+        /// In a list of two questions each keeps its own answer.
+        /// </summary>
+        [Fact]
+        public void TwoQuestionsInOneListKeepAnAnswerEach()
+        {
+            phone.Run("type txtLoginCode 7", "tap btnLogin", "dialog Ja");
+            var questions = QuestionaryController.Instance.Questions.Take(2).Select(x => Entry.Convert(x, null)).ToList();
+            var creator = new ViewCreator(phone.Device.TopActivity.LayoutInflater, null);
+            phone.Device.FindViewById<ListView>("lstQuestion").Adapter = new ViewManager<Entry, Entry>(creator, questions).Adapter;
+
+            phone.Run("check lstQuestion 1 CheckboxElement", "check lstQuestion 7 CheckboxElement");
+
+            Assert.Equal(2, phone.Screen.Split(new[] { "[x]" }, StringSplitOptions.None).Length - 1);
+        }
+
+        /// <summary>
+        /// The survey may be taken from two days before it is due (every 14 days from the first start).
+        /// </summary>
+        [Fact]
+        public void TheSurveyMayBeTakenFromTwoDaysBeforeItIsDue()
+        {
+            var service = new global::Melsalor.Services.DepressionService(new DateTime(2024, 1, 1));
+
+            Assert.True(service.CanDoSurvey(new DateTime(2024, 1, 13)));
+            Assert.False(service.CanDoSurvey(new DateTime(2024, 1, 11)));
         }
     }
 }

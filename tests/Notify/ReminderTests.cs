@@ -4,6 +4,7 @@ using System.Linq;
 using Ixvirio.Model;
 using Melsalor.Notification;
 using Xunit;
+using System.Globalization;
 
 namespace Melsalor.Tests.Notify
 {
@@ -144,6 +145,26 @@ namespace Melsalor.Tests.Notify
             Directory.CreateDirectory(phone.Data + "/files");
             XmlProvider store = XmlProvider.Load(phone.Data + "/files/Notifications.xml");
             store.Add(new Item { Key = "1:0", Title = "Joggen", Text = "Es steht ein Zeitfenster an!", TriggerTime = DateTime.Now.AddMinutes(-1) });
+            store.Save();
+            phone.Start();
+
+            phone.LogIn();
+
+            Assert.Contains("(Todo)", phone.Screen);
+            phone.Run("fire");
+            Assert.Contains("\"Joggen\" \"Es steht ein Zeitfenster an!\"", phone.Run("notifications"));
+        }
+
+        /// <summary>
+        /// F2: the store written while the phone was set to English is read back when it is set to German again.
+        /// </summary>
+        [Fact]
+        public void TheOlderChainReadsItsStoreBackAfterTheLanguageChanged()
+        {
+            Directory.CreateDirectory(phone.Data + "/files");
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            XmlProvider store = XmlProvider.Load(phone.Data + "/files/Notifications.xml");
+            store.Add(new Item { Key = "1:0", Title = "Joggen", Text = "Es steht ein Zeitfenster an!", TriggerTime = new DateTime(2026, 1, 13, 8, 0, 0) });
             store.Save();
             phone.Start();
 

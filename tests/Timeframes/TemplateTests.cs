@@ -40,5 +40,31 @@ namespace Melsalor.Tests.Timeframes
             Assert.Empty(Boxes());
             Assert.All(phone.Database.WeekTemplate.LoadActive().TimeframeTemplates, x => Assert.True(x.Current.IsDeleted));
         }
+
+        /// <summary>
+        /// The date picker of a template week names the week from the picked day.
+        /// </summary>
+        [Fact]
+        public void ThePickedDayNamesItsTemplateWeek()
+        {
+            new global::Melsalor.Dialogs.DatePickerDialog(phone.Device.TopActivity, null, null, 0).Show();
+            phone.Run("type DialogInput 2024-04-03");
+
+            Assert.Contains("\"Wochenvorlage vom 03.04.2024 - 09.04.2024\"", phone.Screen);
+        }
+
+        /// <summary>
+        /// A day checked in the day selection stays checked when its row is built again.
+        /// </summary>
+        [Fact]
+        public void ACheckedDayStaysCheckedWhenItsRowIsBuiltAgain()
+        {
+            var dialog = new DaySelectDialog(phone.Device.TopActivity, new DayOfWeek[0]);
+            dialog.Show();
+            phone.Run("check DaySelectionDialogListView 1 DaySelectionItemBox");
+            dialog.GetDialogAdapter().NotifyDataSetChanged();
+
+            Assert.Contains("DaySelectionItemBox CheckBox \"\" [x]", phone.Screen);
+        }
     }
 }

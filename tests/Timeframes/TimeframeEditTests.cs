@@ -139,5 +139,27 @@ namespace Melsalor.Tests.Timeframes
             Assert.Equal("Bericht schreiben", timeframe.Tasks.Single().Task.Text);
             Assert.False(phone.Database.Task.Load().Single(x => x.Text == "Mails beantworten").IsInUse);
         }
+
+        /// <summary>
+        /// A task edited from the editor without direct assignment is saved, and the timeframe does not get it.
+        /// </summary>
+        [Fact]
+        public void ATaskEditedWithoutDirectAssignmentIsNotAddedToTheTimeframe()
+        {
+            OpenNew(10);
+            var context = global::Melsalor.Core.Context;
+            var task = context.Task.New();
+            task.Section = context.Section.Load().First(x => x.Bezeichnung == "Arbeit");
+            task.Text = "Mails";
+            task = context.Task.Save(task);
+
+            global::Melsalor.Activities.TaskEdit.StartFromTimeframeEdit(phone.Device.TopActivity, task.Id.Value, false);
+            Assert.Contains("(TaskEdit)", phone.Screen);
+            phone.Run("type lstContent 2 editText_input Mails beantworten", "tap fab");
+
+            Assert.Contains("(TimeframeEdit)", phone.Screen);
+            Assert.DoesNotContain("Mails beantworten", phone.Screen);
+            Assert.Equal("Mails beantworten", phone.Database.Task.Load(task.Id.Value).Text);
+        }
     }
 }

@@ -130,7 +130,7 @@ namespace Melsalor.Activities
                 IsFromTimeframeEdit = true;
             }
             
-            HasDirectAssignment= this.Intent.GetBooleanExtra(INTENT_DIRECT_ASSIGNMENT, false);
+            HasDirectAssignment= this.Intent.GetBooleanExtra(INTENT_DIRECT_ASSIGNMENT, true);
         }
 
         private void SetFilterSection(int idSection)
@@ -214,7 +214,7 @@ namespace Melsalor.Activities
             // draft.
             _SavedInstance = null;
             task = Core.Context.Task.Save(task);
-            if (IsFromTimeframeEdit == true)
+            if (IsFromTimeframeEdit == true && HasDirectAssignment)
             {
                 // Both schedule editors get the task; TaskSelection is told to close when it
                 // resumes, returning straight to the editor.

@@ -56,6 +56,7 @@ namespace Melsalor.Dialogs
             SetTitle("Datum auswählen...");
             DatePicker = FindViewById<DatePicker>(Resource.Id.DialogInput);
             DatePicker.CalendarViewShown = true;
+            WeekTextView = FindViewById<TextView>(Resource.Id.txtWeek);
             // The listener keeps the TextView reference it gets at this point.
             var listener = new DatePickerValueChangedListener(this.WeekTextView);
             DatePicker.Init(DateTime.Now.Year, DateTime.Now.Month - 1, DateTime.Now.Day, listener);

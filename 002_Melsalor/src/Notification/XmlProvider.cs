@@ -85,9 +85,9 @@ namespace Melsalor.Notification
                 Key = reader.ReadElementContentAsString();
                 Title = reader.ReadElementContentAsString();
                 Text = reader.ReadElementContentAsString();
-                // TriggerTime round-trips through culture-dependent ToString and
-                // Convert.ToDateTime, so a locale change between save and load can fail parsing or
-                // shift the date.
+                // TriggerTime is written in the sortable ISO form, which Convert.ToDateTime reads
+                // in any culture; a file written before in the culture's own form is still read in
+                // that culture.
                 TriggerTime = Convert.ToDateTime (reader.ReadElementContentAsObject());
                 WasNotified = reader.ReadElementContentAsBoolean();
                 // Duration is stored as whole seconds; 10000000 ticks make one second. A
@@ -102,7 +102,7 @@ namespace Melsalor.Notification
                 writer.WriteElementString("Key", Key);
                 writer.WriteElementString("Title", Title);
                 writer.WriteElementString("Text", Text);
-                writer.WriteElementString("TriggerTime", TriggerTime.ToString());
+                writer.WriteElementString("TriggerTime", TriggerTime.ToString("s"));
                 writer.WriteElementString("WasNotified", WasNotified.ToString().ToLower());
                 writer.WriteElementString("Duration", Duration.TotalSeconds.ToString());
                 writer.WriteEndElement();

@@ -69,9 +69,17 @@ namespace Melsalor.Services
 
             new Thread(() =>
             {
-                var result = _action();
-                // Finish is raised on the UI thread so its handlers can touch views. An exception
-                // thrown by the action ends the thread without raising Finish.
+                bool result;
+                try
+                {
+                    result = _action();
+                }
+                catch (Exception)
+                {
+                    // An exception thrown by the action counts as not executed.
+                    result = false;
+                }
+                // Finish is raised on the UI thread so its handlers can touch views.
                 Application.SynchronizationContext.Post(_ =>
                 {
                     Finish?.Invoke(result);

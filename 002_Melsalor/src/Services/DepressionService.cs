@@ -66,7 +66,7 @@ namespace Melsalor.Services
         /// <summary>
         /// Returns the due date nearest to date. Example: with init Jan 1 and date Jan 20, the
         /// offset is 19 and the interval offset 5. The candidates are Jan 15 (5 days away) and Jan
-        /// 1 (19 days away), so Jan 15 is picked. Ties go to the earlier date.
+        /// 29 (9 days away), so Jan 15 is picked. Ties go to the later date.
         /// </summary>
         public DateTime? GetCurrentDateForSurvey(DateTime date)
         {
@@ -78,7 +78,7 @@ namespace Melsalor.Services
 
             var offset = Convert.ToInt32((date - _initDateTime).TotalDays);
             var currentOffsetIntoInterval = (offset % SurveyIntervalDays);  
-            var dates = new[] { date.AddDays(-currentOffsetIntoInterval), date.AddDays(-currentOffsetIntoInterval).AddDays(-14) };
+            var dates = new[] { date.AddDays(-currentOffsetIntoInterval), date.AddDays(-currentOffsetIntoInterval).AddDays(SurveyIntervalDays) };
             var d = dates.Select(x => Convert.ToInt32(Math.Abs((date - x.Date).TotalDays))).ToArray();
 
             return d[0] < d[1] ? dates[0] : dates[1];

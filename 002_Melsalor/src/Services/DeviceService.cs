@@ -81,7 +81,7 @@ namespace Melsalor.Services
             get
             {
                 // GetNetworkInfo may return null on devices that have no Wi-Fi.
-                return _connectivityManager.GetNetworkInfo(ConnectivityType.Wifi).IsConnected;
+                return _connectivityManager.GetNetworkInfo(ConnectivityType.Wifi)?.IsConnected ?? false;
             }
         }
 

@@ -130,8 +130,9 @@ namespace Melsalor.Adapters.DailyPlan
             var listItemContainer = view.FindViewById<LinearLayout>(Resource.Id.row_daily_plan_container);
 
             // Assumes the row layout's container background is a GradientDrawable; another
-            // background type would make this null.
-            var gradientBackgroundDrawable = (listItemContainer.Background as GradientDrawable);
+            // background type would make this null. Mutate gives the row its own drawable state,
+            // which rows inflated from the same resource would otherwise share.
+            var gradientBackgroundDrawable = (listItemContainer.Background.Mutate() as GradientDrawable);
             // RGBColor must be a string Color.ParseColor accepts, such as "#RRGGBB", or this
             // throws.
             gradientBackgroundDrawable.SetColor(Color.ParseColor(item.RGBColor).ToArgb());

@@ -24,7 +24,7 @@ namespace Melsalor.Adapters.QuestionaryRange
         public event onDatasetChanged OnDatasetChanged;
         public event onItemsSwapped OnItemsSwapped;
 
-        List<CheckBox> CheckBoxes;
+        Dictionary<CheckBox, int> CheckBoxes;
         IEnumerable<Entry> items;
 
         public IEnumerable<Entry> Items
@@ -135,7 +135,7 @@ namespace Melsalor.Adapters.QuestionaryRange
 
         private bool HasCheckedCheckbox()
         {
-            return CheckBoxes.Any(x => x.Checked);
+            return CheckBoxes.Keys.Any(x => x.Checked);
         }
 
         View CreateItem(RangeData rangeData, ViewGroup parent)
@@ -144,9 +144,9 @@ namespace Melsalor.Adapters.QuestionaryRange
             var chBRangeValue = inflated.FindViewById<CheckBox>(Resource.Id.CheckboxElement);
             var txtRangeValue = inflated.FindViewById<TextView>(Resource.Id.QuestionaryListItemElementtext);
 
-            // Every checkbox built is registered, so single-choice behaviour spans all questions
-            // in the list.
-            Register(chBRangeValue);
+            // Every checkbox built is registered with its question, so single-choice behaviour
+            // holds within each question of the list.
+            Register(chBRangeValue, rangeData.IdEntry);
 
             // Set before the handler is attached, so drawing a preselected value reports nothing;
             // the chosen box is locked as SetSelected would do.
@@ -191,6 +191,7 @@ namespace Melsalor.Adapters.QuestionaryRange
                         e.SelectedValue = Choices[e.Id];
                     items.Add(new KeyValuePair<object, RenderOption>(new RangeData()
                     {
+                        IdEntry = e.Id,
                         RangeValue = value,
                         RangeText = e.RangeDescription[value],
                         IsSelected = e.SelectedValue.GetValueOrDefault(-1) == value
@@ -202,6 +203,7 @@ namespace Melsalor.Adapters.QuestionaryRange
 
         private class RangeData
         {
+            public int IdEntry { get; set; }
             public int RangeValue { get; set; }
             public bool IsSelected { get; set; }
             public string RangeText { get; set; }
@@ -212,24 +214,24 @@ namespace Melsalor.Adapters.QuestionaryRange
             return new KeyValuePair<object, TriggerAction>();
         }
 
-        void Register(CheckBox checkBox)
+        void Register(CheckBox checkBox, int idEntry)
         {
             if (CheckBoxes == null)
-                CheckBoxes = new List<CheckBox>();
-            if (!CheckBoxes.Contains(checkBox))
-                CheckBoxes.Add(checkBox);
+                CheckBoxes = new Dictionary<CheckBox, int>();
+            if (!CheckBoxes.ContainsKey(checkBox))
+                CheckBoxes.Add(checkBox, idEntry);
         }
 
         /// <summary>
-        /// Locks the chosen box and clears and unlocks all the others, which gives radio-button
-        /// behaviour.
+        /// Locks the chosen box and clears and unlocks the others of its question, which gives
+        /// radio-button behaviour.
         /// </summary>
         void SetSelected(CheckBox checkBox)
         {
             checkBox.Clickable = false;
-            foreach (var cb in CheckBoxes)
+            foreach (var cb in CheckBoxes.Keys)
             {
-                if (checkBox != cb)
+                if (checkBox != cb && CheckBoxes[cb] == CheckBoxes[checkBox])
                 {
                     cb.Clickable = true;
                     cb.Checked = false;

@@ -200,6 +200,7 @@ namespace Melsalor.Chart.View
 
                 paint.Color = item.Color;
                 paint.AntiAlias = true;
+                paint.SetStyle(Paint.Style.Stroke);
 
                 // GeneratePath is called before the dots are drawn, so it is expected to set
                 // PositionX/PositionY on each point. A null path skips both the dots and the line.

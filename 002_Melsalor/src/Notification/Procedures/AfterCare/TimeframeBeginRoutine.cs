@@ -35,8 +35,7 @@ namespace Melsalor.Notification.Procedures.AfterCare
         }
 
         /// <summary>
-        /// Uses the raw _ReminderTime field, not the property, so the 10-minute default never
-        /// applies here. Until it is set, the offset is zero and the reminder fires exactly at
+        /// Uses the ReminderTime property, so until it is set the reminder comes 10 minutes before
         /// Begin.
         /// </summary>
         public IEnumerable<INotificationItem> Construct (Timeframe item)
@@ -44,12 +43,12 @@ namespace Melsalor.Notification.Procedures.AfterCare
             var result = new List<INotificationItem>();
 
             // Reminders whose trigger would already be past are not created.
-            if (item.Begin.Subtract(_ReminderTime) >= DateTime.Now)
+            if (item.Begin.Subtract(ReminderTime) >= DateTime.Now)
             {
                 var notification = new Item()
                 {
                     Key = new Key(item, NotificationType.Timeframe_Begin).ToString(),
-                    TriggerTime = item.Begin.Subtract (_ReminderTime),
+                    TriggerTime = item.Begin.Subtract (ReminderTime),
                     Title = item.Tasks.Any() ? item.Tasks.First().Task.Text : (String.IsNullOrEmpty(item.Title) ? item.Section.Bezeichnung : item.Title),
                     Text = "Es steht ein Zeitfenster an!",
                 };
