@@ -168,6 +168,12 @@ namespace Melsalor.Activities
 
             processor.Finish += (bool executed) =>
             {
+                if (!executed)
+                {
+                    Toast.MakeText(this, "Die Tagesbewertung konnte nicht gespeichert werden.", ToastLength.Short).Show();
+                    return;
+                }
+
                 Toast.MakeText(this, "Die Tagesbewertung wurde gespeichert.", ToastLength.Short).Show();
                 Finish();
             };

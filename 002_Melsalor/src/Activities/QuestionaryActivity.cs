@@ -120,6 +120,12 @@ namespace Melsalor.Activities
 
             processor.Finish += (bool executed) =>
             {
+                if (!executed)
+                {
+                    Toast.MakeText(this, "Der Fragebogen konnte nicht gespeichert werden.", ToastLength.Short).Show();
+                    return;
+                }
+
                 Toast.MakeText(this, "Vielen Dank, der Fragebogen wurde gespeichert.", ToastLength.Short).Show();
                 EvaluationActivity.Start(this, EvaluationActivity.ActiveTab.Questionary);
                 Finish();
