@@ -43,6 +43,20 @@ namespace Melsalor.Tests.Core
             return data.Context.Section.Save(section);
         }
 
+        // Today's 10 to 11 o'clock timeframe of the section, with a new task of the section assigned.
+        Timeframe NewTimeframeWithTask(Section section, out Task task)
+        {
+            task = data.Context.Task.New();
+            task.Section = section;
+            data.Context.Task.Save(task);
+            Timeframe timeframe = data.Context.Timeframe.New(section);
+            timeframe.Begin = DateTime.Today.AddHours(10);
+            timeframe.End = DateTime.Today.AddHours(11);
+            data.Context.AssignedTask.New(timeframe, task);
+            data.Context.Timeframe.Save(timeframe, true, false);
+            return timeframe;
+        }
+
         [Fact]
         public void NewDatabaseGetsEveryTableAndEachStepRunsOnce()
         {
@@ -276,14 +290,8 @@ namespace Melsalor.Tests.Core
         public void RowsInsertedFromABackupAfterAFullLoadAreLoaded()
         {
             Section section = NewSection("Arbeit");
-            Task task = data.Context.Task.New();
-            task.Section = section;
-            data.Context.Task.Save(task);
-            Timeframe timeframe = data.Context.Timeframe.New(section);
-            timeframe.Begin = DateTime.Today.AddHours(10);
-            timeframe.End = DateTime.Today.AddHours(11);
-            data.Context.AssignedTask.New(timeframe, task);
-            data.Context.Timeframe.Save(timeframe, true, false);
+            Task task;
+            Timeframe timeframe = NewTimeframeWithTask(section, out task);
             data.Context.Task.Load();
             data.Context.AssignedTask.Load();
 
@@ -324,14 +332,8 @@ namespace Melsalor.Tests.Core
         public void RowsLoadedBeforeUpdateUserIdAreSavedWithTheNewUser()
         {
             Section section = NewSection("Familie");
-            Task task = data.Context.Task.New();
-            task.Section = section;
-            data.Context.Task.Save(task);
-            Timeframe timeframe = data.Context.Timeframe.New(section);
-            timeframe.Begin = DateTime.Today.AddHours(10);
-            timeframe.End = DateTime.Today.AddHours(11);
-            data.Context.AssignedTask.New(timeframe, task);
-            data.Context.Timeframe.Save(timeframe, true, false);
+            Task task;
+            Timeframe timeframe = NewTimeframeWithTask(section, out task);
             Evaluation evaluation = data.Context.Evaluation.Save(data.Context.Evaluation.New(timeframe));
             int daily = data.Context.DailyEvaluation.Save(data.Context.DailyEvaluation.New(DateTime.Today)).Id.Value;
             data.Context.DailyEvaluation.Load(daily);
