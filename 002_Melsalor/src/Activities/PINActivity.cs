@@ -17,7 +17,7 @@ namespace Melsalor.Activities
     {
         /// <summary>
         /// One service for the process: its passcode handlers are attached once, to the first
-        /// instance, and run that instance's callbacks.
+        /// instance, and run the callbacks of every instance.
         /// </summary>
         private static PinComponentService _PinComponentService;
 
