@@ -155,30 +155,11 @@ namespace Melsalor.Tests.Notify
         }
 
         /// <summary>
-        /// F2: a Notifications.xml that XmlProvider wrote (as a restored backup brings it) is read back when the app
-        /// starts its older chain, which posts the due item.
+        /// F2: a Notifications.xml that XmlProvider wrote (as a restored backup brings it), here while the phone was set to
+        /// English, is read back when the app starts its older chain in German, which posts the due item.
         /// </summary>
         [Fact]
         public void TheOlderChainReadsBackItsOwnStoreAtStart()
-        {
-            Directory.CreateDirectory(phone.Data + "/files");
-            XmlProvider store = XmlProvider.Load(phone.Data + "/files/Notifications.xml");
-            store.Add(new Item { Key = "1:0", Title = "Joggen", Text = "Es steht ein Zeitfenster an!", TriggerTime = DateTime.Now.AddMinutes(-1) });
-            store.Save();
-            phone.Start();
-
-            phone.LogIn();
-
-            Assert.Contains("(Todo)", phone.Screen);
-            phone.Run("fire");
-            Assert.Contains("\"Joggen\" \"Es steht ein Zeitfenster an!\"", phone.Run("notifications"));
-        }
-
-        /// <summary>
-        /// F2: the store written while the phone was set to English is read back when it is set to German again.
-        /// </summary>
-        [Fact]
-        public void TheOlderChainReadsItsStoreBackAfterTheLanguageChanged()
         {
             Directory.CreateDirectory(phone.Data + "/files");
             CultureInfo.CurrentCulture = new CultureInfo("en-US");
