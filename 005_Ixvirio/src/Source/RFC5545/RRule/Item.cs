@@ -64,10 +64,10 @@ namespace Ixvirio.Source.RFC5545.RRule
                     case Keys.Until:
                         // Only the first eight characters, yyyyMMdd, are read, so any time part of
                         // UNTIL is dropped and Until falls at midnight.
-                        int europeanYear = int.Parse(string.Format("{0}{1}{2}{3}", value[0], value[1], value[2], value[3]));
+                        int year = int.Parse(string.Format("{0}{1}{2}{3}", value[0], value[1], value[2], value[3]));
                         int month = int.Parse(string.Format("{0}{1}", value[4], value[5]));
                         int day = int.Parse(string.Format("{0}{1}", value[6], value[7]));
-                        Until = new DateTime(europeanYear, month, day);
+                        Until = new DateTime(year, month, day);
                         break;
                     case Keys.Count:
                         Count = int.Parse(value);
