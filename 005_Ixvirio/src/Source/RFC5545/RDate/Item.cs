@@ -40,15 +40,15 @@ namespace Ixvirio.Source.RFC5545.RDate
 
                 foreach (string parameter in parameters)
                 {
-                    string[] tmpParam = parameter.Split(new string[] { "=" }, StringSplitOptions.None);
+                    string[] keyAndValue = parameter.Split(new string[] { "=" }, StringSplitOptions.None);
                     //0 = key, 1 = value
-                    switch(tmpParam[0])
+                    switch(keyAndValue[0])
                     {
                         case Keys.Value:
-                            Type = Value.Get[tmpParam[1]];
+                            Type = Value.Get[keyAndValue[1]];
                             break;
                         case Keys.TimezoneIdentifier:
-                            TimezoneIdentifier = tmpParam[1];
+                            TimezoneIdentifier = keyAndValue[1];
                             break;
                     }
                 }
