@@ -10,6 +10,6 @@ namespace Ixvirio.Source.RFC5545.Duration
     {
         TimeSpan? Duration { get; }
         bool HasDuration { get; }
-        void Parse(string _duration);
+        void Parse(string duration);
     }
 }

@@ -15,16 +15,16 @@ namespace Ixvirio.Source.RFC5545.Duration
             get { return Duration.HasValue; }
         }
 
-        public void Parse(string _duration)
+        public void Parse(string duration)
         {
             // A null or empty input leaves Duration unset and HasDuration false.
-            if (string.IsNullOrEmpty(_duration))
+            if (string.IsNullOrEmpty(duration))
                 return;
 
-            if (_duration.Length < 3)
+            if (duration.Length < 3)
                 throw new ArgumentException("A duration string must be formated like P4W but the current string length is lesser than 3 characters");
                
-            if (_duration[0] != Parameter.LeadingCharacter)
+            if (duration[0] != Parameter.LeadingCharacter)
                 throw new ArgumentException("A duration string MUST begin with a P");
 
             int years = 0;
@@ -34,7 +34,7 @@ namespace Ixvirio.Source.RFC5545.Duration
             int minutes = 0;
             int seconds = 0;
 
-            char[] characters = _duration.ToCharArray();
+            char[] characters = duration.ToCharArray();
             string lastValue = "";
 
             // Digits build up in lastValue until a unit letter consumes them. For example,
