@@ -11,7 +11,7 @@ namespace Ixvirio.Persistence
 	{
 		IEnumerable<AimEvaluation> Load();
 
-		AimEvaluation New(DailyEvaluation date);
+		AimEvaluation New(DailyEvaluation daily);
 		AimEvaluation Save(AimEvaluation item);
 		void DeleteAll();
 	}

@@ -10,7 +10,7 @@ namespace Ixvirio.Persistence
 	public interface IContextBarrierEvaluation : IBarrierEvaluationProvider, IUserUpdater
 	{
 		IEnumerable<BarrierEvaluation> Load();
-		BarrierEvaluation New(DailyEvaluation date);
+		BarrierEvaluation New(DailyEvaluation daily);
 		BarrierEvaluation Save(BarrierEvaluation item);
 		void DeleteAll();
 	}
