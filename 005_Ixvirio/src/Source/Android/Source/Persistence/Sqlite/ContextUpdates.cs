@@ -80,7 +80,7 @@ namespace Ixvirio.Source.Android.Source.Persistence.Sqlite
 
         public void RunUpdates()
         {
-            var toRun = new List<string>();
+            var applied = new List<string>();
 
             var localUpdates = GetUpdateIdentifiers();
 
@@ -106,7 +106,7 @@ namespace Ixvirio.Source.Android.Source.Persistence.Sqlite
                                 }
                             }
 
-                            toRun.Add(update.Key);
+                            applied.Add(update.Key);
                         }
                     }
                 }
@@ -114,7 +114,7 @@ namespace Ixvirio.Source.Android.Source.Persistence.Sqlite
                 {
                     // The steps that ran whole are recorded even when a later step fails, so the next
                     // run does not apply them again.
-                    foreach (string r in toRun)
+                    foreach (string r in applied)
                     {
                         using (var cmd = new SqliteCommand("INSERT INTO StructureUpdates (Identifier) VALUES (@Identifier)", connection))
                         {
