@@ -1,7 +1,7 @@
 namespace Ixvirio.Source.Android.Source.Persistence.StructureUpdates
 {
     /// <summary>
-    /// Constructing each step presumably registers it, which is why the instances are not kept.
+    /// Constructing each step registers it, which is why the instances are not kept.
     /// </summary>
     public static class Updater
     {
