@@ -31,49 +31,49 @@ namespace Melsalor.Adapters.FormularBuilder.TimeframeUI
 
 		/// <summary>
 		/// Builds the timeframe editor. Entry ids identify rows when they are clicked, so they must
-		/// stay stable even where rows are hidden (3 and 4 in simple mode).
+		/// stay stable even where rows are hidden (Vorsatz and Stolperstein in simple mode).
 		/// </summary>
 		public IEnumerable<BaseEntry> Get(bool simpleMode, Settings settings)
 		{
 			var entries = new List<BaseEntry>();
 
-			entries.Add(new HeaderEntry(0, "Zeitfenster"));
+			entries.Add(new HeaderEntry((int)EntryType.HeaderAllgemein, "Zeitfenster"));
 
-			entries.Add(GetValuedTextEntry(1, "Lebensbereich", Section));
+			entries.Add(GetValuedTextEntry((int)EntryType.Lebensbereich, "Lebensbereich", Section));
 
-			entries.Add(GetDurationEntry(2, "Uhrzeit"));
+			entries.Add(GetDurationEntry((int)EntryType.Uhrzeit, "Uhrzeit"));
 
 			if (simpleMode == false)
 			{
-				entries.Add(GetValuedTextEntry(3, "Vorsatz", Aim));
-				entries.Add(GetValuedTextEntry(4, "Stolperstein", Barrier));
+				entries.Add(GetValuedTextEntry((int)EntryType.Vorsatz, "Vorsatz", Aim));
+				entries.Add(GetValuedTextEntry((int)EntryType.Stolperstein, "Stolperstein", Barrier));
 			}
 
-			entries.Add(new HeaderEntry(5, "Aktivitäten"));
+			entries.Add(new HeaderEntry((int)EntryType.HeaderInhalt, "Aktivitäten"));
 
 			// With no task holder the activity list is empty, but the add row still follows.
 			entries.AddRange(TaskHolder == null ? new List<Entry>() : GetSortableItems(EntryType.SortableTask, TaskHolder.TextValues));
-			entries.Add(new Entry(6, "Hinzufügen", ItemStyle.ArrowRight));
+			entries.Add(new Entry((int)EntryType.Hinzufügen, "Hinzufügen", ItemStyle.ArrowRight));
 
-			entries.Add(new HeaderEntry(7, "Sonstiges"));
+			entries.Add(new HeaderEntry((int)EntryType.HeaderSonstiges, "Sonstiges"));
 
-			entries.Add(GetValuedTextEntry(8, "Wiederholung", Recurrence));
+			entries.Add(GetValuedTextEntry((int)EntryType.Wiederholung, "Wiederholung", Recurrence));
 
 			// False is shown as an empty value, not as "False".
-			entries.Add(new Entry(9, "Bewerten", Evaluate ? Evaluate.ToString() : string.Empty, ItemStyle.Toggle));
+			entries.Add(new Entry((int)EntryType.Bewerten, "Bewerten", Evaluate ? Evaluate.ToString() : string.Empty, ItemStyle.Toggle));
 
 			// Falls back to the settings default when no reminder has been set, so the field never
 			// shows empty.
-			entries.Add(new Entry(16, "Erinnerung an Zeitfenster", ReminderDurationMinutes.HasValue ? ReminderDurationMinutes.Value.ToString() : settings.DefaultTimeframeReminder.ToString(), ItemStyle.NumberInput));
+			entries.Add(new Entry((int)EntryType.ReminderTimeframe, "Erinnerung an Zeitfenster", ReminderDurationMinutes.HasValue ? ReminderDurationMinutes.Value.ToString() : settings.DefaultTimeframeReminder.ToString(), ItemStyle.NumberInput));
 
-			entries.Add(new Entry(15, "Zeitfenster löschen", ItemStyle.KeyDeletable));
+			entries.Add(new Entry((int)EntryType.Delete, "Zeitfenster löschen", ItemStyle.KeyDeletable));
 
 			return entries;
 		}
 
 		/// <summary>
-		/// Requires SetTasks with a list; a null list throws. Entry id 11 marks a picked item and 6
-		/// the create row.
+		/// Requires SetTasks with a list; a null list throws. Items marks a picked item and
+		/// Hinzufügen the create row.
 		/// </summary>
 		public IEnumerable<BaseEntry> GetTaskSelection()
 		{
@@ -81,10 +81,10 @@ namespace Melsalor.Adapters.FormularBuilder.TimeframeUI
 
 			foreach (var item in Tasks)
 			{
-				entries.Add(new Entry(11, item.Text, item.Id.ToString(), item.Id.ToString(), ItemStyle.KeyOnly));
+				entries.Add(new Entry((int)EntryType.Items, item.Text, item.Id.ToString(), item.Id.ToString(), ItemStyle.KeyOnly));
 			}
 
-			entries.Add(new Entry(6, "Neu erstellen", ItemStyle.ArrowRight));
+			entries.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
 
 			return entries;
 		}
@@ -95,10 +95,10 @@ namespace Melsalor.Adapters.FormularBuilder.TimeframeUI
 
 			foreach (var item in Aims)
 			{
-				entries.Add(new Entry(11, item.Text, item.Id.ToString(), item.Id.ToString(), ItemStyle.KeyOnly));
+				entries.Add(new Entry((int)EntryType.Items, item.Text, item.Id.ToString(), item.Id.ToString(), ItemStyle.KeyOnly));
 			}
 
-			entries.Add(new Entry(6, "Neu erstellen", ItemStyle.ArrowRight));
+			entries.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
 
 			return entries;
 		}
@@ -112,10 +112,10 @@ namespace Melsalor.Adapters.FormularBuilder.TimeframeUI
 
 			foreach (var item in Barriers)
 			{
-				entries.Add(new Entry(11, item.Id.ToString(), item.Value, item.Id.ToString(), ItemStyle.MultiLineTextView));
+				entries.Add(new Entry((int)EntryType.Items, item.Id.ToString(), item.Value, item.Id.ToString(), ItemStyle.MultiLineTextView));
 			}
 
-			entries.Add(new Entry(6, "Neu erstellen", ItemStyle.ArrowRight));
+			entries.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
 
 			return entries;
 		}
@@ -127,18 +127,18 @@ namespace Melsalor.Adapters.FormularBuilder.TimeframeUI
 		{
 			var entries = new List<BaseEntry>();
 
-			entries.Add(new HeaderEntry(0, "Zeitangabe"));
+			entries.Add(new HeaderEntry((int)EntryType.HeaderAllgemein, "Zeitangabe"));
 
 			if (dateSelectionEnabled)
 			{
-				entries.Add(new Entry(12, "Datum", year != default(DateTime) ? year.ToShortDateString() : string.Empty,
+				entries.Add(new Entry((int)EntryType.Date, "Datum", year != default(DateTime) ? year.ToShortDateString() : string.Empty,
 					year != default(DateTime) ? ItemStyle.Value : ItemStyle.ArrowRight) );
 			}
 
-			entries.Add(new Entry(13, "Start", begin != default(DateTime) ? begin.ToShortTimeString() : string.Empty,
+			entries.Add(new Entry((int)EntryType.Start, "Start", begin != default(DateTime) ? begin.ToShortTimeString() : string.Empty,
 				begin != default(DateTime) ? ItemStyle.Value : ItemStyle.ArrowRight) );
 
-			entries.Add(new Entry(14, "Ende", end != default(DateTime) ? end.ToShortTimeString() : string.Empty,
+			entries.Add(new Entry((int)EntryType.End, "Ende", end != default(DateTime) ? end.ToShortTimeString() : string.Empty,
 				end != default(DateTime) ? ItemStyle.Value : ItemStyle.ArrowRight) );
 
 			return entries;
@@ -148,11 +148,11 @@ namespace Melsalor.Adapters.FormularBuilder.TimeframeUI
 		{
 			var entries = new List<BaseEntry>();
 
-			entries.Add(new HeaderEntry(0, "Arten"));
+			entries.Add(new HeaderEntry((int)EntryType.HeaderAllgemein, "Arten"));
 
 			foreach (var item in items)
 			{
-				entries.Add(new Entry(11, item.Text, item.Id.ToString(), item.Id.ToString(), ItemStyle.KeyOnly));
+				entries.Add(new Entry((int)EntryType.Items, item.Text, item.Id.ToString(), item.Id.ToString(), ItemStyle.KeyOnly));
 			}
 
 			return entries;
