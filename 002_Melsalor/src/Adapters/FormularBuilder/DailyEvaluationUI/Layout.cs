@@ -15,52 +15,52 @@ namespace Melsalor.Adapters.FormularBuilder.DailyEvaluationUI
         {
             var ret = new List<BaseEntry>();
 
-            ret.Add(new HeaderEntry(0, "Allgemein"));
-            ret.Add(new Entry(1, "Vollendete Aktivitäten", $"{ summary.TasksDone } / { summary.TaskTotal }", ItemStyle.Value));
-            ret.Add(new Entry(2, "Wie haben Sie sich heute gefühlt?", summary.Wellbeing.ToString(), ItemStyle.RatingBar));
+            ret.Add(new HeaderEntry((int)EntryType.HeaderAllgemein, "Allgemein"));
+            ret.Add(new Entry((int)EntryType.StatusAktivitäten, "Vollendete Aktivitäten", $"{ summary.TasksDone } / { summary.TaskTotal }", ItemStyle.Value));
+            ret.Add(new Entry((int)EntryType.BewertungBefinden, "Wie haben Sie sich heute gefühlt?", summary.Wellbeing.ToString(), ItemStyle.RatingBar));
 
             if (summary.Aims.Any())
             {
-                ret.Add(new HeaderEntry(3, "Einhaltung der Vorsätze"));
+                ret.Add(new HeaderEntry((int)EntryType.HeaderVorsätze, "Einhaltung der Vorsätze"));
                 foreach (var aim in summary.Aims)
                 {
                     // Each aim's value must be integer text, because the rating view parses it
                     // with int.Parse.
-                    ret.Add(new Entry(4, aim.Key.Title, aim.Value.ToString(), aim.Key.Id.ToString(), ItemStyle.RatingBar));
+                    ret.Add(new Entry((int)EntryType.BewertungVorsatz, aim.Key.Title, aim.Value.ToString(), aim.Key.Id.ToString(), ItemStyle.RatingBar));
 
                 }
             }
 
             if (summary.Barriers.Any())
             {
-                ret.Add(new HeaderEntry(5, "Überwindung der Stolpersteine"));
+                ret.Add(new HeaderEntry((int)EntryType.HeaderStolperstein, "Überwindung der Stolpersteine"));
                 foreach (var barrier in summary.Barriers)
                 {
-                    ret.Add(new Entry(6, barrier.Key.Text, barrier.Value.ToString(), barrier.Key.Id.ToString(), ItemStyle.RatingBar));
+                    ret.Add(new Entry((int)EntryType.BewertungStolperstein, barrier.Key.Text, barrier.Value.ToString(), barrier.Key.Id.ToString(), ItemStyle.RatingBar));
                 }
             }
 
             if (summary.Open.Any())
             {
-                ret.Add(new HeaderEntry(9, "Offene Aktivitäten"));
+                ret.Add(new HeaderEntry((int)EntryType.HeaderUnerledigteAktivitäten, "Offene Aktivitäten"));
                 foreach (var task in summary.Open)
                 {
-                    ret.Add(new Entry(10, task.Text, task.Section.Bezeichnung, ItemStyle.Value));
+                    ret.Add(new Entry((int)EntryType.UnerledigteAktivitäten, task.Text, task.Section.Bezeichnung, ItemStyle.Value));
                 }
             }
 
             if (summary.Done.Any())
             {
-                ret.Add(new HeaderEntry(7, "Abgeschlossene Aktivitäten"));
+                ret.Add(new HeaderEntry((int)EntryType.HeaderErledigteAktivitäten, "Abgeschlossene Aktivitäten"));
                 foreach (var task in summary.Done)
                 {
-                    ret.Add(new Entry(8, task.Text, task.Section.Bezeichnung, ItemStyle.Value));
+                    ret.Add(new Entry((int)EntryType.ErledigteAktivitäten, task.Text, task.Section.Bezeichnung, ItemStyle.Value));
                 }
             }
 
-            ret.Add(new HeaderEntry(11, "Zufriedenheit"));
-            ret.Add(new Entry(12, "Wie zufrieden waren Sie mit der Umsetzung deiner Tagesplanung?", summary.SatisfactionDailyPlan.ToString(), ItemStyle.RatingBar));
-            ret.Add(new Entry(13, "Wie zufrieden waren Sie mit der Balance Ihrer Lebensbereiche für den heutigen Tag?", summary.SatisfactionBalance.ToString(), ItemStyle.RatingBar));
+            ret.Add(new HeaderEntry((int)EntryType.HeaderZufriedenheit, "Zufriedenheit"));
+            ret.Add(new Entry((int)EntryType.BewertungZufriedenheit, "Wie zufrieden waren Sie mit der Umsetzung deiner Tagesplanung?", summary.SatisfactionDailyPlan.ToString(), ItemStyle.RatingBar));
+            ret.Add(new Entry((int)EntryType.BewertungBalance, "Wie zufrieden waren Sie mit der Balance Ihrer Lebensbereiche für den heutigen Tag?", summary.SatisfactionBalance.ToString(), ItemStyle.RatingBar));
             return ret;
         }
 
@@ -72,7 +72,7 @@ namespace Melsalor.Adapters.FormularBuilder.DailyEvaluationUI
         {
             var ret = new List<BaseEntry>();
 
-            ret.Add(new HeaderEntry(0, "Offene Tages-Bewertungen"));
+            ret.Add(new HeaderEntry((int)EntryType.HeaderAllgemein, "Offene Tages-Bewertungen"));
             DateTime dt = from;
             do
             {
@@ -83,7 +83,7 @@ namespace Melsalor.Adapters.FormularBuilder.DailyEvaluationUI
                 if (!foundEval)
                 {
                     // Dates appear without leading zeros, for example "3.7.2018".
-                    ret.Add(new Entry(14, $"{dt.Day}.{dt.Month}.{dt.Year} - Nachholen", ItemStyle.ArrowRight));
+                    ret.Add(new Entry((int)EntryType.Reminder, $"{dt.Day}.{dt.Month}.{dt.Year} - Nachholen", ItemStyle.ArrowRight));
                 }
                 dt = dt.AddDays(-1);
             } while (dt.Date >= to.Date);
