@@ -22,13 +22,13 @@ namespace Melsalor.Adapters.FormularBuilder.AppUsageUI
 		{
 			var entries = new List<BaseEntry>();
 
-			// Entry ids 1 to 6 identify which app flag a toggle belongs to when it is read back.
-			entries.Add(new Entry(1, "Spiele", _socioData.IsUsingApp(SmartphoneAppFlags.Games).ToString(), ItemStyle.Toggle) );
-			entries.Add(new Entry(2, "Zeitplanung", _socioData.IsUsingApp(SmartphoneAppFlags.Calendar).ToString(), ItemStyle.Toggle) );
-			entries.Add(new Entry(3, "Social Media (Whatsapp, Facebook, Youtube)", _socioData.IsUsingApp(SmartphoneAppFlags.SocialMedia).ToString(), ItemStyle.Toggle) );
-			entries.Add(new Entry(4, "E-Mail", _socioData.IsUsingApp(SmartphoneAppFlags.Email).ToString(), ItemStyle.Toggle) );
-			entries.Add(new Entry(5, "SMS", _socioData.IsUsingApp(SmartphoneAppFlags.SMS).ToString(), ItemStyle.Toggle) );
-			entries.Add(new Entry(6, "Telefon", _socioData.IsUsingApp(SmartphoneAppFlags.Phone).ToString(), ItemStyle.Toggle) );
+			// The entry types identify which app flag a toggle belongs to when it is read back.
+			entries.Add(new Entry((int)EntryType.Games, "Spiele", _socioData.IsUsingApp(SmartphoneAppFlags.Games).ToString(), ItemStyle.Toggle) );
+			entries.Add(new Entry((int)EntryType.Calendar, "Zeitplanung", _socioData.IsUsingApp(SmartphoneAppFlags.Calendar).ToString(), ItemStyle.Toggle) );
+			entries.Add(new Entry((int)EntryType.SocialMedia, "Social Media (Whatsapp, Facebook, Youtube)", _socioData.IsUsingApp(SmartphoneAppFlags.SocialMedia).ToString(), ItemStyle.Toggle) );
+			entries.Add(new Entry((int)EntryType.Email, "E-Mail", _socioData.IsUsingApp(SmartphoneAppFlags.Email).ToString(), ItemStyle.Toggle) );
+			entries.Add(new Entry((int)EntryType.SMS, "SMS", _socioData.IsUsingApp(SmartphoneAppFlags.SMS).ToString(), ItemStyle.Toggle) );
+			entries.Add(new Entry((int)EntryType.Phone, "Telefon", _socioData.IsUsingApp(SmartphoneAppFlags.Phone).ToString(), ItemStyle.Toggle) );
 
 			return entries;
 		}

@@ -17,7 +17,7 @@ namespace Melsalor.Adapters.FormularBuilder.ColorUI
 		{
 			var entries = new List<BaseEntry>();
 
-			entries.Add(new HeaderEntry(0, "Farben"));
+			entries.Add(new HeaderEntry((int)EntryType.Header, "Farben"));
 
 			entries.AddRange(GetItems(EntryType.Items, Colors));
 

@@ -62,9 +62,9 @@ namespace Melsalor.Adapters.FormularBuilder.GraduationUI
 
 			foreach (var item in _graduations)
 			{
-				// Every row shares entry id 1; the degree id travels as the row value to tell rows
+				// Every row shares the type Item; the degree id travels as the row value to tell rows
 				// apart.
-				entries.Add(new Entry(1, item.Name, item.Id.ToString(), ItemStyle.ArrowRight) );
+				entries.Add(new Entry((int)EntryType.Item, item.Name, item.Id.ToString(), ItemStyle.ArrowRight) );
 			}
 
 			return entries;
