@@ -24,29 +24,29 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
             var l = new List<BaseEntry>();
 
             //Aktivitäten
-            l.Add(new HeaderEntry((int)EntryType.Header3, "Aktivitäten"));
+            l.Add(new HeaderEntry(EntryType.Header3, "Aktivitäten"));
             if (Tasks != null && Tasks.Any())
                 l.AddRange(GetValueItems(EntryType.TaskItems, Tasks, ItemStyle.KeyDeletable));
 
-            l.Add(new Entry((int)EntryType.NewTask, "Hinzufügen", ItemStyle.KeyOnly));
+            l.Add(new Entry(EntryType.NewTask, "Hinzufügen", ItemStyle.KeyOnly));
 
 	        // Simple mode leaves out aims and barriers altogether.
 	        if (simpleMode)
 	            return l;
 
             //Vorsätze
-            l.Add(new HeaderEntry((int)EntryType.Header4, "Vorsätze"));
+            l.Add(new HeaderEntry(EntryType.Header4, "Vorsätze"));
             if (Aims != null && Aims.Any())
                 l.AddRange(GetValueItems(EntryType.AimItems, Aims, ItemStyle.KeyDeletable));
 
-            l.Add(new Entry((int)EntryType.NewAim, "Hinzufügen", ItemStyle.KeyOnly));
+            l.Add(new Entry(EntryType.NewAim, "Hinzufügen", ItemStyle.KeyOnly));
 
             //Stolpersteine
-            l.Add(new HeaderEntry((int)EntryType.Header5, "Stolpersteine"));
+            l.Add(new HeaderEntry(EntryType.Header5, "Stolpersteine"));
             if(Barriers != null && Barriers.Any())
                 l.AddRange(GetValueItems(EntryType.BarrierItems, Barriers, ItemStyle.KeyDeletable));
 
-            l.Add(new Entry((int)EntryType.NewBarrier, "Hinzufügen", ItemStyle.KeyOnly));
+            l.Add(new Entry(EntryType.NewBarrier, "Hinzufügen", ItemStyle.KeyOnly));
 
             return l;
         }
@@ -55,24 +55,24 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
 	    {
             var l = new List<BaseEntry>();
 
-            l.Add(new HeaderEntry((int)EntryType.Header, "Lebensbereich"));
+            l.Add(new HeaderEntry(EntryType.Header, "Lebensbereich"));
 
-	        l.Add(new Entry((int)EntryType.Text, "Bezeichnung", model != null ? model.Bezeichnung : string.Empty, ItemStyle.TextInput));
+	        l.Add(new Entry(EntryType.Text, "Bezeichnung", model != null ? model.Bezeichnung : string.Empty, ItemStyle.TextInput));
 
-	        l.Add(new Entry((int)EntryType.Notice, "Notizen", model != null ? model.Notiz : string.Empty, ItemStyle.TextInput));
+	        l.Add(new Entry(EntryType.Notice, "Notizen", model != null ? model.Notiz : string.Empty, ItemStyle.TextInput));
 
             // An area with a colour shows it as a tag; with none an arrow row leads to choosing
             // one.
-            l.Add(new Entry((int) EntryType.Color, "Farbe", model != null ? model.RGBColor : string.Empty,
+            l.Add(new Entry(EntryType.Color, "Farbe", model != null ? model.RGBColor : string.Empty,
                 !string.IsNullOrEmpty(model?.RGBColor) ? ItemStyle.ColorTag : ItemStyle.ArrowRight));
 
-            l.Add(new Entry((int) EntryType.Evaluate, "Bewerten", model != null ? model.Evaluate.ToString() : false.ToString(), ItemStyle.Toggle));
+            l.Add(new Entry(EntryType.Evaluate, "Bewerten", model != null ? model.Evaluate.ToString() : false.ToString(), ItemStyle.Toggle));
 
-            l.Add(new Entry((int)EntryType.Remind, "Erinnern", model != null ? model.Remind.ToString() : false.ToString(), ItemStyle.Toggle));
+            l.Add(new Entry(EntryType.Remind, "Erinnern", model != null ? model.Remind.ToString() : false.ToString(), ItemStyle.Toggle));
 
 	        // Only an area that is already stored, meaning it has an Id, can be deleted.
 	        if (model != null && model.Id.HasValue)
-	            l.Add(new Entry((int) EntryType.Delete, "Lebensbereich löschen", ItemStyle.KeyDeletable));
+	            l.Add(new Entry(EntryType.Delete, "Lebensbereich löschen", ItemStyle.KeyDeletable));
 
             return l;
         }
@@ -93,18 +93,18 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
 	    {
             var l = new List<BaseEntry>();
 
-            l.Add(new HeaderEntry((int)EntryType.Header, "Aktivität"));
+            l.Add(new HeaderEntry(EntryType.Header, "Aktivität"));
 
             // Without a chosen section the row becomes an arrow for picking one; with one it shows
             // its name as the row's value.
-            l.Add(new Entry((int)EntryType.SectionId, "Lebensbereich", model?.IdSection == null ? string.Empty : model.SectionText,
+            l.Add(new Entry(EntryType.SectionId, "Lebensbereich", model?.IdSection == null ? string.Empty : model.SectionText,
                 model?.IdSection == null ? ItemStyle.ArrowRight : ItemStyle.Value));
 
-            l.Add(new Entry((int)EntryType.Text, "Text", model != null ? model.Text : string.Empty, ItemStyle.TextInput));
+            l.Add(new Entry(EntryType.Text, "Text", model != null ? model.Text : string.Empty, ItemStyle.TextInput));
 
-            l.Add(new Entry((int)EntryType.Notice, "Notiz", model != null ? model.Notice : string.Empty, ItemStyle.TextInput));
+            l.Add(new Entry(EntryType.Notice, "Notiz", model != null ? model.Notice : string.Empty, ItemStyle.TextInput));
 
-            l.Add(new Entry((int)EntryType.Recurring, "Wiederkehrend", model != null ? model.Recurring.ToString() : false.ToString(),
+            l.Add(new Entry(EntryType.Recurring, "Wiederkehrend", model != null ? model.Recurring.ToString() : false.ToString(),
                 ItemStyle.Toggle));
 
             return l;
@@ -114,12 +114,12 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
 	    {
             var l = new List<BaseEntry>();
 
-            l.Add(new HeaderEntry((int)EntryType.Header, "Vorsatz"));
+            l.Add(new HeaderEntry(EntryType.Header, "Vorsatz"));
 
-            l.Add(new Entry((int)EntryType.SectionId, "Lebensbereich", model?.IdSection == null ? string.Empty : model.SectionText,
+            l.Add(new Entry(EntryType.SectionId, "Lebensbereich", model?.IdSection == null ? string.Empty : model.SectionText,
                 model?.IdSection == null ? ItemStyle.ArrowRight : ItemStyle.Value));
 
-            l.Add(new Entry((int)EntryType.Text, "Bezeichnung", model != null ? model.Text : string.Empty, ItemStyle.TextInput));
+            l.Add(new Entry(EntryType.Text, "Bezeichnung", model != null ? model.Text : string.Empty, ItemStyle.TextInput));
 
             return l;
         }
@@ -128,15 +128,15 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
 	    {
             var l = new List<BaseEntry>();
 
-            l.Add(new HeaderEntry((int)EntryType.Header, "Stolperstein"));
+            l.Add(new HeaderEntry(EntryType.Header, "Stolperstein"));
 
-            l.Add(new Entry((int)EntryType.SectionId, "Lebensbereich",
+            l.Add(new Entry(EntryType.SectionId, "Lebensbereich",
                 model?.IdSection == null ? string.Empty : model.SectionText,
                 model?.IdSection == null ? ItemStyle.ArrowRight : ItemStyle.Value));
 
-            l.Add(new Entry((int)EntryType.Text, "Bezeichnung", model != null ? model.Text : string.Empty, ItemStyle.TextInput));
+            l.Add(new Entry(EntryType.Text, "Bezeichnung", model != null ? model.Text : string.Empty, ItemStyle.TextInput));
 
-            l.Add(new Entry((int)EntryType.Abhilfe, "Abhilfe", model != null ? model.Abhilfe : string.Empty, ItemStyle.TextInput));
+            l.Add(new Entry(EntryType.Abhilfe, "Abhilfe", model != null ? model.Abhilfe : string.Empty, ItemStyle.TextInput));
 
             return l;
         }
@@ -145,7 +145,7 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
 	    {
             var l = new List<BaseEntry>();
 
-            l.Add(new HeaderEntry((int)EntryType.Header, "Lebensbereiche"));
+            l.Add(new HeaderEntry(EntryType.Header, "Lebensbereiche"));
 
 	        // With no sections only the header is shown.
 	        if (Sections != null && Sections.Any())
@@ -185,7 +185,7 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
         {
             var l = new List<Entry>();
             foreach (var value in values)
-                l.Add(new Entry((int)type, value.Text, value.Id.ToString(), value.Id.ToString(), style));
+                l.Add(new Entry(type, value.Text, value.Id.ToString(), value.Id.ToString(), style));
 
             return l;
         }
@@ -194,7 +194,7 @@ namespace Melsalor.Adapters.FormularBuilder.SectionUI
         {
             var list = new List<Entry>();
             foreach (var value in values)
-                list.Add(new Entry((int)type, value.Text, value.ColorRGB, value.Id.ToString(), ItemStyle.ColorTag));
+                list.Add(new Entry(type, value.Text, value.ColorRGB, value.Id.ToString(), ItemStyle.ColorTag));
 
             return list;
         }
