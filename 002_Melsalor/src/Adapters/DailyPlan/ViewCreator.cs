@@ -54,10 +54,10 @@ namespace Melsalor.Adapters.DailyPlan
         private List<KeyValuePair<object, RenderOption>> ItemPositions { get; set; }
 
 
-        public ViewCreator(LayoutInflater inflater, bool pCollapseExpired)
+        public ViewCreator(LayoutInflater inflater, bool collapseEvaluated)
         {
             Inflater = inflater;
-            this.collapseEvaluated = pCollapseExpired;
+            this.collapseEvaluated = collapseEvaluated;
         }
 
 

@@ -70,10 +70,10 @@ namespace Melsalor.Adapters.Todo
         /// </summary>
         private int? _selectedTimeframe; 
 
-        public ViewCreator(LayoutInflater inflater, bool pCollapseExpired)
+        public ViewCreator(LayoutInflater inflater, bool collapseEvaluated)
         {
             Inflater = inflater;
-            this.collapseEvaluated = pCollapseExpired;
+            this.collapseEvaluated = collapseEvaluated;
             this.views = new Dictionary<int, View>();
 
         }
