@@ -73,7 +73,7 @@ namespace Melsalor.Adapters.FormularBuilder
         /// <summary>
         /// The first argument is passed on as the entry type.
         /// </summary>
-        public HeaderEntry(int entryCounter, string key) : base(key, entryCounter)
+        public HeaderEntry(int entryType, string key) : base(key, entryType)
         {
         }
     }
