@@ -263,8 +263,8 @@ namespace Melsalor.Adapters.FormularBuilder
         private View CreateValueView(Entry item, ViewGroup parent)
         {
             var view = Inflater.Inflate(Resource.Layout.list_item_value, parent, false);
-            var labeValue = view.FindViewById<TextView>(Resource.Id.textView_value);
-            labeValue.Text = item.Value?.ToString();
+            var labelValue = view.FindViewById<TextView>(Resource.Id.textView_value);
+            labelValue.Text = item.Value?.ToString();
             return view;
         }
 
@@ -368,11 +368,11 @@ namespace Melsalor.Adapters.FormularBuilder
         private View CreateToggleView(Entry item, ViewGroup parent)
         {
             var view = Inflater.Inflate(Resource.Layout.list_item_toggle, parent, false);
-            var CheckBox = view.FindViewById<CheckBox>(Resource.Id.toggle_setting);
+            var checkBox = view.FindViewById<CheckBox>(Resource.Id.toggle_setting);
             // A null Value shows as unchecked. Any other value must parse as "True" or "False",
             // ignoring case.
-            CheckBox.Checked = item.Value != null && bool.Parse(item.Value.ToString());
-            CheckBox.CheckedChange += delegate { item.Value = CheckBox.Checked.ToString(); OnActionTriggered?.Invoke(item, CheckBox.Checked ? TriggerAction.ItemSelected : TriggerAction.ItemUnselected); };
+            checkBox.Checked = item.Value != null && bool.Parse(item.Value.ToString());
+            checkBox.CheckedChange += delegate { item.Value = checkBox.Checked.ToString(); OnActionTriggered?.Invoke(item, checkBox.Checked ? TriggerAction.ItemSelected : TriggerAction.ItemUnselected); };
             return view;
         }
 
