@@ -27,8 +27,7 @@ namespace Melsalor.Adapters.DailyPlan
             List<Entry> entries = new List<Entry>();
             foreach (var item in items)
             {
-                var converted = Convert(item);
-                entries.Add(converted);
+                entries.Add(Convert(item));
             }
 
             return entries;

@@ -163,8 +163,7 @@ namespace Melsalor.Adapters.FormularBuilder
 
         private View CreateBorder(RenderOption renderOption, ViewGroup parent)
         {
-            View view = Inflater.Inflate(Resource.Layout.list_item_separator, parent, false);
-            return view;
+            return Inflater.Inflate(Resource.Layout.list_item_separator, parent, false);
         }
 
         private View CreateHeader(HeaderEntry item, RenderOption renderOption, ViewGroup parent)
@@ -239,8 +238,7 @@ namespace Melsalor.Adapters.FormularBuilder
 
         private View CreateArrowRightView(Entry item, ViewGroup parent)
         {
-            var view = Inflater.Inflate(Resource.Layout.list_item, parent, false);
-            return view;
+            return Inflater.Inflate(Resource.Layout.list_item, parent, false);
         }
 
         private View CreateKeyView(Entry item, ViewGroup parent)

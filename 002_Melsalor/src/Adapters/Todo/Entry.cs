@@ -62,8 +62,7 @@ namespace Melsalor.Adapters.Todo
             var result = new List<Entry>();
             foreach (var item in items)
             {
-                var entry = Convert(item);
-                result.Add(entry);
+                result.Add(Convert(item));
             }
 
             return result;

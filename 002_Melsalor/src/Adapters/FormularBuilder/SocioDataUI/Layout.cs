@@ -75,9 +75,8 @@ namespace Melsalor.Adapters.FormularBuilder.SocioDataUI
 
 	    private string GetSmartphoneUsage()
 	    {
-	        var item = string.Join(", ", new AppUsageUI.Layout().SetSocioData(_data).Get(false).Cast<Entry>()
+	        return string.Join(", ", new AppUsageUI.Layout().SetSocioData(_data).Get(false).Cast<Entry>()
 	            .Where(x => bool.Parse(x.Value.ToString())).Select(x => x.Key));
-	        return item;
 	    }
 
 	    private string GetSmartphoneAtWork()
