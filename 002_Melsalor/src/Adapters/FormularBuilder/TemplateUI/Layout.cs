@@ -37,7 +37,7 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
         /// </summary>
         public IEnumerable<BaseEntry> Get(bool simpleMode, Settings settings)
         {
-            var params_List = new List<BaseEntry>
+            var entries = new List<BaseEntry>
             {
                 new HeaderEntry((int)EntryType.HeaderAllgemein, "Zeitfenster Vorlage"),
 
@@ -48,17 +48,17 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
             // two positions.
             if (!simpleMode)
             {
-                params_List.Add(GetValuedTextEntry((int)EntryType.Vorsatz, "Vorsatz", Aim));
-                params_List.Add(GetValuedTextEntry((int)EntryType.Stolperstein, "Stolperstein", Barrier));
+                entries.Add(GetValuedTextEntry((int)EntryType.Vorsatz, "Vorsatz", Aim));
+                entries.Add(GetValuedTextEntry((int)EntryType.Stolperstein, "Stolperstein", Barrier));
             }
             // A null TaskHolder still shows the activities header and the add row, just with no
             // task rows between them.
-            params_List.Add(new HeaderEntry((int)EntryType.HeaderInhalt, "Aktivitäten")); params_List.AddRange(TaskHolder == null ? new List<Entry>() : GetSortableItems(EntryType.SortableTask, TaskHolder.TextValues));
-            params_List.Add(new Entry((int)EntryType.Hinzufügen, "Hinzufügen", ItemStyle.ArrowRight));
-            params_List.Add(new HeaderEntry((int)EntryType.HeaderSonstiges, "Sonstiges"));
-            params_List.Add(new Entry((int)EntryType.Delete, "Zeitfenster löschen", ItemStyle.KeyDeletable));
+            entries.Add(new HeaderEntry((int)EntryType.HeaderInhalt, "Aktivitäten")); entries.AddRange(TaskHolder == null ? new List<Entry>() : GetSortableItems(EntryType.SortableTask, TaskHolder.TextValues));
+            entries.Add(new Entry((int)EntryType.Hinzufügen, "Hinzufügen", ItemStyle.ArrowRight));
+            entries.Add(new HeaderEntry((int)EntryType.HeaderSonstiges, "Sonstiges"));
+            entries.Add(new Entry((int)EntryType.Delete, "Zeitfenster löschen", ItemStyle.KeyDeletable));
 
-            return params_List;
+            return entries;
         }
 
         /// <summary>
@@ -67,14 +67,14 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
         /// </summary>
         public IEnumerable<BaseEntry> GetTaskSelection()
         {
-            var params_List = new List<BaseEntry>();
+            var entries = new List<BaseEntry>();
             foreach (var task in Tasks)
             {
-                params_List.Add(new Entry((int)EntryType.Items, task.Text, task.Id.ToString(), task.Id.ToString(), ItemStyle.KeyOnly));
+                entries.Add(new Entry((int)EntryType.Items, task.Text, task.Id.ToString(), task.Id.ToString(), ItemStyle.KeyOnly));
             }
-            params_List.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
+            entries.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
 
-            return params_List;
+            return entries;
         }
 
         /// <summary>
@@ -83,14 +83,14 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
         /// </summary>
         public IEnumerable<BaseEntry> GetAimSelection()
         {
-            var params_List = new List<BaseEntry>();
+            var entries = new List<BaseEntry>();
             foreach (var aim in Aims)
             {
-                params_List.Add(new Entry((int)EntryType.Items, aim.Text, aim.Id.ToString(), aim.Id.ToString(), ItemStyle.KeyOnly));
+                entries.Add(new Entry((int)EntryType.Items, aim.Text, aim.Id.ToString(), aim.Id.ToString(), ItemStyle.KeyOnly));
             }
-            params_List.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
+            entries.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
 
-            return params_List;
+            return entries;
         }
 
         /// <summary>
@@ -99,14 +99,14 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
         /// </summary>
         public IEnumerable<BaseEntry> GetBarrierSelection()
         {
-            var params_List = new List<BaseEntry>();
+            var entries = new List<BaseEntry>();
             foreach (var barrier in Barriers)
             {
-                params_List.Add(new Entry((int)EntryType.Items, barrier.Id.ToString(), barrier.Value, barrier.Id.ToString(), ItemStyle.MultiLineTextView));
+                entries.Add(new Entry((int)EntryType.Items, barrier.Id.ToString(), barrier.Value, barrier.Id.ToString(), ItemStyle.MultiLineTextView));
             }
-            params_List.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
+            entries.Add(new Entry((int)EntryType.Hinzufügen, "Neu erstellen", ItemStyle.ArrowRight));
 
-            return params_List;
+            return entries;
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
         /// </summary>
         public IEnumerable<BaseEntry> GetTimeSelection(DateTime year, DateTime begin, DateTime end)
         {
-            var params_List = new List<BaseEntry>
+            var entries = new List<BaseEntry>
             {
                 new HeaderEntry((int)EntryType.HeaderAllgemein, "Zeitangabe"),
 
@@ -123,7 +123,7 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
                 new Entry((int)EntryType.End, "Ende", end != DateTime.MinValue ? end.ToShortTimeString() : string.Empty, end != DateTime.MinValue ? ItemStyle.Value : ItemStyle.ArrowRight),
             };
 
-            return params_List;
+            return entries;
         }
 
         /// <summary>
@@ -131,15 +131,15 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
         /// </summary>
         public IEnumerable<BaseEntry> GetRecurrenceSelection(IEnumerable<ITextValue> items)
         {
-            var params_List = new List<BaseEntry>();
-            params_List.Add(new HeaderEntry((int)EntryType.HeaderAllgemein, "Arten"));
+            var entries = new List<BaseEntry>();
+            entries.Add(new HeaderEntry((int)EntryType.HeaderAllgemein, "Arten"));
 
             foreach (var item in items)
             {
-                params_List.Add(new Entry((int)EntryType.Items, item.Text, item.Id.ToString(), item.Id.ToString(), ItemStyle.KeyOnly));
+                entries.Add(new Entry((int)EntryType.Items, item.Text, item.Id.ToString(), item.Id.ToString(), ItemStyle.KeyOnly));
             }
 
-            return params_List;
+            return entries;
         }
 
         #endregion public methods
@@ -240,12 +240,12 @@ namespace Melsalor.Adapters.FormularBuilder.TemplateUI
         /// </summary>
         private IEnumerable<Entry> GetSortableItems(EntryType id, IEnumerable<ITextValue> values)
         {
-            var params_List = new List<Entry>();
+            var entries = new List<Entry>();
             foreach (var value in values)
             {
-                params_List.Add(new Entry((int)id, value.Text, value.Value.ToString(), value.Id.ToString(), ItemStyle.SortableClickable));
+                entries.Add(new Entry((int)id, value.Text, value.Value.ToString(), value.Id.ToString(), ItemStyle.SortableClickable));
             }
-            return params_List;
+            return entries;
         }
 
         /// <summary>
