@@ -32,13 +32,13 @@ namespace Ixvirio.Persistence.Sqlite {
 
 		#region Constructor
 
-		internal ContextSection( ISqliteConnection connection, IContextColor contextColor, IWatcher wachter) {
+		internal ContextSection( ISqliteConnection connection, IContextColor contextColor, IWatcher watcher) {
 			if ( connection == null )
 				throw new ArgumentNullException( "connection" ) ;
 			if ( contextColor == null )
 				throw new ArgumentNullException( "contextColor" ) ;
 
-			this.Watcher = wachter ;
+			this.Watcher = watcher ;
 			this.Connection = connection ;
 			this.ContextColor = contextColor ;
 			// The watcher is given this instance, so it must be assigned before this call.
