@@ -149,9 +149,9 @@ namespace Ixvirio.Persistence.Sqlite {
 		/// empty table is therefore queried again on every call.
 		/// </summary>
 		public IEnumerable<Section> Load() {
-            IEnumerable<Section> cachedUnits = this._cache.GetAll<Section>();
-			if ( _completlyLoaded && cachedUnits != null && cachedUnits.Any() )
-				return cachedUnits ;
+            IEnumerable<Section> cachedSections = this._cache.GetAll<Section>();
+			if ( _completlyLoaded && cachedSections != null && cachedSections.Any() )
+				return cachedSections ;
 
             List<Section> items = new List<Section>() ;
 			string strSql =
@@ -163,22 +163,22 @@ namespace Ixvirio.Persistence.Sqlite {
                         while (sqliteReader.Read()) {
                             object name = sqliteReader["Bezeichnung"];
                             Log.Warn("Section Load", "Bezeichnung (" + name + ")");
-                            ProxySection accountUnit = new ProxySection(this, this.ContextColor);
-                            accountUnit.Id = Convert.ToInt32(sqliteReader["Id"]);
+                            ProxySection section = new ProxySection(this, this.ContextColor);
+                            section.Id = Convert.ToInt32(sqliteReader["Id"]);
                             Log.Warn("Section Load", "Id Set");
-                            accountUnit.IdUser = Convert.ToInt32(sqliteReader["IdUser"]);
+                            section.IdUser = Convert.ToInt32(sqliteReader["IdUser"]);
                             Log.Warn("Section Load", "IdUser Set");
-                            accountUnit.Bezeichnung = Convert.ToString(name);
+                            section.Bezeichnung = Convert.ToString(name);
                             Log.Warn("Section Load", "Bezeichnung Set  (" + name + ")");
-                            accountUnit.Notizen = Convert.ToString(sqliteReader["Notizen"]);
-                            accountUnit.Deleted = Convert.ToBoolean(sqliteReader["Deleted"]);
-                            accountUnit.Color = this.ContextColor.GetColor(Convert.ToInt32(sqliteReader["IdColor"]));
+                            section.Notizen = Convert.ToString(sqliteReader["Notizen"]);
+                            section.Deleted = Convert.ToBoolean(sqliteReader["Deleted"]);
+                            section.Color = this.ContextColor.GetColor(Convert.ToInt32(sqliteReader["IdColor"]));
                             object intDaysPerWeek = sqliteReader["DaysPerWeek"];
                             // A NULL column leaves the proxy's own default in place, so NULL
                             // cannot be told apart from that default after loading.
                             if (intDaysPerWeek != DBNull.Value) {
                                 Log.Warn("Section Load", "DPW: " + intDaysPerWeek);
-                                accountUnit.DaysPerWeek = Convert.ToInt32(intDaysPerWeek);
+                                section.DaysPerWeek = Convert.ToInt32(intDaysPerWeek);
                             } else {
                                 Log.Warn("Section Load", "DPW: null");
                             }
@@ -186,32 +186,32 @@ namespace Ixvirio.Persistence.Sqlite {
                             object intHoursPerDay = sqliteReader["HoursPerDay"];
                             if (intHoursPerDay != DBNull.Value) {
                                 Log.Warn("Section Load", "hpd: " + intHoursPerDay);
-                                accountUnit.HoursPerDay = Convert.ToInt32(intHoursPerDay);
+                                section.HoursPerDay = Convert.ToInt32(intHoursPerDay);
                             } else {
                                 Log.Warn("Section Load", "hpd: null");
                             }
-                            accountUnit.Remind = Convert.ToBoolean(sqliteReader["Remind"]);
+                            section.Remind = Convert.ToBoolean(sqliteReader["Remind"]);
                             Object isSystemSection = sqliteReader["IsSystemSection"];
-                            accountUnit.IsSystemSection = isSystemSection != DBNull.Value && Convert.ToBoolean(isSystemSection);
+                            section.IsSystemSection = isSystemSection != DBNull.Value && Convert.ToBoolean(isSystemSection);
                             // Rows with these two names always count as system sections, whatever
                             // the stored flag says. Any() ignores them.
-                            if (accountUnit.Bezeichnung == "Melsalor" || accountUnit.Bezeichnung == "Externer Kalender")
-                                accountUnit.IsSystemSection = true;
+                            if (section.Bezeichnung == "Melsalor" || section.Bezeichnung == "Externer Kalender")
+                                section.IsSystemSection = true;
                             Object idParent = sqliteReader["IdParent"];
                             if (idParent != DBNull.Value)
-                                accountUnit.ParentId = Convert.ToInt32(idParent);
+                                section.ParentId = Convert.ToInt32(idParent);
                             Object defaultEvaluate = sqliteReader["DefaultEvaluate"];
                             if (defaultEvaluate != DBNull.Value)
-                                accountUnit.DefaultEvaluate =
+                                section.DefaultEvaluate =
                                     Convert.ToBoolean(defaultEvaluate);
                             Object lastRelevantChange = sqliteReader["LastRelevantChange"];
                             if (lastRelevantChange != DBNull.Value)
-                                accountUnit.LastRelevantChange =
+                                section.LastRelevantChange =
                                     Convert.ToDateTime(lastRelevantChange);
-                            items.Add(accountUnit);
+                            items.Add(section);
                             // Each row is stored in the cache as it is read. If a row fails to
                             // convert, the rows before it stay cached, but the flag stays false.
-                            this._cache.Store<Section>(accountUnit);
+                            this._cache.Store<Section>(section);
                         }
                     }
 				}
