@@ -173,20 +173,20 @@ namespace Ixvirio.Persistence.Sqlite {
                             section.Notizen = Convert.ToString(sqliteReader["Notizen"]);
                             section.Deleted = Convert.ToBoolean(sqliteReader["Deleted"]);
                             section.Color = this.ContextColor.GetColor(Convert.ToInt32(sqliteReader["IdColor"]));
-                            object intDaysPerWeek = sqliteReader["DaysPerWeek"];
+                            object daysPerWeek = sqliteReader["DaysPerWeek"];
                             // A NULL column leaves the proxy's own default in place, so NULL
                             // cannot be told apart from that default after loading.
-                            if (intDaysPerWeek != DBNull.Value) {
-                                Log.Warn("Section Load", "DPW: " + intDaysPerWeek);
-                                section.DaysPerWeek = Convert.ToInt32(intDaysPerWeek);
+                            if (daysPerWeek != DBNull.Value) {
+                                Log.Warn("Section Load", "DPW: " + daysPerWeek);
+                                section.DaysPerWeek = Convert.ToInt32(daysPerWeek);
                             } else {
                                 Log.Warn("Section Load", "DPW: null");
                             }
 
-                            object intHoursPerDay = sqliteReader["HoursPerDay"];
-                            if (intHoursPerDay != DBNull.Value) {
-                                Log.Warn("Section Load", "hpd: " + intHoursPerDay);
-                                section.HoursPerDay = Convert.ToInt32(intHoursPerDay);
+                            object hoursPerDay = sqliteReader["HoursPerDay"];
+                            if (hoursPerDay != DBNull.Value) {
+                                Log.Warn("Section Load", "hpd: " + hoursPerDay);
+                                section.HoursPerDay = Convert.ToInt32(hoursPerDay);
                             } else {
                                 Log.Warn("Section Load", "hpd: null");
                             }
