@@ -136,7 +136,7 @@ namespace Ixvirio.Persistence.Sqlite
         /// <returns></returns>
         public IEnumerable<SyncModel<Timeframe>> GetAllTimeframes()
         {
-            List<SyncModel<Timeframe>> synModel = new List<SyncModel<Timeframe>>();
+            List<SyncModel<Timeframe>> result = new List<SyncModel<Timeframe>>();
             IEnumerable<Timeframe> persistanceModels = this._timeframeProvider.Load();
             // Sync rows are append-only, so one record can have many rows. Grouping by ModelId and
             // taking the newest SyncDate leaves one entry per record. For example, rows (7, 1 Mar)
@@ -155,11 +155,11 @@ namespace Ixvirio.Persistence.Sqlite
                     // The latest sync entry is returned with the live record attached. Records
                     // that have never been synced have no row and are left out of the result.
                     syncModel.Model = timeframe;
-                    synModel.Add(syncModel);
+                    result.Add(syncModel);
                 }
             }
 
-            return synModel;
+            return result;
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace Ixvirio.Persistence.Sqlite
         /// <returns></returns>
         public IEnumerable<SyncModel<Evaluation>> GetAllEvaluations()
         {
-            List<SyncModel<Evaluation>> synModel = new List<SyncModel<Evaluation>>();
+            List<SyncModel<Evaluation>> result = new List<SyncModel<Evaluation>>();
             IEnumerable<Evaluation> persistanceModels = this._evaluationProvider.Load();
             IEnumerable<SyncModel<Evaluation>> syncModels = this.LoadSyncModels<Evaluation>().GroupBy(x => x.ModelId).Select(x => x.OrderByDescending(i => i.SyncDate).FirstOrDefault());
 
@@ -194,11 +194,11 @@ namespace Ixvirio.Persistence.Sqlite
                 if (syncModel != null)
                 {
                     syncModel.Model = evaluation;
-                    synModel.Add(syncModel);
+                    result.Add(syncModel);
                 }
             }
 
-            return synModel;
+            return result;
         }
 
         /// <summary>
@@ -235,7 +235,7 @@ namespace Ixvirio.Persistence.Sqlite
         /// <returns></returns>
         public IEnumerable<SyncModel<Section>> GetAllSections()
         {
-            List<SyncModel<Section>> synModel = new List<SyncModel<Section>>();
+            List<SyncModel<Section>> result = new List<SyncModel<Section>>();
             IEnumerable<Section> persistanceModels = this._sectionProvider.Load();
             IEnumerable<SyncModel<Section>> syncModels = this.LoadSyncModels<Section>().GroupBy(x => x.ModelId).Select(x => x.OrderByDescending(i => i.SyncDate).FirstOrDefault());
 
@@ -245,11 +245,11 @@ namespace Ixvirio.Persistence.Sqlite
                 if (syncModel != null)
                 {
                     syncModel.Model = section;
-                    synModel.Add(syncModel);
+                    result.Add(syncModel);
                 }
             }
 
-            return synModel;
+            return result;
         }
 
         /// <summary>
@@ -283,7 +283,7 @@ namespace Ixvirio.Persistence.Sqlite
         /// <returns></returns>
         public IEnumerable<SyncModel<DailyEvaluation>> GetAllDailyEvaluations()
         {
-            List<SyncModel<DailyEvaluation>> synModel = new List<SyncModel<DailyEvaluation>>();
+            List<SyncModel<DailyEvaluation>> result = new List<SyncModel<DailyEvaluation>>();
             IEnumerable<DailyEvaluation> persistanceModels = this._dailyEvaluationProvider.Load();
             IEnumerable<SyncModel<DailyEvaluation>> syncModels = this.LoadSyncModels<DailyEvaluation>().GroupBy(x => x.ModelId).Select(x => x.OrderByDescending(i => i.SyncDate).FirstOrDefault());
 
@@ -293,11 +293,11 @@ namespace Ixvirio.Persistence.Sqlite
                 if (syncModel != null)
                 {
                     syncModel.Model = dailyEvaluation;
-                    synModel.Add(syncModel);
+                    result.Add(syncModel);
                 }
             }
 
-            return synModel;
+            return result;
         }
 
         /// <summary>
@@ -328,7 +328,7 @@ namespace Ixvirio.Persistence.Sqlite
         /// <returns></returns>
         public IEnumerable<SyncModel<TimeframeTemplate>> GetAllTimeframeTemplates()
         {
-            List<SyncModel<TimeframeTemplate>> synModel = new List<SyncModel<TimeframeTemplate>>();
+            List<SyncModel<TimeframeTemplate>> result = new List<SyncModel<TimeframeTemplate>>();
             // Templates come from LoadForSync rather than Load, so the set paired here can differ
             // from what the provider normally returns.
             IEnumerable<TimeframeTemplate> persistanceModels = this._timeframeTemplateProvider.LoadForSync();
@@ -342,11 +342,11 @@ namespace Ixvirio.Persistence.Sqlite
                 if (syncModel != null)
                 {
                     syncModel.Model = item;
-                    synModel.Add(syncModel);
+                    result.Add(syncModel);
                 }
             }
 
-            return synModel;
+            return result;
         }
 
         /// <summary>
@@ -377,7 +377,7 @@ namespace Ixvirio.Persistence.Sqlite
         /// <returns></returns>
         public IEnumerable<SyncModel<Answer>> GetAllAnswers()
         {
-            List<SyncModel<Answer>> synModel = new List<SyncModel<Answer>>();
+            List<SyncModel<Answer>> result = new List<SyncModel<Answer>>();
             IEnumerable<Answer> persistanceModels = this._answerProvider.Load();
             IEnumerable<SyncModel<Answer>> syncModels = this.LoadSyncModels<Answer>().GroupBy(x => x.ModelId).Select(x => x.OrderByDescending(i => i.SyncDate).FirstOrDefault());
 
@@ -387,11 +387,11 @@ namespace Ixvirio.Persistence.Sqlite
                 if (syncModel != null)
                 {
                     syncModel.Model = answer;
-                    synModel.Add(syncModel);
+                    result.Add(syncModel);
                 }
             }
 
-            return synModel;
+            return result;
         }
 
         /// <summary>
@@ -421,7 +421,7 @@ namespace Ixvirio.Persistence.Sqlite
         /// <returns></returns>
         public IEnumerable<SyncModel<WeekTemplate>> GetAllWeekTemplates()
         {
-            List<SyncModel<WeekTemplate>> synModel = new List<SyncModel<WeekTemplate>>();
+            List<SyncModel<WeekTemplate>> result = new List<SyncModel<WeekTemplate>>();
             IEnumerable<WeekTemplate> persistanceModels = this._weekTemplateProvider.Load();
             IEnumerable<SyncModel<WeekTemplate>> syncModels = this.LoadSyncModels<WeekTemplate>().GroupBy(x => x.ModelId).Select(x => x.OrderByDescending(i => i.SyncDate).FirstOrDefault());
 
@@ -431,11 +431,11 @@ namespace Ixvirio.Persistence.Sqlite
                 if (syncModel != null)
                 {
                     syncModel.Model = week;
-                    synModel.Add(syncModel);
+                    result.Add(syncModel);
                 }
             }
 
-            return synModel;
+            return result;
         }
 
         /// <summary>
@@ -466,7 +466,7 @@ namespace Ixvirio.Persistence.Sqlite
         /// <returns></returns>
         public IEnumerable<SyncModel<Aim>> GetAllAims()
         {
-            List<SyncModel<Aim>> synModel = new List<SyncModel<Aim>>();
+            List<SyncModel<Aim>> result = new List<SyncModel<Aim>>();
             IEnumerable<Aim> persistanceModels = this._aimProvider.Load();
             IEnumerable<SyncModel<Aim>> syncModels = this.LoadSyncModels<Aim>().GroupBy(x => x.ModelId).Select(x => x.OrderByDescending(i => i.SyncDate).FirstOrDefault());
 
@@ -476,11 +476,11 @@ namespace Ixvirio.Persistence.Sqlite
                 if (syncModel != null)
                 {
                     syncModel.Model = aim;
-                    synModel.Add(syncModel);
+                    result.Add(syncModel);
                 }
             }
 
-            return synModel;
+            return result;
         }
 
         /// <summary>
@@ -511,7 +511,7 @@ namespace Ixvirio.Persistence.Sqlite
         /// <returns></returns>
         public IEnumerable<SyncModel<Barrier>> GetAllBarriers()
         {
-            List<SyncModel<Barrier>> synModel = new List<SyncModel<Barrier>>();
+            List<SyncModel<Barrier>> result = new List<SyncModel<Barrier>>();
             IEnumerable<Barrier> persistanceModels = this._barrierProvider.Load();
             IEnumerable<SyncModel<Barrier>> syncModels = this.LoadSyncModels<Barrier>().GroupBy(x => x.ModelId).Select(x => x.OrderByDescending(i => i.SyncDate).FirstOrDefault());
 
@@ -521,11 +521,11 @@ namespace Ixvirio.Persistence.Sqlite
                 if (syncModel != null)
                 {
                     syncModel.Model = barrier;
-                    synModel.Add(syncModel);
+                    result.Add(syncModel);
                 }
             }
 
-            return synModel;
+            return result;
         }
 
         /// <summary>
@@ -556,7 +556,7 @@ namespace Ixvirio.Persistence.Sqlite
         /// <returns></returns>
         public IEnumerable<SyncModel<Task>> GetAllTasks()
         {
-            List<SyncModel<Task>> synModel = new List<SyncModel<Task>>();
+            List<SyncModel<Task>> result = new List<SyncModel<Task>>();
             IEnumerable<Task> persistanceModels = this._taskProvider.Load();
             IEnumerable<SyncModel<Task>> syncModels = this.LoadSyncModels<Task>().GroupBy(x => x.ModelId).Select(x => x.OrderByDescending(i => i.SyncDate).FirstOrDefault());
 
@@ -566,11 +566,11 @@ namespace Ixvirio.Persistence.Sqlite
                 if (syncModel != null)
                 {
                     syncModel.Model = task;
-                    synModel.Add(syncModel);
+                    result.Add(syncModel);
                 }
             }
 
-            return synModel;
+            return result;
         }
 
         /// <summary>
