@@ -192,14 +192,14 @@ namespace Ixvirio.Persistence.Sqlite
         public void DeleteAll()
         {
             string command = "DELETE FROM Timeframe;";
-            using (SqliteConnection popDB = new SqliteConnection(Connection.ConnectionString))
+            using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
-                popDB.Open();
-                using (SqliteCommand sql = new SqliteCommand(command, popDB))
+                sqliteConnection.Open();
+                using (SqliteCommand sql = new SqliteCommand(command, sqliteConnection))
                 {
                     sql.ExecuteNonQuery();
                 }
-                popDB.Close();
+                sqliteConnection.Close();
             }
             ClearCache();
         }
@@ -310,16 +310,16 @@ namespace Ixvirio.Persistence.Sqlite
 
             // Evaluations of the timeframe are deleted with it in the same command.
             string command = @"DELETE FROM Timeframe WHERE Id = @Id;DELETE FROM Evaluation WHERE TimeframeId = @Id;";
-            using (SqliteConnection popDB = new SqliteConnection(Connection.ConnectionString))
+            using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
-                popDB.Open();
-                using (SqliteCommand sql = new SqliteCommand(command, popDB))
+                sqliteConnection.Open();
+                using (SqliteCommand sql = new SqliteCommand(command, sqliteConnection))
                 {
                     sql.Parameters.Add(new SqliteParameter("@Id", item.Id));
                     sql.ExecuteNonQuery();
                     _cache.Remove(item);
                 }
-                popDB.Close();
+                sqliteConnection.Close();
             }
             if (OnItemOfRepetitionDeleted != null)
             {
@@ -509,10 +509,10 @@ namespace Ixvirio.Persistence.Sqlite
 
             // Filtered by the day of Begin only, matching the whole-day bounds above.
             string command = @"SELECT Id, IdUser, IdRepetition, IdAim, LastChanged, IdSection, Begin, End, Title, OriginTimeframeId, Master, Evaluate, IdBarrier, IsDetached, ReminderDurationMinutes, NotRealizedReason, LastRelevantChange, IsEvaluated FROM Timeframe WHERE DATE(Begin) >= @Begin AND DATE(Begin) <= @End;";
-            using (SqliteConnection popDB = new SqliteConnection(Connection.ConnectionString))
+            using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
-                popDB.Open();
-                using (SqliteCommand query = new SqliteCommand(command, popDB))
+                sqliteConnection.Open();
+                using (SqliteCommand query = new SqliteCommand(command, sqliteConnection))
                 {
                     query.Parameters.AddWithValue("@Begin", from.ToString("yyyy-MM-dd"));
                     query.Parameters.AddWithValue("@End", to);
@@ -529,7 +529,7 @@ namespace Ixvirio.Persistence.Sqlite
                     }
                 }
 
-                popDB.Close();
+                sqliteConnection.Close();
             }
 
             foreach (Date repetition in repetitions)
@@ -655,10 +655,10 @@ namespace Ixvirio.Persistence.Sqlite
             }
 
             string command = @"SELECT Id, IdUser, IdRepetition, IdAim, LastChanged, IdSection, Begin, End, Title, OriginTimeframeId, Master, Evaluate, IdBarrier, IsDetached, ReminderDurationMinutes, NotRealizedReason, LastRelevantChange, IsEvaluated FROM Timeframe WHERE Id = @Id AND Master = @Master;";
-            using (SqliteConnection popDB = new SqliteConnection(Connection.ConnectionString))
+            using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
-                popDB.Open();
-                using (SqliteCommand query = new SqliteCommand(command, popDB))
+                sqliteConnection.Open();
+                using (SqliteCommand query = new SqliteCommand(command, sqliteConnection))
                 {
                     query.Parameters.Add(new SqliteParameter("@Id", originTimeframeId));
                     query.Parameters.Add(new SqliteParameter("@Master", true));
@@ -790,10 +790,10 @@ namespace Ixvirio.Persistence.Sqlite
             IEnumerable<Section> sections = SectionProvider.Load();
 
             string command = @"SELECT Id, IdUser, IdRepetition, IdAim, LastChanged, IdSection, Begin, End, Title, OriginTimeframeId, Master, Evaluate, IdBarrier, IsDetached, ReminderDurationMinutes, NotRealizedReason, LastRelevantChange, IsEvaluated FROM Timeframe;";
-            using (SqliteConnection popDB = new SqliteConnection(Connection.ConnectionString))
+            using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
-                popDB.Open();
-                using (SqliteCommand query = new SqliteCommand(command, popDB))
+                sqliteConnection.Open();
+                using (SqliteCommand query = new SqliteCommand(command, sqliteConnection))
                 {
                     using (SqliteDataReader sqlReader = query.ExecuteReader())
                     {
@@ -816,7 +816,7 @@ namespace Ixvirio.Persistence.Sqlite
                     }
                 }
 
-                popDB.Close();
+                sqliteConnection.Close();
             }
             _completlyLoaded = !onlyLatest && _cache.Any<Timeframe>();
             return list;
@@ -830,10 +830,10 @@ namespace Ixvirio.Persistence.Sqlite
                 return found;
             }
             string command = @"SELECT Id, IdUser, IdRepetition, IdAim, LastChanged, IdSection, Begin, End, Title, OriginTimeframeId, Master, Evaluate, IdBarrier, IsDetached, ReminderDurationMinutes, NotRealizedReason, LastRelevantChange, IsEvaluated FROM Timeframe WHERE Id = @Id;";
-            using (SqliteConnection popDB = new SqliteConnection(Connection.ConnectionString))
+            using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
-                popDB.Open();
-                using (SqliteCommand query = new SqliteCommand(command, popDB))
+                sqliteConnection.Open();
+                using (SqliteCommand query = new SqliteCommand(command, sqliteConnection))
                 {
                     query.Parameters.Add(new SqliteParameter("@Id", id));
                     using (SqliteDataReader sqlReader = query.ExecuteReader())
@@ -845,7 +845,7 @@ namespace Ixvirio.Persistence.Sqlite
                     }
                 }
 
-                popDB.Close();
+                sqliteConnection.Close();
             }
 
             return null;
@@ -1026,10 +1026,10 @@ namespace Ixvirio.Persistence.Sqlite
                                 VALUES (@IdUser, @IdSection, @LastChanged, @IdRepetition, @Begin, @End, @Title, @IdAim, @OriginTimeframeId, @Master, @Evaluate, @IdBarrier, @IsDetached, @ReminderDurationMinutes, datetime('now', 'localtime'), @IsEvaluated); 
                                 SELECT last_insert_rowid();
                             ";
-            using (SqliteConnection popDB = new SqliteConnection(Connection.ConnectionString))
+            using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
-                popDB.Open();
-                using (SqliteCommand query = new SqliteCommand(command, popDB))
+                sqliteConnection.Open();
+                using (SqliteCommand query = new SqliteCommand(command, sqliteConnection))
                 {
                     query.Parameters.Add(new SqliteParameter("@IdUser", item.IdUser));
                     query.Parameters.Add(new SqliteParameter("@IdSection", item.Section.Id));
@@ -1051,7 +1051,7 @@ namespace Ixvirio.Persistence.Sqlite
                     item.Id = Convert.ToInt32(query.ExecuteScalar());
                 }
 
-                popDB.Close();
+                sqliteConnection.Close();
             }
             // Only a timeframe without origin gets its own calendar entry; its id is used as the
             // TimeframeId key, so the insert must come first to have an id.
@@ -1081,10 +1081,10 @@ namespace Ixvirio.Persistence.Sqlite
                                  Begin = @Begin, End = @End, Title = @Title, IdAim = @IdAim, Master = @Master,
                                  Evaluate = @Evaluate, LastChanged = @LastChanged, IdBarrier = @IdBarrier, IsDetached = @IsDetached, ReminderDurationMinutes = @ReminderDurationMinutes, NotRealizedReason = @NotRealizedReason, LastRelevantChange = datetime('now', 'localtime') 
                              WHERE Id = @Id;";
-            using (SqliteConnection popDB = new SqliteConnection(Connection.ConnectionString))
+            using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
-                popDB.Open();
-                using (SqliteCommand query = new SqliteCommand(command, popDB))
+                sqliteConnection.Open();
+                using (SqliteCommand query = new SqliteCommand(command, sqliteConnection))
                 {
                     query.Parameters.Add(new SqliteParameter("@Id", item.Id));
                     query.Parameters.Add(new SqliteParameter("@IdUser", item.IdUser));
@@ -1107,7 +1107,7 @@ namespace Ixvirio.Persistence.Sqlite
                     query.ExecuteNonQuery();
                 }
 
-                popDB.Close();
+                sqliteConnection.Close();
             }
 
             if (notifyCalender)
@@ -1209,10 +1209,10 @@ namespace Ixvirio.Persistence.Sqlite
                                 UPDATE Timeframe  SET Master = @Master WHERE Id = @OriginTimeframeId;
                             ";
 
-            using (SqliteConnection popDB = new SqliteConnection(Connection.ConnectionString))
+            using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
-                popDB.Open();
-                using (SqliteCommand query = new SqliteCommand(command, popDB))
+                sqliteConnection.Open();
+                using (SqliteCommand query = new SqliteCommand(command, sqliteConnection))
                 {
                     query.Parameters.Add(new SqliteParameter("@OriginTimeframeId", origin.Id));
                     query.Parameters.Add(new SqliteParameter("@Master", false));
@@ -1220,7 +1220,7 @@ namespace Ixvirio.Persistence.Sqlite
                     query.ExecuteNonQuery();
                 }
 
-                popDB.Close();
+                sqliteConnection.Close();
 
             }
 
@@ -1228,10 +1228,10 @@ namespace Ixvirio.Persistence.Sqlite
                                     UPDATE Timeframe  SET Master = @Master WHERE Id = @Id;   
                                   ";
 
-            using (SqliteConnection popDB = new SqliteConnection(Connection.ConnectionString))
+            using (SqliteConnection sqliteConnection = new SqliteConnection(Connection.ConnectionString))
             {
-                popDB.Open();
-                using (SqliteCommand query = new SqliteCommand(command2, popDB))
+                sqliteConnection.Open();
+                using (SqliteCommand query = new SqliteCommand(command2, sqliteConnection))
                 {
                     query.Parameters.Add(new SqliteParameter("@Id", master.Id));
                     query.Parameters.Add(new SqliteParameter("@Master", true));
@@ -1239,7 +1239,7 @@ namespace Ixvirio.Persistence.Sqlite
                     query.ExecuteNonQuery();
                 }
 
-                popDB.Close();
+                sqliteConnection.Close();
             }
         }
 
