@@ -92,7 +92,7 @@ namespace Ixvirio.Persistence.Sqlite
                                   ISectionProvider sectionProvider,
                                   IAimProvider aimProvider,
                                   IBarrierProvider barrierProvider,
-                                  ITaskService taskSerivce,
+                                  ITaskService taskService,
                                   IWatcher watcher,
                                   IContextTask taskContext)
         {
@@ -121,9 +121,9 @@ namespace Ixvirio.Persistence.Sqlite
             {
                 throw new ArgumentNullException("barrierProvider");
             }
-            if (taskSerivce == null)
+            if (taskService == null)
             {
-                throw new ArgumentNullException("taskSerivce");
+                throw new ArgumentNullException("taskService");
             }
             if (watcher == null)
             {
@@ -141,7 +141,7 @@ namespace Ixvirio.Persistence.Sqlite
             AimProvider = aimProvider;
             BarrierProvider = barrierProvider;
             TaskContext = taskContext;
-            TaskService = taskSerivce;
+            TaskService = taskService;
             // Lets the watcher refer back to this context.
             Watcher.SetStructure(this);
             // Any cache clearing marks the timeframe set incomplete, so the next Load reads the
