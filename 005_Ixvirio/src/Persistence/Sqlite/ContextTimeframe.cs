@@ -664,10 +664,10 @@ namespace Ixvirio.Persistence.Sqlite
                     query.Parameters.Add(new SqliteParameter("@Master", true));
                     using (SqliteDataReader sqlReader = query.ExecuteReader())
                     {
-                        Timeframe found2 = null;
+                        Timeframe master = null;
                         if (sqlReader.Read())
                         {
-                            found2 = Read(sqlReader, sections);
+                            master = Read(sqlReader, sections);
                         }
                         else
                         {
@@ -683,7 +683,7 @@ namespace Ixvirio.Persistence.Sqlite
                             throw new ArgumentException("more than one master found");
                         }
 
-                        return found2;
+                        return master;
                     }
                 }
             }
