@@ -45,11 +45,6 @@ namespace Ixvirio.Persistence.Sqlite
 				throw new ArgumentNullException("watcher");
 			}
 
-			if (watcher == null)
-			{
-				throw new ArgumentNullException("watcher");
-			}
-
 			if (taskProvider == null)
 			{
 				throw new ArgumentNullException("taskProvider");
