@@ -353,7 +353,6 @@ namespace Ixvirio.Persistence.Sqlite
 				return tTemplate;
 			}
 
-			tTemplate = null;
 			string query = "SELECT Id, SectionId, WeekTemplateId, DayOfWeek, Title, Begin, End, AimId, BarrierId, Master, Version, IsDeleted, LastChange, LastRelevantChange FROM TimeframeTemplate WHERE Id = @Id";
 
 			using (var connection = new SqliteConnection(_connection.ConnectionString))
