@@ -296,7 +296,6 @@ namespace Ixvirio.Persistence.Sqlite
                 }
             }
 
-            // Korjataan ongelman tilanne
             if (!secondTry)
             {
                 // No active row exists, so this rebuilds the table with one active "Default"
