@@ -29,7 +29,7 @@ namespace Melsalor.Activities
         //Variablen
         private ViewManager<BaseEntry, BaseEntry> viewManager;
         private Type _Source;
-        private DateTime _Year;
+        private DateTime _Date;
         private DateTime _Begin;
         private DateTime _End;
 
@@ -60,7 +60,7 @@ namespace Melsalor.Activities
             {
                 _Begin = Util.ConvertDatetime(start);
                 // The day comes from the start value; an unset start means today.
-                _Year = _Begin != default(DateTime) ? _Begin.Date : DateTime.Now.Date;
+                _Date = _Begin != default(DateTime) ? _Begin.Date : DateTime.Now.Date;
             }
 
             string end = Intent.GetStringExtra(INTENT_END);
@@ -75,7 +75,7 @@ namespace Melsalor.Activities
 
         private void InitContent()
         {
-            viewManager = new ViewManager<BaseEntry, BaseEntry>(new ViewCreator(LayoutInflater), new TimeframeUI.Layout().GetTimeSelection(_Year != default(DateTime) ? _Year : DateTime.Now, _Begin, _End, _isDateSelectionEnabled));
+            viewManager = new ViewManager<BaseEntry, BaseEntry>(new ViewCreator(LayoutInflater), new TimeframeUI.Layout().GetTimeSelection(_Date != default(DateTime) ? _Date : DateTime.Now, _Begin, _End, _isDateSelectionEnabled));
 
             var lvMain = FindViewById<ListView>(Resource.Id.lvMain);
             lvMain.Adapter = viewManager.Adapter;
@@ -115,7 +115,7 @@ namespace Melsalor.Activities
                 }
                 else if (entry.EntryType == (int)TimeframeUI.EntryType.Date)
                 {
-                    var dialog = new DateSelectDialog(this, _Year);
+                    var dialog = new DateSelectDialog(this, _Date);
                     dialog.OnSubmit += OnDateSubmit;
                     dialog.Show();
                 }
@@ -124,20 +124,20 @@ namespace Melsalor.Activities
 
         private void OnDateSubmit(DateTime date)
         {
-            _Year = date.Date;
+            _Date = date.Date;
             InitContent();
         }
 
         public void OnDialogDateSet(int p0, int p1, int p2, int p3)
         {
             // The picker's month is zero-based, so it is shifted by one.
-            _Year = new DateTime(p1, p2 + 1, p3);
+            _Date = new DateTime(p1, p2 + 1, p3);
             // Both times move to the new day only when both are already set. Otherwise they stay
             // on their old day until a time is picked again.
             if (_Begin != default(DateTime) && _End != default(DateTime))
             {
-                _Begin = _Year.Date.AddHours(_Begin.Hour).AddMinutes(_Begin.Minute);
-                _End = _Year.Date.AddHours(_End.Hour).AddMinutes(_End.Minute);
+                _Begin = _Date.Date.AddHours(_Begin.Hour).AddMinutes(_Begin.Minute);
+                _End = _Date.Date.AddHours(_End.Hour).AddMinutes(_End.Minute);
             }            
             InitContent();
         }
@@ -148,7 +148,7 @@ namespace Melsalor.Activities
             {
                 // The old start is kept so the previous length can be measured against the end.
                 var initialBegin = _Begin;
-                _Begin = _Year.Date.AddHours(p1).AddMinutes(p2);
+                _Begin = _Date.Date.AddHours(p1).AddMinutes(p2);
 
                 if (_End != default(DateTime))
                 {
@@ -161,7 +161,7 @@ namespace Melsalor.Activities
             }
             else if (p0 == 1)
             {
-                _End = _Year.Date.AddHours(p1).AddMinutes(p2);
+                _End = _Date.Date.AddHours(p1).AddMinutes(p2);
             }
             InitContent();
         }
@@ -169,9 +169,9 @@ namespace Melsalor.Activities
         private void Fab_Click(object sender, EventArgs e)
         {
             // Rebuilds start and end on the chosen day, keeping only their time of day. Example: a
-            // start of 08:15 adds 495 minutes to _Year's midnight.
-            DateTime begin = (_Year.Date.AddMinutes((_Begin - _Begin.Date).TotalMinutes));
-            DateTime end = (_Year.Date.AddMinutes((_End - _End.Date).TotalMinutes));
+            // start of 08:15 adds 495 minutes to _Date's midnight.
+            DateTime begin = (_Date.Date.AddMinutes((_Begin - _Begin.Date).TotalMinutes));
+            DateTime end = (_Date.Date.AddMinutes((_End - _End.Date).TotalMinutes));
 
             if (_Begin == default(DateTime) || _End == default(DateTime))
             {
