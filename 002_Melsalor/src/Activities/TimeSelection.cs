@@ -97,7 +97,7 @@ namespace Melsalor.Activities
                 {
                     var fragment = new TimePickerBuilder();
                     // Reference 0 marks the start time and 1 the end time. OnDialogTimeSet reads
-                    // it back as p0.
+                    // it back as reference.
                     fragment.SetReference(0);
                     fragment.SetFragmentManager(SupportFragmentManager);
                     fragment.SetStyleResId(Resource.Style.BetterPickersDialogFragment);
@@ -128,10 +128,10 @@ namespace Melsalor.Activities
             InitContent();
         }
 
-        public void OnDialogDateSet(int p0, int p1, int p2, int p3)
+        public void OnDialogDateSet(int reference, int year, int monthOfYear, int dayOfMonth)
         {
             // The picker's month is zero-based, so it is shifted by one.
-            _Date = new DateTime(p1, p2 + 1, p3);
+            _Date = new DateTime(year, monthOfYear + 1, dayOfMonth);
             // Both times move to the new day only when both are already set. Otherwise they stay
             // on their old day until a time is picked again.
             if (_Begin != default(DateTime) && _End != default(DateTime))
@@ -142,13 +142,13 @@ namespace Melsalor.Activities
             InitContent();
         }
 
-        public void OnDialogTimeSet(int p0, int p1, int p2)
+        public void OnDialogTimeSet(int reference, int hourOfDay, int minute)
         {
-            if (p0 == 0)
+            if (reference == 0)
             {
                 // The old start is kept so the previous length can be measured against the end.
                 var initialBegin = _Begin;
-                _Begin = _Date.Date.AddHours(p1).AddMinutes(p2);
+                _Begin = _Date.Date.AddHours(hourOfDay).AddMinutes(minute);
 
                 if (_End != default(DateTime))
                 {
@@ -159,9 +159,9 @@ namespace Melsalor.Activities
                     _End = _Begin.AddHours(duration.Hours).AddMinutes(duration.Minutes);
                 }
             }
-            else if (p0 == 1)
+            else if (reference == 1)
             {
-                _End = _Date.Date.AddHours(p1).AddMinutes(p2);
+                _End = _Date.Date.AddHours(hourOfDay).AddMinutes(minute);
             }
             InitContent();
         }
