@@ -319,36 +319,36 @@ namespace Melsalor.Activities
                 var diff = new TimeSpan(end.Ticks - begin.Ticks);
                 // Rounds begin to the nearest quarter hour: a remainder of 8 to 14 rounds up, 1 to
                 // 7 rounds down. Example: 10:08 becomes 10:15, and 10:07 becomes 10:00.
-                var ticks = begin.Minute % 15;
-                double roundTicks;
+                var remainder = begin.Minute % 15;
+                double surplusMinutes;
 
-                if (ticks >= 8)
+                if (remainder >= 8)
                 {
-                    var result = begin.Minute + (15 - ticks);
+                    var result = begin.Minute + (15 - remainder);
 
                     // Adds the minutes to the full hour, so rounding 10:53 up gives 11:00 instead
                     // of an invalid minute of 60.
                     begin = new DateTime(begin.Year, begin.Month, begin.Day, begin.Hour, 0, 0).AddMinutes(result);
                 }
-                else if (ticks <= 7 && ticks > 0)
+                else if (remainder <= 7 && remainder > 0)
                 {
-                    var result = begin.Minute - ticks;
+                    var result = begin.Minute - remainder;
 
                     begin = new DateTime(begin.Year, begin.Month, begin.Day, begin.Hour, result, 0);
                 }
 
                 // The duration is kept but cut down to a whole multiple of 5 minutes. Example: 52
                 // minutes becomes 50, so 10:15 to 11:07 becomes 10:15 to 11:05.
-                roundTicks = diff.TotalMinutes % 5;
-                end = begin.AddSeconds(diff.TotalSeconds - (roundTicks * 60));
+                surplusMinutes = diff.TotalMinutes % 5;
+                end = begin.AddSeconds(diff.TotalSeconds - (surplusMinutes * 60));
 
-                var rtf = Core.Context.TimeframeTemplate.Load(id);
+                var template = Core.Context.TimeframeTemplate.Load(id);
 
                 // Rebuilding from date, hour and minute drops any seconds left over.
-                rtf.Begin = begin.Date.AddHours(begin.Hour).AddMinutes(begin.Minute);
-                rtf.End = end.Date.AddHours(end.Hour).AddMinutes(end.Minute);
+                template.Begin = begin.Date.AddHours(begin.Hour).AddMinutes(begin.Minute);
+                template.End = end.Date.AddHours(end.Hour).AddMinutes(end.Minute);
 
-                Core.Context.TimeframeTemplate.Save(rtf);
+                Core.Context.TimeframeTemplate.Save(template);
 
                 this.InitContent();
             }
@@ -364,17 +364,17 @@ namespace Melsalor.Activities
             // Begin is snapped with the same quarter-hour rule as in Calendar_OnChanged, but here
             // the duration is kept exactly, with no 5-minute cut.
             var diff = new TimeSpan(end.Ticks - begin.Ticks);
-            var ticks = begin.Minute % 15;
+            var remainder = begin.Minute % 15;
 
-            if (ticks >= 8)
+            if (remainder >= 8)
             {
-                var result = begin.Minute + (15 - ticks);
+                var result = begin.Minute + (15 - remainder);
 
                 begin = new DateTime(begin.Year, begin.Month, begin.Day, begin.Hour, 0, 0).AddMinutes(result);
             }
-            else if (ticks <= 7 && ticks > 0)
+            else if (remainder <= 7 && remainder > 0)
             {
-                var result = begin.Minute - ticks;
+                var result = begin.Minute - remainder;
 
                 begin = new DateTime(begin.Year, begin.Month, begin.Day, begin.Hour, result, 0);
             }
