@@ -417,21 +417,21 @@ namespace Melsalor.Activities
             }
             else if (e.Event.Action == MotionEventActions.Move)
             {
-                float First = e.Event.GetY();
+                float currentY = e.Event.GetY();
 
-                if (_LastPosition == 0) _LastPosition = (int)First;
+                if (_LastPosition == 0) _LastPosition = (int)currentY;
 
                 // Moving the finger down (greater Y) shows the button, and moving it up hides it.
                 // The baseline only moves when the direction is known.
-                if (First > _LastPosition)
+                if (currentY > _LastPosition)
                 {
                     _ActionButton.Show();
-                    _LastPosition = (int)First;
+                    _LastPosition = (int)currentY;
                 }
-                else if (First < _LastPosition)
+                else if (currentY < _LastPosition)
                 {
                     _ActionButton.Hide();
-                    _LastPosition = (int)First;
+                    _LastPosition = (int)currentY;
                 }
             }
         }
@@ -813,19 +813,19 @@ namespace Melsalor.Activities
             //Delete tasks nolonger associated
             foreach (var assignedTask in tf.Tasks)
             {
-                bool data = false;
+                bool exists = false;
                 foreach (var value in _SavedInstance.TextValues)
                 {
                     // A link stays only if its task is still in the model's list. All other links
                     // are removed, and their tasks are marked free.
                     if (value.Id == assignedTask.Task.Id)
                     {
-                        data = true;
+                        exists = true;
                         break;
                     }
                 }
 
-                if (!data)
+                if (!exists)
                 {
                     tf.Remove(assignedTask);
                     Core.Context.AssignedTask.Delete(assignedTask);
