@@ -611,8 +611,7 @@ namespace Melsalor.Activities
             {
                 // If no free task exists, the user goes straight to creating a new task for this
                 // section instead of an empty picker.
-                var options = Core.Context.Task.Load().Any(x => !x.Deleted && !x.IsInUse);
-                if (options)
+                if (Core.Context.Task.Load().Any(x => !x.Deleted && !x.IsInUse))
                     TaskSelection.Start(this, typeof(TimeframeEdit), _SavedInstance.Section.Id);
                 else
                     TaskEdit.StartFromTimeframeEdit(this, Core.Context.Section.Load(_SavedInstance.Section.Id));
