@@ -147,14 +147,14 @@ namespace Melsalor.Activities
             // Wenn der Tätigkeit noch keine "reale Zeit" zugewiesen wurde, wird "geplante Zeit" eingesetzt
             if (this._evaluation.Duration == -1)
             {
-                this._timePicker.CurrentHour = Java.Lang.Integer.ValueOf(System.Convert.ToInt32((this._timeframe.End - this._timeframe.Begin).Hours));
-                this._timePicker.CurrentMinute = Java.Lang.Integer.ValueOf(System.Convert.ToInt32((this._timeframe.End - this._timeframe.Begin).Minutes));
+                this._timePicker.CurrentHour = Java.Lang.Integer.ValueOf((this._timeframe.End - this._timeframe.Begin).Hours);
+                this._timePicker.CurrentMinute = Java.Lang.Integer.ValueOf((this._timeframe.End - this._timeframe.Begin).Minutes);
             }
             else
             {
                 // Duration is stored in minutes. Example: 135 minutes shows as 2 hours 15 minutes.
-                this._timePicker.CurrentHour = Java.Lang.Integer.ValueOf(System.Convert.ToInt32(this._evaluation.Duration / 60));
-                this._timePicker.CurrentMinute = Java.Lang.Integer.ValueOf(System.Convert.ToInt32(this._evaluation.Duration % 60));
+                this._timePicker.CurrentHour = Java.Lang.Integer.ValueOf(this._evaluation.Duration / 60);
+                this._timePicker.CurrentMinute = Java.Lang.Integer.ValueOf(this._evaluation.Duration % 60);
             }
         }
 
