@@ -163,19 +163,19 @@ namespace Melsalor.Activities
 			var l_IdSwapped = int.Parse (l_swapped.IdValue);
 			var l_idWith = int.Parse (l_with.IdValue);
 			
-			var l_task1 = Tasks.Single (x => x.Id == l_IdSwapped);
-			var l_task2 = Tasks.Single (x => x.Id == l_idWith);
+			var l_swappedTask = Tasks.Single (x => x.Id == l_IdSwapped);
+			var l_withTask = Tasks.Single (x => x.Id == l_idWith);
 			
 			// The first task's Sort is held here before it is overwritten; Sort is nullable, so a
 			// null value is swapped like any other.
 			int? l_sortHolder = null;
 			
-			l_sortHolder = l_task1.Sort;
-			l_task1.Sort = l_task2.Sort;
-			l_task2.Sort = l_sortHolder;
+			l_sortHolder = l_swappedTask.Sort;
+			l_swappedTask.Sort = l_withTask.Sort;
+			l_withTask.Sort = l_sortHolder;
 			
-			Core.Context.Task.Save (l_task1);
-			Core.Context.Task.Save (l_task2);
+			Core.Context.Task.Save (l_swappedTask);
+			Core.Context.Task.Save (l_withTask);
 		}
 
 		/// <summary>
