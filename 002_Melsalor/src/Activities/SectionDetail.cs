@@ -168,9 +168,7 @@ namespace Melsalor.Activities
 			
 			// The first task's Sort is held here before it is overwritten; Sort is nullable, so a
 			// null value is swapped like any other.
-			int? l_sortHolder = null;
-			
-			l_sortHolder = l_swappedTask.Sort;
+			int? l_sortHolder = l_swappedTask.Sort;
 			l_swappedTask.Sort = l_withTask.Sort;
 			l_withTask.Sort = l_sortHolder;
 			
