@@ -22,8 +22,8 @@ namespace Melsalor.Activities
         private const string INTENT_SOURCE = "Source";
         private const string INTENT_SECTION = "Section";
 
-        private const int BarrierEntryType = 11;
-        private const int CreateEntryType = 6;
+        private const int BarrierEntryType = (int)EntryType.Items;
+        private const int CreateEntryType = (int)EntryType.Hinzufügen;
 
         private ViewManager<BaseEntry, BaseEntry> viewManager;
         private Type _Source;

@@ -31,12 +31,12 @@ namespace Melsalor.Activities
         /// <summary>
         /// Row ids of DailyEvaluationUI.Layout.
         /// </summary>
-        private const int WellbeingEntry = 2;
-        private const int AimEntry = 4;
-        private const int BarrierEntry = 6;
-        private const int SchedulingEntry = 12;
-        private const int BalanceEntry = 13;
-        private const int CatchUpEntry = 14;
+        private const int WellbeingEntry = (int)EntryType.BewertungBefinden;
+        private const int AimEntry = (int)EntryType.BewertungVorsatz;
+        private const int BarrierEntry = (int)EntryType.BewertungStolperstein;
+        private const int SchedulingEntry = (int)EntryType.BewertungZufriedenheit;
+        private const int BalanceEntry = (int)EntryType.BewertungBalance;
+        private const int CatchUpEntry = (int)EntryType.Reminder;
 
         /// <summary>
         /// How many days back open evaluations are offered.

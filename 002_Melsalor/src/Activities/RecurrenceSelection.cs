@@ -17,7 +17,7 @@ namespace Melsalor.Activities
     [Activity(Label = "Wiederholung", ScreenOrientation = ScreenOrientation.Portrait, WindowSoftInputMode = SoftInput.AdjustResize, Icon = "@drawable/Icon")]
     public class RecurrenceSelection : BaseActivity
     {
-        private const int RecurrenceEntryType = 11;
+        private const int RecurrenceEntryType = (int)EntryType.Items;
 
         private ViewManager<BaseEntry, BaseEntry> viewManager;
 

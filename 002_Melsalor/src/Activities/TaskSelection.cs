@@ -22,8 +22,8 @@ namespace Melsalor.Activities
         private const string INTENT_SOURCE = "Source";
         private const string INTENT_SECTION = "Section";
 
-        private const int TaskEntryType = 11;
-        private const int CreateEntryType = 6;
+        private const int TaskEntryType = (int)EntryType.Items;
+        private const int CreateEntryType = (int)EntryType.Hinzufügen;
 
         private static bool _ForceClose = false;
 

@@ -56,16 +56,16 @@ namespace Melsalor.Activities
             {DayOfWeek.Sunday, "Sonntag"}
         };
 
-        private const int SectionEntryType = 1;
-        private const int DurationEntryType = 2;
-        private const int AimEntryType = 3;
-        private const int BarrierEntryType = 4;
-        private const int TaskAddEntryType = 6;
-        private const int RecurrenceEntryType = 8;
-        private const int EvaluateEntryType = 9;
-        private const int TaskEntryType = 10;
-        private const int DeleteEntryType = 15;
-        private const int ReminderDurationEntryType = 16;
+        private const int SectionEntryType = (int)EntryType.Lebensbereich;
+        private const int DurationEntryType = (int)EntryType.Uhrzeit;
+        private const int AimEntryType = (int)EntryType.Vorsatz;
+        private const int BarrierEntryType = (int)EntryType.Stolperstein;
+        private const int TaskAddEntryType = (int)EntryType.Hinzufügen;
+        private const int RecurrenceEntryType = (int)EntryType.Wiederholung;
+        private const int EvaluateEntryType = (int)EntryType.Bewerten;
+        private const int TaskEntryType = (int)EntryType.SortableTask;
+        private const int DeleteEntryType = (int)EntryType.Delete;
+        private const int ReminderDurationEntryType = (int)EntryType.ReminderTimeframe;
 
         private ViewManager<BaseEntry, BaseEntry> viewManager;
         private ListView _ListView = null;

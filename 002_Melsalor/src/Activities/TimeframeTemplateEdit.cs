@@ -47,13 +47,13 @@ namespace Melsalor.Activities
         };
 
         // Row ids of TemplateUI.Layout.Get, by their position in TemplateUI.EntryType.
-        private const int SectionEntryType = 1;
-        private const int DurationEntryType = 2;
-        private const int AimEntryType = 3;
-        private const int BarrierEntryType = 4;
-        private const int TaskAddEntryType = 6;
-        private const int TaskEntryType = 10;
-        private const int DeleteEntryType = 15;
+        private const int SectionEntryType = (int)UI.EntryType.Lebensbereich;
+        private const int DurationEntryType = (int)UI.EntryType.Uhrzeit;
+        private const int AimEntryType = (int)UI.EntryType.Vorsatz;
+        private const int BarrierEntryType = (int)UI.EntryType.Stolperstein;
+        private const int TaskAddEntryType = (int)UI.EntryType.Hinzufügen;
+        private const int TaskEntryType = (int)UI.EntryType.SortableTask;
+        private const int DeleteEntryType = (int)UI.EntryType.Delete;
 
         private const string INTENT_ID = "Selected";
         private const string INTENT_SOURCE = "Source";
