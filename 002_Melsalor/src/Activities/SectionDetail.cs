@@ -20,7 +20,6 @@ using Task = Ixvirio.Model.Task;
 
 using ActivityFlags = Android.Content.ActivityFlags;
 using LinearLayout = Android.Widget.LinearLayout;
-using Type = Melsalor.Adapters.FormularBuilder.SectionUI.EntryType;
 
 namespace Melsalor.Activities
 {
@@ -188,11 +187,11 @@ namespace Melsalor.Activities
 					var l_triggered = triggeredItem as Entry;
 					var l_id = int.Parse (l_triggered.IdValue);
 					
-					if (l_triggered.EntryType == Type.TaskEntry)
+					if (l_triggered.EntryType == EntryType.TaskEntry)
 						DeleteTask (l_id);
-					else if (l_triggered.EntryType == Type.AimEntry)
+					else if (l_triggered.EntryType == EntryType.AimEntry)
 						DeleteAim (l_id);
-					else if (l_triggered.EntryType == Type.BarrierEntry)
+					else if (l_triggered.EntryType == EntryType.BarrierEntry)
 						DeleteBarrier (l_id);
 					break;
 			}
@@ -246,17 +245,17 @@ namespace Melsalor.Activities
 
 			if (l_selected != null)
 			{
-				if (l_selected.EntryType == Type.TaskAddEntry)
+				if (l_selected.EntryType == EntryType.TaskAddEntry)
 					TaskEdit.StartWithSection (this, _Selected.Id.Value);
-				else if (l_selected.EntryType == Type.TaskEntry)
+				else if (l_selected.EntryType == EntryType.TaskEntry)
 					TaskEdit.Start (this, int.Parse(l_selected.IdValue));
-				else if (l_selected.EntryType == Type.AimAddEntry)
+				else if (l_selected.EntryType == EntryType.AimAddEntry)
 					AimEdit.StartWithSection (this, _Selected.Id.Value);
-				else if (l_selected.EntryType == Type.AimEntry)
+				else if (l_selected.EntryType == EntryType.AimEntry)
 					AimEdit.Start (this, int.Parse(l_selected.IdValue));
-				else if (l_selected.EntryType == Type.BarrierAddEntry)
+				else if (l_selected.EntryType == EntryType.BarrierAddEntry)
 					BarrierEdit.StartWithSection (this, _Selected.Id.Value);
-				else if (l_selected.EntryType == Type.BarrierEntry)
+				else if (l_selected.EntryType == EntryType.BarrierEntry)
 					BarrierEdit.Start (this, int.Parse(l_selected.IdValue));
 			}
 		}
