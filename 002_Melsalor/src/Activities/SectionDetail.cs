@@ -20,7 +20,6 @@ using Task = Ixvirio.Model.Task;
 
 using ActivityFlags = Android.Content.ActivityFlags;
 using LinearLayout = Android.Widget.LinearLayout;
-using Type = Melsalor.Adapters.FormularBuilder.SectionUI.EntryType;
 
 namespace Melsalor.Activities
 {
@@ -163,19 +162,17 @@ namespace Melsalor.Activities
 			var l_IdSwapped = int.Parse (l_swapped.IdValue);
 			var l_idWith = int.Parse (l_with.IdValue);
 			
-			var l_task1 = Tasks.Single (x => x.Id == l_IdSwapped);
-			var l_task2 = Tasks.Single (x => x.Id == l_idWith);
+			var l_swappedTask = Tasks.Single (x => x.Id == l_IdSwapped);
+			var l_withTask = Tasks.Single (x => x.Id == l_idWith);
 			
 			// The first task's Sort is held here before it is overwritten; Sort is nullable, so a
 			// null value is swapped like any other.
-			int? l_sortHolder = null;
+			int? l_sortHolder = l_swappedTask.Sort;
+			l_swappedTask.Sort = l_withTask.Sort;
+			l_withTask.Sort = l_sortHolder;
 			
-			l_sortHolder = l_task1.Sort;
-			l_task1.Sort = l_task2.Sort;
-			l_task2.Sort = l_sortHolder;
-			
-			Core.Context.Task.Save (l_task1);
-			Core.Context.Task.Save (l_task2);
+			Core.Context.Task.Save (l_swappedTask);
+			Core.Context.Task.Save (l_withTask);
 		}
 
 		/// <summary>
@@ -190,11 +187,11 @@ namespace Melsalor.Activities
 					var l_triggered = triggeredItem as Entry;
 					var l_id = int.Parse (l_triggered.IdValue);
 					
-					if (l_triggered.EntryType == Type.TaskEntry)
+					if (l_triggered.EntryType == EntryType.TaskEntry)
 						DeleteTask (l_id);
-					else if (l_triggered.EntryType == Type.AimEntry)
+					else if (l_triggered.EntryType == EntryType.AimEntry)
 						DeleteAim (l_id);
-					else if (l_triggered.EntryType == Type.BarrierEntry)
+					else if (l_triggered.EntryType == EntryType.BarrierEntry)
 						DeleteBarrier (l_id);
 					break;
 			}
@@ -248,17 +245,17 @@ namespace Melsalor.Activities
 
 			if (l_selected != null)
 			{
-				if (l_selected.EntryType == Type.TaskAddEntry)
+				if (l_selected.EntryType == EntryType.TaskAddEntry)
 					TaskEdit.StartWithSection (this, _Selected.Id.Value);
-				else if (l_selected.EntryType == Type.TaskEntry)
+				else if (l_selected.EntryType == EntryType.TaskEntry)
 					TaskEdit.Start (this, int.Parse(l_selected.IdValue));
-				else if (l_selected.EntryType == Type.AimAddEntry)
+				else if (l_selected.EntryType == EntryType.AimAddEntry)
 					AimEdit.StartWithSection (this, _Selected.Id.Value);
-				else if (l_selected.EntryType == Type.AimEntry)
+				else if (l_selected.EntryType == EntryType.AimEntry)
 					AimEdit.Start (this, int.Parse(l_selected.IdValue));
-				else if (l_selected.EntryType == Type.BarrierAddEntry)
+				else if (l_selected.EntryType == EntryType.BarrierAddEntry)
 					BarrierEdit.StartWithSection (this, _Selected.Id.Value);
-				else if (l_selected.EntryType == Type.BarrierEntry)
+				else if (l_selected.EntryType == EntryType.BarrierEntry)
 					BarrierEdit.Start (this, int.Parse(l_selected.IdValue));
 			}
 		}

@@ -29,7 +29,7 @@ namespace Melsalor.Activities
         //Variablen
         private ViewManager<BaseEntry, BaseEntry> viewManager;
         private Type _Source;
-        private DateTime _Year;
+        private DateTime _Date;
         private DateTime _Begin;
         private DateTime _End;
 
@@ -60,7 +60,7 @@ namespace Melsalor.Activities
             {
                 _Begin = Util.ConvertDatetime(start);
                 // The day comes from the start value; an unset start means today.
-                _Year = _Begin != default(DateTime) ? _Begin.Date : DateTime.Now.Date;
+                _Date = _Begin != default(DateTime) ? _Begin.Date : DateTime.Now.Date;
             }
 
             string end = Intent.GetStringExtra(INTENT_END);
@@ -75,7 +75,7 @@ namespace Melsalor.Activities
 
         private void InitContent()
         {
-            viewManager = new ViewManager<BaseEntry, BaseEntry>(new ViewCreator(LayoutInflater), new TimeframeUI.Layout().GetTimeSelection(_Year != default(DateTime) ? _Year : DateTime.Now, _Begin, _End, _isDateSelectionEnabled));
+            viewManager = new ViewManager<BaseEntry, BaseEntry>(new ViewCreator(LayoutInflater), new TimeframeUI.Layout().GetTimeSelection(_Date != default(DateTime) ? _Date : DateTime.Now, _Begin, _End, _isDateSelectionEnabled));
 
             var lvMain = FindViewById<ListView>(Resource.Id.lvMain);
             lvMain.Adapter = viewManager.Adapter;
@@ -97,7 +97,7 @@ namespace Melsalor.Activities
                 {
                     var fragment = new TimePickerBuilder();
                     // Reference 0 marks the start time and 1 the end time. OnDialogTimeSet reads
-                    // it back as p0.
+                    // it back as reference.
                     fragment.SetReference(0);
                     fragment.SetFragmentManager(SupportFragmentManager);
                     fragment.SetStyleResId(Resource.Style.BetterPickersDialogFragment);
@@ -115,7 +115,7 @@ namespace Melsalor.Activities
                 }
                 else if (entry.EntryType == (int)TimeframeUI.EntryType.Date)
                 {
-                    var dialog = new DateSelectDialog(this, _Year);
+                    var dialog = new DateSelectDialog(this, _Date);
                     dialog.OnSubmit += OnDateSubmit;
                     dialog.Show();
                 }
@@ -124,31 +124,31 @@ namespace Melsalor.Activities
 
         private void OnDateSubmit(DateTime date)
         {
-            _Year = date.Date;
+            _Date = date.Date;
             InitContent();
         }
 
-        public void OnDialogDateSet(int p0, int p1, int p2, int p3)
+        public void OnDialogDateSet(int reference, int year, int monthOfYear, int dayOfMonth)
         {
             // The picker's month is zero-based, so it is shifted by one.
-            _Year = new DateTime(p1, p2 + 1, p3);
+            _Date = new DateTime(year, monthOfYear + 1, dayOfMonth);
             // Both times move to the new day only when both are already set. Otherwise they stay
             // on their old day until a time is picked again.
             if (_Begin != default(DateTime) && _End != default(DateTime))
             {
-                _Begin = _Year.Date.AddHours(_Begin.Hour).AddMinutes(_Begin.Minute);
-                _End = _Year.Date.AddHours(_End.Hour).AddMinutes(_End.Minute);
+                _Begin = _Date.Date.AddHours(_Begin.Hour).AddMinutes(_Begin.Minute);
+                _End = _Date.Date.AddHours(_End.Hour).AddMinutes(_End.Minute);
             }            
             InitContent();
         }
 
-        public void OnDialogTimeSet(int p0, int p1, int p2)
+        public void OnDialogTimeSet(int reference, int hourOfDay, int minute)
         {
-            if (p0 == 0)
+            if (reference == 0)
             {
                 // The old start is kept so the previous length can be measured against the end.
                 var initialBegin = _Begin;
-                _Begin = _Year.Date.AddHours(p1).AddMinutes(p2);
+                _Begin = _Date.Date.AddHours(hourOfDay).AddMinutes(minute);
 
                 if (_End != default(DateTime))
                 {
@@ -159,9 +159,9 @@ namespace Melsalor.Activities
                     _End = _Begin.AddHours(duration.Hours).AddMinutes(duration.Minutes);
                 }
             }
-            else if (p0 == 1)
+            else if (reference == 1)
             {
-                _End = _Year.Date.AddHours(p1).AddMinutes(p2);
+                _End = _Date.Date.AddHours(hourOfDay).AddMinutes(minute);
             }
             InitContent();
         }
@@ -169,9 +169,9 @@ namespace Melsalor.Activities
         private void Fab_Click(object sender, EventArgs e)
         {
             // Rebuilds start and end on the chosen day, keeping only their time of day. Example: a
-            // start of 08:15 adds 495 minutes to _Year's midnight.
-            DateTime begin = (_Year.Date.AddMinutes((_Begin - _Begin.Date).TotalMinutes));
-            DateTime end = (_Year.Date.AddMinutes((_End - _End.Date).TotalMinutes));
+            // start of 08:15 adds 495 minutes to _Date's midnight.
+            DateTime begin = (_Date.Date.AddMinutes((_Begin - _Begin.Date).TotalMinutes));
+            DateTime end = (_Date.Date.AddMinutes((_End - _End.Date).TotalMinutes));
 
             if (_Begin == default(DateTime) || _End == default(DateTime))
             {

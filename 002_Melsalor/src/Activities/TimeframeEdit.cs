@@ -56,16 +56,16 @@ namespace Melsalor.Activities
             {DayOfWeek.Sunday, "Sonntag"}
         };
 
-        private const int SectionEntryType = 1;
-        private const int DurationEntryType = 2;
-        private const int AimEntryType = 3;
-        private const int BarrierEntryType = 4;
-        private const int TaskAddEntryType = 6;
-        private const int RecurrenceEntryType = 8;
-        private const int EvaluateEntryType = 9;
-        private const int TaskEntryType = 10;
-        private const int DeleteEntryType = 15;
-        private const int ReminderDurationEntryType = 16;
+        private const int SectionEntryType = (int)EntryType.Lebensbereich;
+        private const int DurationEntryType = (int)EntryType.Uhrzeit;
+        private const int AimEntryType = (int)EntryType.Vorsatz;
+        private const int BarrierEntryType = (int)EntryType.Stolperstein;
+        private const int TaskAddEntryType = (int)EntryType.Hinzufügen;
+        private const int RecurrenceEntryType = (int)EntryType.Wiederholung;
+        private const int EvaluateEntryType = (int)EntryType.Bewerten;
+        private const int TaskEntryType = (int)EntryType.SortableTask;
+        private const int DeleteEntryType = (int)EntryType.Delete;
+        private const int ReminderDurationEntryType = (int)EntryType.ReminderTimeframe;
 
         private ViewManager<BaseEntry, BaseEntry> viewManager;
         private ListView _ListView = null;
@@ -417,21 +417,21 @@ namespace Melsalor.Activities
             }
             else if (e.Event.Action == MotionEventActions.Move)
             {
-                float First = e.Event.GetY();
+                float currentY = e.Event.GetY();
 
-                if (_LastPosition == 0) _LastPosition = (int)First;
+                if (_LastPosition == 0) _LastPosition = (int)currentY;
 
                 // Moving the finger down (greater Y) shows the button, and moving it up hides it.
                 // The baseline only moves when the direction is known.
-                if (First > _LastPosition)
+                if (currentY > _LastPosition)
                 {
                     _ActionButton.Show();
-                    _LastPosition = (int)First;
+                    _LastPosition = (int)currentY;
                 }
-                else if (First < _LastPosition)
+                else if (currentY < _LastPosition)
                 {
                     _ActionButton.Hide();
-                    _LastPosition = (int)First;
+                    _LastPosition = (int)currentY;
                 }
             }
         }
@@ -611,8 +611,7 @@ namespace Melsalor.Activities
             {
                 // If no free task exists, the user goes straight to creating a new task for this
                 // section instead of an empty picker.
-                var options = Core.Context.Task.Load().Any(x => !x.Deleted && !x.IsInUse);
-                if (options)
+                if (Core.Context.Task.Load().Any(x => !x.Deleted && !x.IsInUse))
                     TaskSelection.Start(this, typeof(TimeframeEdit), _SavedInstance.Section.Id);
                 else
                     TaskEdit.StartFromTimeframeEdit(this, Core.Context.Section.Load(_SavedInstance.Section.Id));
@@ -813,19 +812,19 @@ namespace Melsalor.Activities
             //Delete tasks nolonger associated
             foreach (var assignedTask in tf.Tasks)
             {
-                bool data = false;
+                bool exists = false;
                 foreach (var value in _SavedInstance.TextValues)
                 {
                     // A link stays only if its task is still in the model's list. All other links
                     // are removed, and their tasks are marked free.
                     if (value.Id == assignedTask.Task.Id)
                     {
-                        data = true;
+                        exists = true;
                         break;
                     }
                 }
 
-                if (!data)
+                if (!exists)
                 {
                     tf.Remove(assignedTask);
                     Core.Context.AssignedTask.Delete(assignedTask);
