@@ -55,15 +55,15 @@ namespace CustomCalendar.Drawing
 				{					
 					// Each hour is 150 pixels tall, so 24 hours span 3600 pixels; the same step is
 					// used for the time labels.
-					int halflineOffset = i * 150;
+					int fulllineOffsetY = i * 150;
 					// The dashed line sits halfway through the hour, 75 pixels below the full
 					// line.
-					int fulllineOffsetY = halflineOffset + 75;
+					int halflineOffsetY = fulllineOffsetY + 75;
 
 					float leftColumnWidth = Model.Content.Keys.First ().Width;
 
-					canvas.DrawLine (0, halflineOffset, Model.Width, halflineOffset, Paints.Stroke);
-					DrawHalfline (canvas, fulllineOffsetY, leftColumnWidth);
+					canvas.DrawLine (0, fulllineOffsetY, Model.Width, fulllineOffsetY, Paints.Stroke);
+					DrawHalfline (canvas, halflineOffsetY, leftColumnWidth);
 				}
 			}
 
