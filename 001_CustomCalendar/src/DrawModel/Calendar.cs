@@ -279,8 +279,8 @@ namespace CustomCalendar.DrawModel
         public void SetContainerOffsets(Container container)
         {
             // 150 px per hour, so a full day is 3600 px; 9:30 gives 150 × 9.5 = 1425.
-            var startOffsetY = 150f * (container.Begin.Hour + container.Begin.Minute / 60f);
-            var endOffsetY = 150f * (container.End.Hour + container.End.Minute / 60f);
+            var startOffsetY = Drawing.Configuration.HeightOfHour * (container.Begin.Hour + container.Begin.Minute / 60f);
+            var endOffsetY = Drawing.Configuration.HeightOfHour * (container.End.Hour + container.End.Minute / 60f);
 
             container.StartOffsetY = startOffsetY;
             container.Height = endOffsetY - startOffsetY;

@@ -104,9 +104,9 @@ namespace CustomCalendar.Drawing
         }
         public void Goto(int hour)
         {
-            // 150 matches Configuration.HeightOfHour, so hour 3 scrolls to pixel 450; posting
-            // defers the scroll until the view can process it.
-            int destination = hour * 150;
+            // Hour 3 scrolls to pixel 450; posting defers the scroll until the view can
+            // process it.
+            int destination = hour * Configuration.HeightOfHour;
             _Scroller.ScrollView.Post(() =>
             {
                 _Scroller.ScrollView.ScrollTo(0, destination);

@@ -8,7 +8,7 @@ namespace CustomCalendar.Drawing
         public const int BorderWidth = 1;
         public const int PartingLinesPerHour = 2;
         /// <summary>
-        /// Pixels per hour; Calendar.Goto uses the same value as a literal.
+        /// Pixels per hour.
         /// </summary>
         public const int HeightOfHour = 150;
         /// <summary>

@@ -55,7 +55,7 @@ namespace CustomCalendar.Drawing
 				{					
 					// Each hour is 150 pixels tall, so 24 hours span 3600 pixels; the same step is
 					// used for the time labels.
-					int fulllineOffsetY = i * 150;
+					int fulllineOffsetY = i * Configuration.HeightOfHour;
 					// The dashed line sits halfway through the hour, 75 pixels below the full
 					// line.
 					int halflineOffsetY = fulllineOffsetY + 75;

@@ -51,7 +51,7 @@ namespace CustomCalendar.Drawing
 			{
 				for (int i = 0; i < 24; i++)
 				{
-					int offset = i * 150;
+					int offset = i * Configuration.HeightOfHour;
 					float width = Model.Content.Keys.First ().Width;
 
 					// Labels use the same 150-pixel hour step as the grid lines and are shifted 30

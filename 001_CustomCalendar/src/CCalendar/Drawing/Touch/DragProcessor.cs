@@ -148,7 +148,7 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
         {
             // Converts pixels to fractional hours at 150 px per hour, clamped so the value is
             // never below midnight.
-            double currentX = (y - _DragDiffStartOffsetY) / 150f;
+            double currentX = (y - _DragDiffStartOffsetY) / CustomCalendar.Drawing.Configuration.HeightOfHour;
 
             if (currentX < 0d)
             {
