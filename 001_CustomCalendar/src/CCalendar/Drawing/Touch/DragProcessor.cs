@@ -148,14 +148,14 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
         {
             // Converts pixels to fractional hours at 150 px per hour, clamped so the value is
             // never below midnight.
-            double currentX = (y - _DragDiffStartOffsetY) / CustomCalendar.Drawing.Configuration.HeightOfHour;
+            double hours = (y - _DragDiffStartOffsetY) / CustomCalendar.Drawing.Configuration.HeightOfHour;
 
-            if (currentX < 0d)
+            if (hours < 0d)
             {
-                currentX = 0d;
+                hours = 0d;
             }
 
-            return (float)currentX;
+            return (float)hours;
         }
 
         private void StartDrag(bool isInternal)
