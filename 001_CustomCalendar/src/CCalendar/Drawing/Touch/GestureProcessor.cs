@@ -47,13 +47,13 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
             // Highest z-index first, so the block drawn on top wins a hit test.
             foreach (var container in Model.Content[Model.Content.Keys.ElementAt(1)].OrderByDescending(z => z.Section.Z_Index))
             {
-                var orginEndX = container.StartOffsetX + container.Width;
+                var originEndX = container.StartOffsetX + container.Width;
                 var originEndY = container.StartOffsetY + container.Height;
                 var sectionEndX = container.Section.StartOffsetX + container.Section.Width;
                 var sectionEndY = container.Section.StartOffsetY + container.Section.Height;
 
                 // A hit can be on the container's own box or on its section stripe.
-                if (x >= container.StartOffsetX && x <= orginEndX
+                if (x >= container.StartOffsetX && x <= originEndX
                     && y >= container.StartOffsetY && y <= originEndY)
                 {
                     return container;
@@ -146,11 +146,11 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
         {
             foreach (var container in Model.Content[Model.Content.Keys.ElementAt(1)].OrderByDescending(z => z.Section.Z_Index))
             {
-                var xBigger = x > container.StartOffsetX && x < container.StartOffsetX + container.Width;
+                var withinWidth = x > container.StartOffsetX && x < container.StartOffsetX + container.Width;
                 // A band ±10 px around the bottom edge starts a resize.
-                var yBigger = y > container.StartOffsetY + (container.Height - 10) && y < container.StartOffsetY + (container.Height + 10);
+                var onBottomEdge = y > container.StartOffsetY + (container.Height - 10) && y < container.StartOffsetY + (container.Height + 10);
 
-                if (xBigger && yBigger)
+                if (withinWidth && onBottomEdge)
                 {
                     return container;
                 }
