@@ -95,7 +95,6 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
             switch (e.Action)
             {
                 case MotionEventActions.Down:
-                    Container tempContainer = GetContainer(x, y + _OffsetY);
                     // Uses y without _OffsetY, unlike the body hit test.
                     Container tempResizeContainer = GetResizeContainer(x, y);
 
@@ -106,8 +105,8 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
                     }
                     else
                     {
-                        _Touch.OnActionDown(tempContainer, x, y, rawX, rawY);
-                        _Drag.OnActionDown(tempContainer, x, y, rawX, rawY);
+                        _Touch.OnActionDown(container, x, y, rawX, rawY);
+                        _Drag.OnActionDown(container, x, y, rawX, rawY);
                     }
                    
                     break;
