@@ -96,12 +96,12 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
             {
                 case MotionEventActions.Down:
                     // Uses y without _OffsetY, unlike the body hit test.
-                    Container tempResizeContainer = GetResizeContainer(x, y);
+                    Container resizeContainer = GetResizeContainer(x, y);
 
                     // A hit on the bottom edge starts a resize at once, bypassing tap handling.
-                    if (tempResizeContainer != null)
+                    if (resizeContainer != null)
                     {
-                        _Drag.OnActionDownForResize(tempResizeContainer, x, y, rawX, rawY);
+                        _Drag.OnActionDownForResize(resizeContainer, x, y, rawX, rawY);
                     }
                     else
                     {

@@ -124,15 +124,15 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
                 DateTime end = begin.AddMinutes(Configuration.DefaultLengthTimeframe);
                 // The placeholder uses id -1 so OnActionUp recognizes it; its section is built
                 // from the first column key.
-                var inObject = new Container(-1, begin, end, new Section(ViewGroup.CalendarModel.Content.Keys.First(), System.Drawing.Color.Red, "Neu"), Android.Graphics.Color.DarkGray, 10, 10);
-                inObject.Items = new List<IContentItem>()
+                var placeholder = new Container(-1, begin, end, new Section(ViewGroup.CalendarModel.Content.Keys.First(), System.Drawing.Color.Red, "Neu"), Android.Graphics.Color.DarkGray, 10, 10);
+                placeholder.Items = new List<IContentItem>()
                 {
                     new Item(1,0,"Zum Anlegen hier klicken.")
                     {
                         IsCalendarInternal = true
                     }
                 };
-                inObject.IsCalendarInternal = true;
+                placeholder.IsCalendarInternal = true;
                 _NewBegin = begin;
                 _NewEnd = end;
                 DragParameters n = param as DragParameters;
@@ -142,9 +142,9 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
                 // column key, the same column the content layer draws and SetFocus scans.
                 Android.App.Application.SynchronizationContext.Post((c) => 
                 {
-                    ViewGroup.CalendarModel.Update(ViewGroup.CalendarModel.Content.Keys.ElementAt(1), inObject);
+                    ViewGroup.CalendarModel.Update(ViewGroup.CalendarModel.Content.Keys.ElementAt(1), placeholder);
                     ViewGroup.Invalidate();
-                    _Processor.StartDrag(inObject, n.X, n.Y, n.X_RAW, n.Y_RAW);
+                    _Processor.StartDrag(placeholder, n.X, n.Y, n.X_RAW, n.Y_RAW);
                 }, ViewGroup.Context);
             }
         }
@@ -171,10 +171,10 @@ namespace CustomCalendar.CCalendar.Drawing.Touch
         {
             List<Container> conts = ViewGroup.CalendarModel.Content[this.ViewGroup.CalendarModel.Content.Keys.ElementAt(1)];
             int max = this.ViewGroup.CalendarModel.GetLastZIndex(conts);
-            Container tmp = conts.Find(x => x.Id == container.Id);
-            if (tmp != null)
+            Container match = conts.Find(x => x.Id == container.Id);
+            if (match != null)
             {
-                tmp.Section.Z_Index = max + 1;
+                match.Section.Z_Index = max + 1;
             }
         } 
         #endregion
