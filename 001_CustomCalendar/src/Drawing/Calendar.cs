@@ -186,7 +186,6 @@ namespace CustomCalendar.Drawing
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
             int width = MeasureSpec.GetSize(widthMeasureSpec);
-            int hightMode = MeasureSpec.GetSize(heightMeasureSpec);
             // Height is always 24 hours of grid regardless of the height given by the parent: 150
             // × 24 = 3600 pixels.
             int height = Configuration.HeightOfHour * 24;
