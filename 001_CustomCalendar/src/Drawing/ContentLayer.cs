@@ -82,7 +82,7 @@ namespace CustomCalendar.Drawing
             this.DrawRectangle(canvas, contentColumn, container);
 
             Paints.Box.SetStyle(Paint.Style.Stroke);
-            Paints.Box.Color = Color.ParseColor("#8b8989"); ;
+            Paints.Box.Color = Color.ParseColor("#8b8989");
             this.DrawRectangle(canvas, contentColumn, container);
             this.DrawContent(canvas, contentColumn, container);
 
