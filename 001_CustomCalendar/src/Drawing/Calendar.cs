@@ -104,9 +104,9 @@ namespace CustomCalendar.Drawing
         }
         public void Goto(int hour)
         {
-            // 150 matches Configuration.HeightOfHour, so hour 3 scrolls to pixel 450; posting
-            // defers the scroll until the view can process it.
-            int destination = hour * 150;
+            // Hour 3 scrolls to pixel 450; posting defers the scroll until the view can
+            // process it.
+            int destination = hour * Configuration.HeightOfHour;
             _Scroller.ScrollView.Post(() =>
             {
                 _Scroller.ScrollView.ScrollTo(0, destination);
@@ -186,7 +186,6 @@ namespace CustomCalendar.Drawing
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
             int width = MeasureSpec.GetSize(widthMeasureSpec);
-            int hightMode = MeasureSpec.GetSize(heightMeasureSpec);
             // Height is always 24 hours of grid regardless of the height given by the parent: 150
             // × 24 = 3600 pixels.
             int height = Configuration.HeightOfHour * 24;
