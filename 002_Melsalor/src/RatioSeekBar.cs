@@ -209,17 +209,17 @@ namespace Melsalor
 
             if (DrawRelatedValue)
             {
-                int verticalPosition = RelatedValueMarker[0].X - GetRelativeWidth(30);
-                float horRelation = GetHorizontalRelationPct(verticalPosition);
+                int horizontalPosition = RelatedValueMarker[0].X - GetRelativeWidth(30);
+                float horRelation = GetHorizontalRelationPct(horizontalPosition);
                 // If the target label would start beyond 80% of the width, it is moved left by the
                 // overshoot so it stays visible. Example: at 1000 px a start of 900 moves to 800.
                 if (horRelation>80)
                 {
                     float diffPct = horRelation - 80;
-                    verticalPosition -= Convert.ToInt32(GetHorizontalByPct(diffPct));
+                    horizontalPosition -= Convert.ToInt32(GetHorizontalByPct(diffPct));
                 }
                 title.TextSize = GetRelativeWidth(32);
-                canvas.DrawText($"{RelatedValueDefinition} ({RelatedValueShown})", verticalPosition, GetRelativeHeight(980), title);
+                canvas.DrawText($"{RelatedValueDefinition} ({RelatedValueShown})", horizontalPosition, GetRelativeHeight(980), title);
             }
         }
 
