@@ -35,7 +35,7 @@ namespace Melsalor
             adapter = new SectionSelectionAdapter(LayoutInflater);
             // The adapter already stores the new state before this runs, so GetSelectedSections
             // returns the updated set.
-            adapter.OnValueChanged += delegate (int id, bool _checked)
+            adapter.OnValueChanged += delegate (int position, bool _checked)
             {
                 if (OnSectionSelectionChanged != null)
                 {

@@ -19,7 +19,7 @@ namespace Melsalor
 
     public class SectionSelectionAdapter : BaseAdapter
     {
-        public delegate void onValueChanged(int id, bool _checked);
+        public delegate void onValueChanged(int position, bool _checked);
         public event onValueChanged OnValueChanged;
 
         private IEnumerable<ISectionCheckboxItem> items;
