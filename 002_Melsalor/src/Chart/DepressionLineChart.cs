@@ -185,22 +185,22 @@ namespace Melsalor.Chart
 			return new KeyValuePair<IGraph<DateTime,int>, IDataPoint<DateTime,int>>(nearestGraph, nearestPoint);
 		}
 
-        protected override Path GeneratePath(IGraph<DateTime,int> graph, Point X, Point Y)
+        protected override Path GeneratePath(IGraph<DateTime,int> graph, Point endX, Point origin)
         {
 			Path path = new Path();
 
 			var dataPointsList = new List<Point>();
 
-			int offsetX = (int)(X.X / Chart.Items.OrderByDescending(x => x.Values.Count()).First().Values.Count() + 0.5f);
-			int offsetY = Y.Y / 30;
+			int offsetX = (int)(endX.X / Chart.Items.OrderByDescending(x => x.Values.Count()).First().Values.Count() + 0.5f);
+			int offsetY = origin.Y / 30;
 
-			var curvePoint = CalculatePoint(offsetX, offsetY, graph.Values.First(), new Point(X.X, Y.Y));
+			var curvePoint = CalculatePoint(offsetX, offsetY, graph.Values.First(), new Point(endX.X, origin.Y));
 
 			path.MoveTo(curvePoint.PositionX, curvePoint.PositionY);
 
 			foreach (var point in graph.Values)
 			{
-				CalculatePoint(offsetX, offsetY, point, new Point(X.X, Y.Y));
+				CalculatePoint(offsetX, offsetY, point, new Point(endX.X, origin.Y));
 				path.LineTo(point.PositionX, point.PositionY);
 			}
 

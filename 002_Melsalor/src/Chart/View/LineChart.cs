@@ -89,12 +89,12 @@ namespace Melsalor.Chart.View
             ValuesX = new List<TValueX>();
             ValuesY = new List<TValueY>();
 
-            foreach (var q in Chart.Items)
+            foreach (var graph in Chart.Items)
             {
-                foreach (var w in q.Values)
+                foreach (var point in graph.Values)
                 {
-                    ValuesX.Add(w.ValueX);
-                    ValuesY.Add(w.ValueY);
+                    ValuesX.Add(point.ValueX);
+                    ValuesY.Add(point.ValueY);
                 }
             }
 
@@ -213,9 +213,9 @@ namespace Melsalor.Chart.View
                     {
                         paint.SetStyle(Paint.Style.Fill);
 
-                        foreach (var q in item.Values)
+                        foreach (var point in item.Values)
                         {
-                            canvas.DrawCircle(q.PositionX, q.PositionY, lineWidth, paint);
+                            canvas.DrawCircle(point.PositionX, point.PositionY, lineWidth, paint);
                         }
 
                         // Switch back to stroke so the line that follows is not drawn filled.
@@ -266,6 +266,6 @@ namespace Melsalor.Chart.View
                 return GetRelativeHeight(val);
         }
 
-        protected abstract Path GeneratePath(IGraph<TValueX, TValueY> graph, Point X, Point Y);
+        protected abstract Path GeneratePath(IGraph<TValueX, TValueY> graph, Point endX, Point origin);
     }
 }
