@@ -79,9 +79,9 @@ namespace Melsalor.Services
             var offset = Convert.ToInt32((date - _initDateTime).TotalDays);
             var currentOffsetIntoInterval = (offset % SurveyIntervalDays);  
             var dates = new[] { date.AddDays(-currentOffsetIntoInterval), date.AddDays(-currentOffsetIntoInterval).AddDays(SurveyIntervalDays) };
-            var d = dates.Select(x => Convert.ToInt32(Math.Abs((date - x.Date).TotalDays))).ToArray();
+            var distances = dates.Select(x => Convert.ToInt32(Math.Abs((date - x.Date).TotalDays))).ToArray();
 
-            return d[0] < d[1] ? dates[0] : dates[1];
+            return distances[0] < distances[1] ? dates[0] : dates[1];
         }
 
         public bool IsSurveyAvailable(DateTime lastSurveyDateTime)
