@@ -132,7 +132,7 @@ namespace Melsalor
             ViewGroup.LayoutParams par = listView.LayoutParameters;
             // Dividers sit only between rows. Example: 3 rows of 50 with a divider of 2 give 154.
             // An empty adapter gives a height of minus the divider height.
-            par.Height = (int)(totalHeight + listView.DividerHeight * (listAdapter.Count - 1));
+            par.Height = totalHeight + listView.DividerHeight * (listAdapter.Count - 1);
 
             listView.LayoutParameters = par;
             listView.RequestLayout();

@@ -142,8 +142,8 @@ namespace Melsalor.Chart
 			int pathSecondX = (coordinatePointThree.X - GetRelativeWidth(10));
 			pathFirstY = (coordinatePointOne.Y);
 
-			int count = (30);
-			pathOffsetX = (int)(count != 0 ? coordinatePointTwo.Y / count : 1);
+			int count = 30;
+			pathOffsetX = count != 0 ? coordinatePointTwo.Y / count : 1;
 			for (int i = 0; i < 30; i++)
 			{
 				if (i % 3 == 0)

@@ -123,7 +123,7 @@ namespace Melsalor.Notification
 
             public override int GetHashCode ()
             {
-                return (int) this.Key.GetHashCode();
+                return this.Key.GetHashCode();
             }
         }
 
