@@ -64,9 +64,7 @@ namespace Melsalor
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var view = inflater.Inflate(Resource.Layout.BalanceFragment, container, false);
-
-            return view;
+            return inflater.Inflate(Resource.Layout.BalanceFragment, container, false);
         }
 
         /// <summary>

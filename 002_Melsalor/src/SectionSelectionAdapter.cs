@@ -55,11 +55,9 @@ namespace Melsalor
 
         public IEnumerable<Section> GetSelectedSections()
         {
-            var res = items
+            return items
                 .Where(x => x.Checked)
                 .Select(x => x.Section);
-
-            return res;
         }
 
         /// <summary>
@@ -117,8 +115,7 @@ namespace Melsalor
             int r = System.Convert.ToInt32(red, 16);
             int g = System.Convert.ToInt32(green, 16);
             int b = System.Convert.ToInt32(blue, 16);
-            Android.Graphics.Color color = new Android.Graphics.Color(r, g, b);
-            return color;
+            return new Android.Graphics.Color(r, g, b);
         }
     }
 }

@@ -164,8 +164,7 @@ namespace Melsalor
             int r = Convert.ToInt32(rs, 16);
             int g = Convert.ToInt32(gs, 16);
             int b = Convert.ToInt32(bs, 16);
-            var color = new Android.Graphics.Color(r, g, b);
-            return color;
+            return new Android.Graphics.Color(r, g, b);
         }
 
         /// <summary>

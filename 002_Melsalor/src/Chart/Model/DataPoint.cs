@@ -46,8 +46,7 @@ namespace Melsalor.Chart.Model
         /// </summary>
         public double GetDistance(float x, float y)
         {
-            var distance = System.Math.Sqrt(System.Math.Pow((x - this.PositionX), 2) + System.Math.Pow((y - this.PositionY), 2));
-            return distance;
+            return System.Math.Sqrt(System.Math.Pow((x - this.PositionX), 2) + System.Math.Pow((y - this.PositionY), 2));
         }
 
         public void SetOffsetX(int v)
