@@ -92,7 +92,7 @@ namespace Melsalor.Notification
                 WasNotified = reader.ReadElementContentAsBoolean();
                 // Duration is stored as whole seconds; 10000000 ticks make one second. A
                 // fractional TotalSeconds such as "1.5" fails int.Parse.
-                Duration = new TimeSpan (int.Parse(reader.ReadElementContentAsString()) * 10000000L);
+                Duration = new TimeSpan (int.Parse(reader.ReadElementContentAsString()) * TimeSpan.TicksPerSecond);
             }
 
             public void WriteXml (XmlWriter writer)
