@@ -189,8 +189,6 @@ namespace Melsalor.Chart
         {
 			Path path = new Path();
 
-			var dataPointsList = new List<Point>();
-
 			int offsetX = (int)(endX.X / Chart.Items.OrderByDescending(x => x.Values.Count()).First().Values.Count() + 0.5f);
 			int offsetY = origin.Y / 30;
 

@@ -383,8 +383,6 @@ namespace Melsalor.Chart
 
 				double angle;
 
-				double t = Math.Tan(y/x);
-
 				angle = (180 / Math.PI) * Math.Atan2(y, x);
 
 				if (angle < 0)
