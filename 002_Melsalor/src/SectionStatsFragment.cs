@@ -135,18 +135,18 @@ namespace Melsalor
                     if (section_values.ContainsKey(eval.Timeframe.Section))
                         continue;
 
-                    var dates = evaluations.FindAll(x => x.Timeframe.Section.Id == eval.Timeframe.Section.Id);
+                    var sectionEvaluations = evaluations.FindAll(x => x.Timeframe.Section.Id == eval.Timeframe.Section.Id);
                     double value = 0;
                     // Add all timeframes of day
-                    foreach (Evaluation d in dates)
+                    foreach (Evaluation sectionEvaluation in sectionEvaluations)
                     {
-                        value += d.Wellbeeing;
+                        value += sectionEvaluation.Wellbeeing;
                     }
                     // The average is the sum of the wellbeing values divided by the number of
                     // evaluations, for example 6, 4 and 8 giving 6. A sum of zero or less is kept
                     // as it is rather than divided.
                     if (value > 0)
-                        value /= dates.Count();
+                        value /= sectionEvaluations.Count();
                     section_values.Add(eval.Timeframe.Section, value);
                 }
 
