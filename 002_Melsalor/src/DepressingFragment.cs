@@ -30,7 +30,7 @@ namespace Melsalor
         protected void LoadData()
         {
 
-            List<Entry> m_entries = new List<Entry>();
+            List<Entry> entries = new List<Entry>();
             var answers = Core.Context.Answer.Load();
             // Answers are bucketed by calendar day, so several answers on one date become one
             // chart point; ordering keeps points left to right in time.
@@ -50,14 +50,14 @@ namespace Melsalor
                     GraphGroup = ""
                 };
 
-                m_entries.Add(e);
+                entries.Add(e);
             }
 
             // The Y range is fixed at 0 to 30, so a daily sum above 30 is drawn beyond the scale
             // rather than rescaling the chart.
             var chart = new LineChart
             {
-                Entries = m_entries,
+                Entries = entries,
                 MinValue = 0,
                 MaxValue = 30,
                 LabelTextSize = 10,
