@@ -44,7 +44,7 @@ namespace Melsalor
                 .ToList();
 
             // With no matches the empty list from the constructor is returned, never null.
-            if (answers.ToList().Count == 0)
+            if (answers.Count == 0)
             {
                 return this.items;
             }
