@@ -296,7 +296,7 @@ namespace Melsalor
         public void InitFrame()
         {
             Helper.InitToolBar(this, Resource.Id.drawer_toolbar);
-            Helper.InitDrawerToogle(this, Resource.Id.drawer_toolbar, Resource.Id.drawer_layout);
+            Helper.InitDrawerToggle(this, Resource.Id.drawer_toolbar, Resource.Id.drawer_layout);
 
             // Each Navigation subscribes to the menu, so a second one would start every entry twice.
             if (Navigation != null)

@@ -24,20 +24,20 @@ namespace Melsalor.ActionBarSupport
             return toolbar;
         }
 
-        public static DrawerLayout InitDrawerToogle(AppCompatActivity item, int toolbarId, int drawerLayoutId)
+        public static DrawerLayout InitDrawerToggle(AppCompatActivity item, int toolbarId, int drawerLayoutId)
         {
             // Both views must exist in the layout; a missing drawer throws here.
             DrawerLayout drawerLayout = item.FindViewById<DrawerLayout>(drawerLayoutId);
             Toolbar toolbar = item.FindViewById<Toolbar>(toolbarId);
 
-            ActionBarDrawerToggle toogle = new ActionBarDrawerToggle(
+            ActionBarDrawerToggle toggle = new ActionBarDrawerToggle(
                 item, drawerLayout, toolbar, Resource.String.action_drawer_open, Resource.String.action_drawer_close
             );
 
             // The toggle must be set as drawer listener before SyncState, or the hamburger icon
             // does not follow the drawer state.
-            drawerLayout.SetDrawerListener(toogle);
-            toogle.SyncState();
+            drawerLayout.SetDrawerListener(toggle);
+            toggle.SyncState();
 
             return drawerLayout;
         }
