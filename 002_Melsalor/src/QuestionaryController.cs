@@ -58,13 +58,13 @@ namespace Melsalor
         {
             get
             {
-                if (Questionaire == null) return null;
-                return Questionaire.Questions;
+                if (Questionnaire == null) return null;
+                return Questionnaire.Questions;
             }
         }
 
         //Въпросник
-        IQuestionary Questionaire { get; set; }
+        IQuestionary Questionnaire { get; set; }
 
         //Списък с отговорите
         List<Answer> Answers { get; set; }
@@ -74,7 +74,7 @@ namespace Melsalor
         {
             // A new questionnaire starts with no answers, and earlier answers are dropped.
             Answers = new List<Answer>();
-            Questionaire = q;
+            Questionnaire = q;
         }
 
         //Функция за валидация дали може да се отговаря на даден въпрос. 
