@@ -105,13 +105,13 @@ namespace Melsalor
             /// <summary>
             /// Initializes a new instance of the <see cref="Melsalor.SectionWellbeingAdapter"/> class.
             /// </summary>
-            /// <param name="actvitiy">Actvitiy.</param>
-            public SectionWellbeingAdapter(Android.App.Activity actvitiy, DateTime date)
+            /// <param name="activity">Activity.</param>
+            public SectionWellbeingAdapter(Android.App.Activity activity, DateTime date)
             {
                 Date = date.Date;
-                Inflater = actvitiy.LayoutInflater;
+                Inflater = activity.LayoutInflater;
                 this.elements = GetSum();
-                activity = actvitiy;
+                this.activity = activity;
             }
 
             /// <summary>
