@@ -12,7 +12,7 @@ namespace jQWidgets
         /// <summary>
         /// Gets the currently saved properties.
         /// </summary>
-        public Dictionary<string, string> Properies
+        public Dictionary<string, string> Properties
         {
             get { return this.properties; }
         }
