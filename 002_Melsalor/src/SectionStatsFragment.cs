@@ -105,13 +105,13 @@ namespace Melsalor
             /// <summary>
             /// Initializes a new instance of the <see cref="Melsalor.SectionWellbeingAdapter"/> class.
             /// </summary>
-            /// <param name="actvitiy">Actvitiy.</param>
-            public SectionWellbeingAdapter(Android.App.Activity actvitiy, DateTime date)
+            /// <param name="activity">Activity.</param>
+            public SectionWellbeingAdapter(Android.App.Activity activity, DateTime date)
             {
                 Date = date.Date;
-                Inflater = actvitiy.LayoutInflater;
+                Inflater = activity.LayoutInflater;
                 this.elements = GetSum();
-                activity = actvitiy;
+                this.activity = activity;
             }
 
             /// <summary>
@@ -135,18 +135,18 @@ namespace Melsalor
                     if (section_values.ContainsKey(eval.Timeframe.Section))
                         continue;
 
-                    var dates = evaluations.FindAll(x => x.Timeframe.Section.Id == eval.Timeframe.Section.Id);
+                    var sectionEvaluations = evaluations.FindAll(x => x.Timeframe.Section.Id == eval.Timeframe.Section.Id);
                     double value = 0;
                     // Add all timeframes of day
-                    foreach (Evaluation d in dates)
+                    foreach (Evaluation sectionEvaluation in sectionEvaluations)
                     {
-                        value += d.Wellbeeing;
+                        value += sectionEvaluation.Wellbeeing;
                     }
                     // The average is the sum of the wellbeing values divided by the number of
                     // evaluations, for example 6, 4 and 8 giving 6. A sum of zero or less is kept
                     // as it is rather than divided.
                     if (value > 0)
-                        value /= dates.Count();
+                        value /= sectionEvaluations.Count();
                     section_values.Add(eval.Timeframe.Section, value);
                 }
 
@@ -219,8 +219,7 @@ namespace Melsalor
                 int r = Convert.ToInt32(rs, 16);
                 int g = Convert.ToInt32(gs, 16);
                 int b = Convert.ToInt32(bs, 16);
-                var color = new Android.Graphics.Color(r, g, b);
-                return color;
+                return new Android.Graphics.Color(r, g, b);
             }
 
         }
