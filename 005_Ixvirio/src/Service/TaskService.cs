@@ -207,7 +207,7 @@ namespace Ixvirio.Service
 
 				// Convert.ToInt32 rounds the minutes to the nearest whole number, with ties going
 				// to even.
-				calculcatedMinutes = calculcatedMinutes + (int)System.Convert.ToInt32(span.TotalMinutes);
+				calculcatedMinutes = calculcatedMinutes + System.Convert.ToInt32(span.TotalMinutes);
 				count++;
 			}
 
@@ -286,7 +286,7 @@ namespace Ixvirio.Service
 				foreach(var task in item.Tasks)
 				{
 					// Throws if an assigned task has no id.
-					result.Add(((Int32?)task.Task.Id).Value);
+					result.Add(task.Task.Id.Value);
 				}
 			}
 
@@ -308,7 +308,7 @@ namespace Ixvirio.Service
 				// order.
 				foreach (var task in item.Tasks.OrderBy(x => x.Sort).ToList())
 				{
-					result.Add(((Int32?)task.Task.Id).Value);
+					result.Add(task.Task.Id.Value);
 				}
 			}
 
