@@ -113,7 +113,7 @@ namespace libCalendar
 		/// <param name="duration"></param>
 		public Entry(DateTime begin, int duration)
 		{
-			Id = Id = Interlocked.Increment(ref ObjectId);
+			Id = Interlocked.Increment(ref ObjectId);
 			
 			Begin = begin;
 			Duration = duration;
