@@ -70,18 +70,18 @@ namespace Ixvirio.DbWatcher
 
             foreach (var item in items)
             {
-                var exits = false;
+                var exists = false;
 
                 foreach (var in_hold in hold)
                 {
                     if (IsEqual(item, in_hold))
                     {
-                        exits = true;
+                        exists = true;
                         break;
                     }
                 }
 
-                if (!exits)
+                if (!exists)
                 {
                     Context.Save(item);
                 }
