@@ -79,12 +79,12 @@ namespace Ixvirio.DbWatcher
                 {
                     // Only the text between the first and second ':' is kept as the value, so
                     // values containing ':' or ';' do not survive the round trip.
-                    var tmp = item.Split(':');
-                    if (tmp.Length > 1)
+                    var pair = item.Split(':');
+                    if (pair.Length > 1)
                     {
-                        string value = tmp[1].Length > 0 ? tmp[1] : null;
+                        string value = pair[1].Length > 0 ? pair[1] : null;
                         // Add throws on a repeated key.
-                        values.Add(tmp[0], value);
+                        values.Add(pair[0], value);
                     }
                 }
             }
@@ -102,11 +102,11 @@ namespace Ixvirio.DbWatcher
             {
                 foreach (var item in hold)
                 {
-                    var tmp = item.Split(':');
-                    if (tmp.Length > 1)
+                    var pair = item.Split(':');
+                    if (pair.Length > 1)
                     {
                         // int.Parse throws if a key is not a number.
-                        values.Add((Keywords)int.Parse(tmp[0]), tmp[1]);
+                        values.Add((Keywords)int.Parse(pair[0]), pair[1]);
                     }
                 }
             }
