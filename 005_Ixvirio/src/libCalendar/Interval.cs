@@ -117,14 +117,14 @@ namespace libCalendar
 		{
 			for (int i = 0; i < Value; i++)
 			{
-				int temp = 1;
+				int days = 1;
 
 				if (date.DayOfWeek == DayOfWeek.Friday)
-					temp = 3;
+					days = 3;
 				else if (date.DayOfWeek == DayOfWeek.Saturday)
-					temp = 2;
+					days = 2;
 
-				date = date.AddDays(temp);
+				date = date.AddDays(days);
 			}
 
 			return date;
