@@ -423,14 +423,14 @@ namespace Ixvirio.Service
 
 		public void SendHardwareStats(HardwareStats stats)
 		{
-			var w = new Ixvirio.Source.Android.SyncWS.HardwareStats()
+			var newItem = new Ixvirio.Source.Android.SyncWS.HardwareStats()
 			{
 				AndroidVersion = stats.AndroidVersion,
 				DeviceName = stats.DeviceName,
 				UserId = stats.UserId
 			};
 			// UserId.Value throws when the stats carry no user id.
-			this.Syncer.SendHardwareStats(w, stats.UserId.Value, this._authToken);
+			this.Syncer.SendHardwareStats(newItem, stats.UserId.Value, this._authToken);
 		}
 
 		#endregion Public Methods
