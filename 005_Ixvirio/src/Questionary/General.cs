@@ -27,8 +27,8 @@ namespace Ixvirio.Questionary
                 {
                     // A null property value or a missing property throws here and is reported as a
                     // wrong compareField.
-                    var i = loadedItems.Find(x => x.GetType().GetProperty(compareField).GetValue(x, null).ToString() == item.GetType().GetProperty(compareField).GetValue(item, null).ToString());
-                    result.Add(i != null ? i : item);
+                    var stored = loadedItems.Find(x => x.GetType().GetProperty(compareField).GetValue(x, null).ToString() == item.GetType().GetProperty(compareField).GetValue(item, null).ToString());
+                    result.Add(stored != null ? stored : item);
                 }
                 catch
                 {
