@@ -28,7 +28,7 @@ namespace Ixvirio.Persistence.Sqlite
         private ContextBarrier barrier;
         private ContextColor color;
         private ContextSection section;
-        private ContextAssignedTask specifiedTask;
+        private ContextAssignedTask assignedTask;
         private ContextTask task;
         private ContextTimeframe timeframe;
         private ContextEvaluation evaluation;
@@ -243,11 +243,11 @@ namespace Ixvirio.Persistence.Sqlite
         public IContextAssignedTask AssignedTask
         {
             get {
-                if (this.specifiedTask == null)
+                if (this.assignedTask == null)
                 {
-                    this.specifiedTask = new ContextAssignedTask(this.Connection, this.Task, this.Watcher);
+                    this.assignedTask = new ContextAssignedTask(this.Connection, this.Task, this.Watcher);
                 }
-                return this.specifiedTask;
+                return this.assignedTask;
             } 
         }
         
@@ -450,7 +450,7 @@ namespace Ixvirio.Persistence.Sqlite
             this.barrier = null;
             this.color = null;
             this.section = null;
-            this.specifiedTask = null;
+            this.assignedTask = null;
             this.task = null;
             this.timeframe = null;
             Watcher.Dispose();
