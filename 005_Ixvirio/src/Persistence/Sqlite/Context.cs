@@ -92,7 +92,7 @@ namespace Ixvirio.Persistence.Sqlite
                 if (this.contextSyncModel == null)
                 {
                     // One instance serves every ISyncModelContext property below. Creating it
-                    // forces all twelve listed contexts into existence.
+                    // forces all ten contexts it takes into existence.
                     this.contextSyncModel = new ContextSyncModel(this.Connection, this.Watcher, this.Timeframe, this.Evaluation, this.Section, this.DailyEvaluation, this.Answer, this.TimeframeTemplate, this.WeekTemplate, this.Aim, this.Barrier, this.Task);
                 }
                 return this.contextSyncModel;
