@@ -242,9 +242,9 @@ namespace Ixvirio.Persistence.Sqlite
 
 							// This column is nullable. A NULL leaves the property at its default
 							// rather than failing in Convert.ToInt32.
-							var tmp = reader ["RealisationOfBarrierSolution"];
-							if (tmp != DBNull.Value)
-								entry.RealisationOfBarrierSolution = Convert.ToInt32 (tmp);
+							var realisationOfBarrierSolution = reader ["RealisationOfBarrierSolution"];
+							if (realisationOfBarrierSolution != DBNull.Value)
+								entry.RealisationOfBarrierSolution = Convert.ToInt32 (realisationOfBarrierSolution);
 
 
 							this._cache.Store (entry);
@@ -300,9 +300,9 @@ namespace Ixvirio.Persistence.Sqlite
 								LastRelevantChange = reader ["LastRelevantChange"] != DBNull.Value ? Convert.ToDateTime(reader ["LastRelevantChange"]) : DateTime.MinValue
 							};
 
-							var tmp = reader ["RealisationOfBarrierSolution"];
-							if (tmp != DBNull.Value)
-								entry.RealisationOfBarrierSolution = Convert.ToInt32 (tmp);							
+							var realisationOfBarrierSolution = reader ["RealisationOfBarrierSolution"];
+							if (realisationOfBarrierSolution != DBNull.Value)
+								entry.RealisationOfBarrierSolution = Convert.ToInt32 (realisationOfBarrierSolution);							
 
 							this._cache.Store (entry);
 
@@ -352,9 +352,9 @@ namespace Ixvirio.Persistence.Sqlite
 								LastRelevantChange = reader ["LastRelevantChange"] != DBNull.Value ? Convert.ToDateTime (reader ["LastRelevantChange"]) : DateTime.MinValue
 							};
 
-							var tmp = reader ["RealisationOfBarrierSolution"];
-							if (tmp != DBNull.Value)
-								entry.RealisationOfBarrierSolution = Convert.ToInt32 (tmp);							
+							var realisationOfBarrierSolution = reader ["RealisationOfBarrierSolution"];
+							if (realisationOfBarrierSolution != DBNull.Value)
+								entry.RealisationOfBarrierSolution = Convert.ToInt32 (realisationOfBarrierSolution);							
 							
 							this._cache.Store (entry);
 
