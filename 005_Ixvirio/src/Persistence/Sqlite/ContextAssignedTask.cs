@@ -416,10 +416,10 @@ namespace Ixvirio.Persistence.Sqlite
             // Timeframe takes precedence over IdTimeframe. For example, with Timeframe.Id = 7 and
             // IdTimeframe = 3, the row is saved under 7. A Timeframe whose Id is null throws
             // InvalidOperationException.
-            int timeframe = item.Timeframe != null ? item.Timeframe.Id.Value : item.IdTimeframe;
+            int timeframeId = item.Timeframe != null ? item.Timeframe.Id.Value : item.IdTimeframe;
 
             // 0 means no timeframe was given by either route.
-            if (timeframe == 0)
+            if (timeframeId == 0)
             {
                 throw new ArgumentException("AssignedTask.Timeframe is not set");
             }
@@ -431,7 +431,7 @@ namespace Ixvirio.Persistence.Sqlite
 
             // Copies the resolved id back so that Insert and Update, which bind IdTimeframe, see
             // the same value.
-            item.IdTimeframe = timeframe;
+            item.IdTimeframe = timeframeId;
 
             if (item.Id.HasValue)
             {
