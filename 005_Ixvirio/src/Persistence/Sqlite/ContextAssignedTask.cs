@@ -205,7 +205,7 @@ namespace Ixvirio.Persistence.Sqlite
 
                             item.IdTimeframe = Convert.ToInt32(reader["IdTimeframe"]);
                             // Task is null when no task with this IdTask exists.
-                            item.Task = tasks.FirstOrDefault(item1 => item1.Id == taskId);
+                            item.Task = tasks.FirstOrDefault(task => task.Id == taskId);
                             result.Add(item);
                             // Each row read here replaces or adds the cached item. This is what
                             // lets the flag set below count the cache as complete.
@@ -277,7 +277,7 @@ namespace Ixvirio.Persistence.Sqlite
                         }
 
                         // Loads all tasks for this single row.
-                        result.Task = TaskProvider.Load().FirstOrDefault(item1 => item1.Id == taskId);
+                        result.Task = TaskProvider.Load().FirstOrDefault(task => task.Id == taskId);
                         result.IdTimeframe = Convert.ToInt32(reader["IdTimeframe"]);
                     }
                 }
@@ -347,7 +347,7 @@ namespace Ixvirio.Persistence.Sqlite
                                 item.IdUser = Convert.ToInt32(val);
                             }
 
-                            item.Task = tasks.FirstOrDefault(item1 => item1.Id == taskId);
+                            item.Task = tasks.FirstOrDefault(task => task.Id == taskId);
                             // Links the rows to the caller's timeframe instance rather than a
                             // copy.
                             item.Timeframe = timeframe;
