@@ -97,12 +97,10 @@ namespace Ixvirio.Persistence.Sqlite
 		{
 			// The Aim is left unset, and Save rejects an item without one, so callers must assign
 			// it before saving.
-			var entry = new AimEvaluation {
+			return new AimEvaluation {
 				Daily = daily,
 				IdUser = this.Connection.IdAuthUser
 			};
-				
-			return entry;
 		}
 		
 		/// <summary>

@@ -177,13 +177,11 @@ namespace Ixvirio.Persistence.Sqlite
 		{
 			// A Duration of -1 marks a duration that has not been recorded yet. The Id stays null,
 			// which is what makes Save insert instead of update.
-			var entry = new Evaluation {
+			return new Evaluation {
 				Timeframe = timeframe,
 				IdUser = this.Connection.IdAuthUser,
 				Duration = -1,
 			};
-
-			return entry;
 		}
 		
 		/// <summary>
