@@ -40,7 +40,7 @@ namespace Ixvirio.Persistence.Sqlite
 		/// <summary>
 		/// Updates the user.
 		/// </summary>
-		/// <param name="newUserId">Nez user id.</param>
+		/// <param name="newUserId">New user id.</param>
 		public void UpdateUser (int newUserId)
 		{
 			// There is no WHERE clause, so every AimEvaluation row is reassigned to the new user.
@@ -85,7 +85,7 @@ namespace Ixvirio.Persistence.Sqlite
 		#region IContextAimEvaluation Members
 		
 		/// <summary>
-		/// Creates a new unsaved AimmEvaluation instance for a specified DailyEvaluation instance
+		/// Creates a new unsaved AimEvaluation instance for a specified DailyEvaluation instance
 		/// </summary>
 		/// <param name='daily'>
 		/// DailyEvaluation instance to clone from

@@ -42,7 +42,7 @@ namespace Ixvirio.Persistence.Sqlite
 		/// <summary>
 		/// Updates the user.
 		/// </summary>
-		/// <param name="newUserId">Nez user id.</param>
+		/// <param name="newUserId">New user id.</param>
 		public void UpdateUser (int newUserId)
 		{
 			// There is no WHERE clause, so every Evaluation row is reassigned to the new user,
