@@ -69,7 +69,7 @@ namespace Ixvirio.Persistence.Sqlite
 		private IWatcher Watcher;
 
 		/// <summary>
-		/// Raises the cache cleared event.
+		/// Handles the cache cleared event.
 		/// </summary>
 		/// <param name="type">Type.</param>
 		private void OnCacheCleared (Type type)
