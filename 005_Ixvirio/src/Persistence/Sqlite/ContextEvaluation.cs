@@ -42,7 +42,7 @@ namespace Ixvirio.Persistence.Sqlite
 		/// <summary>
 		/// Updates the user.
 		/// </summary>
-		/// <param name="newUserId">Nez user id.</param>
+		/// <param name="newUserId">New user id.</param>
 		public void UpdateUser (int newUserId)
 		{
 			// There is no WHERE clause, so every Evaluation row is reassigned to the new user,
@@ -69,7 +69,7 @@ namespace Ixvirio.Persistence.Sqlite
 		private IWatcher Watcher;
 
 		/// <summary>
-		/// Raises the cache cleared event.
+		/// Handles the cache cleared event.
 		/// </summary>
 		/// <param name="type">Type.</param>
 		private void OnCacheCleared (Type type)
@@ -177,13 +177,11 @@ namespace Ixvirio.Persistence.Sqlite
 		{
 			// A Duration of -1 marks a duration that has not been recorded yet. The Id stays null,
 			// which is what makes Save insert instead of update.
-			var entry = new Evaluation {
+			return new Evaluation {
 				Timeframe = timeframe,
 				IdUser = this.Connection.IdAuthUser,
 				Duration = -1,
 			};
-
-			return entry;
 		}
 		
 		/// <summary>
@@ -242,9 +240,9 @@ namespace Ixvirio.Persistence.Sqlite
 
 							// This column is nullable. A NULL leaves the property at its default
 							// rather than failing in Convert.ToInt32.
-							var tmp = reader ["RealisationOfBarrierSolution"];
-							if (tmp != DBNull.Value)
-								entry.RealisationOfBarrierSolution = Convert.ToInt32 (tmp);
+							var realisationOfBarrierSolution = reader ["RealisationOfBarrierSolution"];
+							if (realisationOfBarrierSolution != DBNull.Value)
+								entry.RealisationOfBarrierSolution = Convert.ToInt32 (realisationOfBarrierSolution);
 
 
 							this._cache.Store (entry);
@@ -300,9 +298,9 @@ namespace Ixvirio.Persistence.Sqlite
 								LastRelevantChange = reader ["LastRelevantChange"] != DBNull.Value ? Convert.ToDateTime(reader ["LastRelevantChange"]) : DateTime.MinValue
 							};
 
-							var tmp = reader ["RealisationOfBarrierSolution"];
-							if (tmp != DBNull.Value)
-								entry.RealisationOfBarrierSolution = Convert.ToInt32 (tmp);							
+							var realisationOfBarrierSolution = reader ["RealisationOfBarrierSolution"];
+							if (realisationOfBarrierSolution != DBNull.Value)
+								entry.RealisationOfBarrierSolution = Convert.ToInt32 (realisationOfBarrierSolution);							
 
 							this._cache.Store (entry);
 
@@ -352,9 +350,9 @@ namespace Ixvirio.Persistence.Sqlite
 								LastRelevantChange = reader ["LastRelevantChange"] != DBNull.Value ? Convert.ToDateTime (reader ["LastRelevantChange"]) : DateTime.MinValue
 							};
 
-							var tmp = reader ["RealisationOfBarrierSolution"];
-							if (tmp != DBNull.Value)
-								entry.RealisationOfBarrierSolution = Convert.ToInt32 (tmp);							
+							var realisationOfBarrierSolution = reader ["RealisationOfBarrierSolution"];
+							if (realisationOfBarrierSolution != DBNull.Value)
+								entry.RealisationOfBarrierSolution = Convert.ToInt32 (realisationOfBarrierSolution);							
 							
 							this._cache.Store (entry);
 
