@@ -11,7 +11,7 @@ namespace Melsalor.Chart
 {
     public class DepressionLineChart : Melsalor.Chart.View.LineChart<DateTime,int,int,int>
     {
-		protected new IEnumerable<Point> DataPoints;
+		protected IEnumerable<Point> DataPoints;
        
 
         public DepressionLineChart(Context context, IAttributeSet attrs) : base(context, attrs)

@@ -8,7 +8,7 @@ namespace Ixvirio.Persistence
 	/// </summary>
 	public interface IContextColor : IColorProvider
 	{
-		new IEnumerable<Color> Load();
+		IEnumerable<Color> Load();
 		Color Load(int Id);
 		void ReloadColors();
 	}
